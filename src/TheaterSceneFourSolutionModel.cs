@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TheaterSceneFourSolutionModel : TheaterSceneSolutionBaseModel
+{
+    public override bool CheckSolution()
+    {
+        bool standardSolutionSuccess = base.CheckSolution();
+
+        // If the standard solution fails, we immediately return false;
+        if (!standardSolutionSuccess)
+        {
+            return false;
+        }
+
+        return true;
+    }
+}

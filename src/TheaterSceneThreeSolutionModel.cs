@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class TheaterSceneThreeSolutionModel : TheaterSceneSolutionBaseModel
+{
+    public override bool CheckSolution()
+    {
+        bool standardSolutionSuccess = base.CheckSolution();
+
+        // If the standard solution fails, we immediately return false;
+        if (!standardSolutionSuccess)
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+}
