@@ -10,6 +10,9 @@ public class PhotonConnectionTracker : Photon.PunBehaviour
     [Header("In What scenes should the player be returned to Main Menu on DC")]
     public LoadingController.Scenes[] activeScenes;
 
+    [Header("Address pinged to test the internet connection")]
+    public string pingAddress = "8.8.8.8";
+
     public static PhotonConnectionTracker instance;
 
     // Connected info
@@ -60,7 +63,7 @@ public class PhotonConnectionTracker : Photon.PunBehaviour
 
         while (true)
         {
-            Ping testPing = new Ping("8.8.8.8");
+            Ping testPing = new Ping(pingAddress);
             timeTaken = 0;
 
             while (!testPing.isDone)

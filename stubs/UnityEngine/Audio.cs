@@ -1,0 +1,46 @@
+// Stand-in for the engine's audio: a clip is a blank placeholder with a name and a length, and an
+// AudioSource keeps the state the game sets; no sound is played.
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        /// <summary>A blank clip of lengthSamples samples at frequency per second.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop;
+        public float volume = 1f;
+        bool playing;
+        double startedAt;
+
+        /// <summary>From Play until Stop, or until the clip's length has passed unless it loops.</summary>
+        public bool isPlaying
+        {
+            get { return playing && clip != null && (loop || EngineHost.now - startedAt < clip.length); }
+        }
+
+        public void Play()
+        {
+            playing = true;
+            startedAt = EngineHost.now;
+        }
+
+        public void Stop()
+        {
+            playing = false;
+        }
+
+        /// <summary>A one-shot sound changes none of the source's state.</summary>
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
+    }
+}
