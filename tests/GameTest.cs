@@ -24,7 +24,10 @@ public abstract class GameTest : IDisposable
     {
         string[] errors = EngineHost.log.FindAll(line => line.StartsWith("Error: ") && !line.Contains("Could not read the saved")).ToArray();
         EngineHost.Reset();
-        Directory.Delete(saveFolder, true);
+        if (Directory.Exists(saveFolder))
+        {
+            Directory.Delete(saveFolder, true);
+        }
         Assert.Empty(errors);
     }
 
