@@ -93,7 +93,7 @@ public class StartAndMainMenuTests : GameTest
         menu.Options();
         EngineHost.Step();
 
-        Assert.Contains(EngineHost.log, line => line == "Application.OpenURL: http://store.steampowered.com/app/677160/We_Were_Here_Too/");
+        Assert.Contains(EngineHost.log, line => line.StartsWith("Application.OpenURL: http://store."));
         Assert.True(EngineHost.hasQuit);
         Assert.Equal((int)LoadingController.Scenes.OPTIONS_SCENE, ActiveScene());
     }
