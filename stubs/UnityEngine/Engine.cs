@@ -184,4 +184,12 @@ namespace UnityEngine
         {
         }
     }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip)
+        {
+        }
+    }
 }

@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public static class EngineHost
+    public static partial class EngineHost
     {
         /// <summary>Seconds of game time in one frame.</summary>
         public const float FrameTime = 0.02f;
@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+        internal static readonly Dictionary<string, GameObject> resources = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static List<Component> building;
         internal static int pendingScene = -1;
@@ -64,6 +65,18 @@ namespace UnityEngine
         public static void SetScene(int buildIndex, Action builder)
         {
             scenes[buildIndex] = builder;
+        }
+
+        /// <summary>A prefab: a template outside the world whose copies the builder makes (Instantiate).</summary>
+        public static GameObject Prefab(string name, Func<GameObject> builder)
+        {
+            return new GameObject(name, builder);
+        }
+
+        /// <summary>Says what a Resources path holds: a prefab made by the builder.</summary>
+        public static void SetResource(string path, Func<GameObject> builder)
+        {
+            resources[path] = Prefab(path, builder);
         }
 
         /// <summary>Runs the builder as a scene's objects come up: components wake (Awake, then OnEnable)
@@ -123,6 +136,7 @@ namespace UnityEngine
             coroutines.Clear();
             destroyQueue.Clear();
             scenes.Clear();
+            resources.Clear();
             log.Clear();
             pendingScene = -1;
             activeScene = new Scene(0);
@@ -341,6 +355,14 @@ namespace UnityEngine
                 return;
             }
             GameObject go = obj as GameObject;
+            if (go != null)
+            {
+                go.transform.children.ToList().ForEach(child => DestroyNow(child.gameObject));
+                if (go.transform.parent != null)
+                {
+                    go.transform.parent.children.Remove(go.transform);
+                }
+            }
             List<Component> parts = go != null ? go.components.ToList() : obj is Component ? new List<Component> { (Component)obj } : new List<Component>();
             foreach (Component c in parts)
             {
@@ -367,7 +389,7 @@ namespace UnityEngine
 
         static void LoadNow(int buildIndex)
         {
-            objects.Where(go => !go.keptOnLoad).ToList().ForEach(DestroyNow);
+            objects.Where(go => go.transform.parent == null && !go.keptOnLoad).ToList().ForEach(DestroyNow);
             activeScene = new Scene(buildIndex);
             Action builder;
             if (scenes.TryGetValue(buildIndex, out builder))

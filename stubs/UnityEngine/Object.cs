@@ -1,13 +1,14 @@
-// Stand-in for the engine's UnityEngine.Object, GameObject, Component and Behaviour: objects live in
-// the host's world (EngineHost), a destroyed object compares equal to null as in the engine, and
-// the messages Awake, OnEnable, OnDisable and OnDestroy are sent when the engine would send them.
+// Stand-in for the engine's UnityEngine.Object, GameObject, Component, Behaviour and Resources:
+// objects live in the host's world (EngineHost), a destroyed object compares equal to null as in the
+// engine, and the messages Awake, OnEnable, OnDisable and OnDestroy are sent when the engine would
+// send them. A prefab is a host-side builder: Instantiate runs it for a new copy.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         internal bool destroyed;
 
@@ -60,6 +61,32 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return EngineHost.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components)
+                .Where(c => !c.destroyed).OfType<T>().ToArray();
+        }
+
+        /// <summary>A prefab's copy, built by its host-side builder and woken at once.</summary>
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            GameObject prefab = original as GameObject;
+            if (prefab == null || prefab.prefabBuilder == null)
+            {
+                throw new NotSupportedException("Only prefabs made by EngineHost.Prefab can be instantiated: " + original);
+            }
+            GameObject copy = null;
+            EngineHost.Build(() => copy = prefab.prefabBuilder());
+            return copy as T;
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            T copy = Instantiate(original);
+            (copy as GameObject).transform.SetPositionAndRotation(position, rotation);
+            return copy;
+        }
+
         static bool IsNull(Object o)
         {
             return ReferenceEquals(o, null) || o.destroyed;
@@ -100,11 +127,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keptOnLoad;
+        internal Func<GameObject> prefabBuilder;
         bool active = true;
+        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -113,8 +142,21 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
             EngineHost.objects.Add(this);
         }
+
+        /// <summary>A prefab: not in the world; Instantiate runs its builder.</summary>
+        internal GameObject(string name, Func<GameObject> builder)
+        {
+            this.name = name;
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
+            prefabBuilder = builder;
+        }
+
+        public Transform transform { get; private set; }
 
         public bool activeSelf
         {
@@ -123,7 +165,36 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return active && !destroyed; }
+            get { return active && !destroyed && prefabBuilder == null && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+        }
+
+        /// <summary>The first active object of that name, or null.</summary>
+        public static GameObject Find(string name)
+        {
+            return EngineHost.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+        }
+
+        /// <summary>Wakes (or puts to sleep) the components of this object and those below it.</summary>
+        internal void Refresh(bool activating)
+        {
+            foreach (Component c in components.ToList())
+            {
+                if (activating)
+                {
+                    EngineHost.Activate(c);
+                }
+                else
+                {
+                    EngineHost.Deactivate(c, true);
+                }
+            }
+            foreach (Transform child in transform.children.ToList())
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    child.gameObject.Refresh(activating);
+                }
+            }
         }
 
         /// <summary>Activating wakes the components (Awake the first time, then OnEnable); deactivating
@@ -134,17 +205,11 @@ namespace UnityEngine
             {
                 return;
             }
+            bool parentActive = transform.parent == null || transform.parent.gameObject.activeInHierarchy;
             active = value;
-            foreach (Component c in components.ToList())
+            if (parentActive)
             {
-                if (value)
-                {
-                    EngineHost.Activate(c);
-                }
-                else
-                {
-                    EngineHost.Deactivate(c, true);
-                }
+                Refresh(value);
             }
         }
 
@@ -153,10 +218,39 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        /// <summary>Adds the component, and first the ones its [RequireComponent] names that are
+        /// missing; a RectTransform takes the place of the plain Transform.</summary>
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type type in new[] { required.m_Type0, required.m_Type1 }.Where(t => t != null))
+                {
+                    if (!components.Any(existing => !existing.destroyed && type.IsInstanceOfType(existing)))
+                    {
+                        AddComponent(type);
+                    }
+                }
+            }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
+            if (c is RectTransform)
+            {
+                RectTransform rect = (RectTransform)c;
+                rect.localPosition = transform.localPosition;
+                rect.localRotation = transform.localRotation;
+                rect.localScale = transform.localScale;
+                rect.parentTransform = transform.parentTransform;
+                transform.children.ForEach(child => child.parentTransform = rect);
+                rect.children.AddRange(transform.children);
+                if (rect.parentTransform != null)
+                {
+                    rect.parentTransform.children[rect.parentTransform.children.IndexOf(transform)] = rect;
+                }
+                components[components.IndexOf(transform)] = rect;
+                transform = rect;
+                return rect;
+            }
             components.Add(c);
             EngineHost.Added(c);
             return c;
@@ -166,13 +260,55 @@ namespace UnityEngine
         {
             return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
         }
+
+        /// <summary>Its own component first, then those of its active children, depth first.</summary>
+        public T GetComponentInChildren<T>()
+        {
+            T own = GetComponent<T>();
+            if (own != null)
+            {
+                return own;
+            }
+            foreach (Transform child in transform.children.ToList())
+            {
+                if (child.gameObject.activeInHierarchy)
+                {
+                    T found = child.gameObject.GetComponentInChildren<T>();
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return default(T);
+        }
+
+        /// <summary>Calls the named method on every script of this object, as the engine sends a message.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (MonoBehaviour m in components.ToList().OfType<MonoBehaviour>().Where(c => !c.destroyed))
+            {
+                EngineHost.Send(m, methodName, value);
+            }
+        }
     }
 
-    public class Component : Object
+    public partial class Component : Object
     {
         internal bool awoken;
 
         public GameObject gameObject { get; internal set; }
+
+        public Transform transform
+        {
+            get { return gameObject.transform; }
+        }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
 
         public override string name
         {
@@ -184,9 +320,19 @@ namespace UnityEngine
         {
             return gameObject.GetComponent<T>();
         }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObject.GetComponentInChildren<T>();
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            gameObject.SendMessage(methodName, value);
+        }
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         bool isEnabled = true;
         internal bool live;
@@ -213,5 +359,39 @@ namespace UnityEngine
                 }
             }
         }
+    }
+
+    public static class Resources
+    {
+        /// <summary>The prefab the host side put at that path, or null.</summary>
+        public static Object Load(string path)
+        {
+            GameObject prefab;
+            return EngineHost.resources.TryGetValue(path, out prefab) ? prefab : null;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class RequireComponent : Attribute
+    {
+        internal Type m_Type0;
+        internal Type m_Type1;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+        }
+    }
+
+    /// <summary>A marker the editor reads; nothing here acts on it.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class DisallowMultipleComponent : Attribute
+    {
     }
 }
