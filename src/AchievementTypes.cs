@@ -5,6 +5,10 @@
 /// recorded for players.
 /// </summary>
 public class AchievementTypes  {
+	/// <summary>
+	/// The event an id is raised with to unlock it.
+	/// </summary>
+	public const string ACHIEVEMENT_UNLOCKED = "ACHIEVEMENT_UNLOCKED";
 	public const string INVITE_A_FRIEND = "INVITE_A_FRIEND";
 	/// <summary>
 	/// ROAM and STUDY are the two player roles; each puzzle has one id per role.

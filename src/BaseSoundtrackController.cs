@@ -59,7 +59,7 @@ public abstract class BaseSoundtrackController : MonoBehaviour
     }
 
     /// <summary>
-    /// puzzleIndex[0] must be a boxed PuzzleType, or the cast throws.
+    /// puzzleIndex[0] must be a boxed PuzzleTypes value, or the cast throws.
     /// </summary>
     private void StartSoundtrack (object[] puzzleIndex)
     {
@@ -67,7 +67,7 @@ public abstract class BaseSoundtrackController : MonoBehaviour
         // and the last one's first clip stays on the source.
         for (int i = 0; i < soundtracksOfPuzzles.Length; i++)
         {
-            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleType)puzzleIndex[0])
+            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleTypes)puzzleIndex[0])
             {
                 EventManager.TriggerEvent("soundPuzzleSoundtrackStarted", new object[] { soundtracksOfPuzzles[i].puzzleType });
 
@@ -88,7 +88,7 @@ public abstract class BaseSoundtrackController : MonoBehaviour
         for (int i = 0; i < soundtracksOfPuzzles.Length; i++)
         {
 
-            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleType)puzzleIndex[0])
+            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleTypes)puzzleIndex[0])
             {
                 EventManager.TriggerEvent("soundPuzzleSoundtrackEnded", new object[] { soundtracksOfPuzzles[i].puzzleType });
 

@@ -80,6 +80,7 @@ public class CandleClusterManager : MonoBehaviour
 	void StopDarkness(object[] agr0)
 	{
 		CancelInvoke("BlowOutCandleInvoke");
+		startTimer = false;
 	}
 
 	void BlowOutCandleInvoke()

@@ -107,7 +107,7 @@ public class ChessPuzzleController : BasePuzzleController
     [PunRPC]
     private void ChessPuzzleAchievementsUnlocked()
     {
-        if (pModel.GetUserRole() == Role.GUEST)
+        if (pModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
         {
             EventManager.TriggerEvent(AchievementTypes.ACHIEVEMENT_UNLOCKED, AchievementTypes.CHESS_PUZZLE_ROAM);
         }

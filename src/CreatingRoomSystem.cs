@@ -43,9 +43,9 @@ public class CreatingRoomSystem : Photon.PunBehaviour
         countDown = false;
     }
 
-    public override void OnPhotonJoinRoomFailed(object[] codeAndMsg)
+    public override void OnPhotonCreateRoomFailed(object[] codeAndMsg)
     {
-        base.OnPhotonJoinRoomFailed(codeAndMsg);
+        base.OnPhotonCreateRoomFailed(codeAndMsg);
         MessageModel.instance.SetButtonState(true);
         MessageModel.instance.SetCurrentMessage("Failed to create room");
         EventManager.TriggerEvent("matchmakingMessageStatus", true);

@@ -43,8 +43,6 @@ public class FilmProjectorView : MonoBehaviour
         audioSource.loop = false;
         audioSource.volume = optionsModel.GetSoundFXVolume();
         audioSource.Play();
-        // Scheduled regardless of later events, so a stop within 2.5 seconds is followed by the
-        // running loop starting anyway.
         Invoke("PlayProjectorPlayingSound", 2.5f);
         projectorLight.gameObject.SetActive(true);
     }
@@ -55,6 +53,7 @@ public class FilmProjectorView : MonoBehaviour
         // also raised at the end of playback.
         if (videoIsPlaying)
         {
+            CancelInvoke("PlayProjectorPlayingSound");
             audioSource.Stop();
             audioSource.clip = projectorShutdownSound;
             audioSource.loop = false;

@@ -21,5 +21,41 @@ public class NotificationText {
     public const string DISCONNECTED = "Disconnected from server, returning to menu";
 }
 
-public class IngameNotificationController : MonoBehaviour {
+/// <summary>
+/// Shows each notice as a copy of the prefab under the panel, until the copy's view asks to be
+/// removed.
+/// </summary>
+public class IngameNotificationController : UnityEngine.MonoBehaviour {
+
+    public GameObject panel;
+    public GameObject prefab;
+
+    void Start()
+    {
+        EventManager.StartListening(NotificationEventTypes.DISPLAY_TEXT, DisplayText);
+        EventManager.StartListening(NotificationEventTypes.REMOVE_TEXT, RemoveText);
+    }
+
+    void OnDestroy()
+    {
+        EventManager.StopListening(NotificationEventTypes.DISPLAY_TEXT, DisplayText);
+        EventManager.StopListening(NotificationEventTypes.REMOVE_TEXT, RemoveText);
+    }
+
+    /// <summary>
+    /// args[0] is the text to show.
+    /// </summary>
+    void DisplayText(object[] args)
+    {
+        GameObject notification = Instantiate(prefab, panel.transform);
+        notification.GetComponent<Text>().text = (string)args[0];
+    }
+
+    /// <summary>
+    /// args[0] is the NotificationTextView whose copy goes.
+    /// </summary>
+    void RemoveText(object[] args)
+    {
+        Destroy(((NotificationTextView)args[0]).gameObject);
+    }
 }

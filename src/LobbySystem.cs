@@ -108,7 +108,7 @@ public class LobbySystem : Photon.PunBehaviour
 
     public override void OnJoinedRoom()
     {
-        if (!joiningRoomPanel.GetActive())
+        if (!joiningRoomPanel.activeSelf)
         {
             base.OnJoinedRoom();
             EventManager.TriggerEvent(MatchmakingEventTypes.ROOM_STATUS, true);

@@ -48,3 +48,12 @@ public class MouseTexture : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// The cursor textures MouseTexture can switch to.
+/// </summary>
+public enum MOUSETEXTURE
+{
+    DEFAULT,
+    HAND
+}

@@ -35,6 +35,11 @@ public class PlayerInteraction : Photon.MonoBehaviour
         lastDetectedObject = null;
     }
 
+    void Update()
+    {
+        UpdateInteractionIndicator();
+    }
+
     void UpdateInteractionIndicator()
     {
         Ray cameraRay = camera.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2));

@@ -8,6 +8,15 @@ public class ProgressionModel : SaveModel
 {
     public const string ID = "ProgressionModel";
 
+    /// <summary>
+    /// Checkpoints that can be resumed from, as GetCheckpoint returns them.
+    /// </summary>
+    public static class ECHECKPOINTS
+    {
+        public const int CHESS = 2;
+        public const int SPIKE = 3;
+    }
+
     int checkpoint;
 
     /// <summary>

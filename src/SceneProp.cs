@@ -50,7 +50,7 @@ public class SceneProp : Photon.PunBehaviour
     {
         // Scenes 3 and 5 keep the props where the earlier scene left them. Scene 4 resets every
         // prop except the king.
-        switch ((int)args[0])
+        switch ((int)args[0] + 1)
         {
             // We handleScene three from the beginning, so we don't need to make any changes to the props
             case 3:

@@ -148,6 +148,8 @@ public class SinglePlayerUtil : PunBehaviour
             // compute its solution.
             EventManager.TriggerEvent("calculatePuzzleSolution", type);
         }      
+
+        OnGameStartedCalls();
     }
 
     /// <summary>

@@ -35,9 +35,7 @@ public class SpikePuzzleController : BasePuzzleController
     {
         if (PhotonNetwork.isMasterClient)
         {
-            // Random.Range with ints excludes the upper bound. With 3 solutions this picks 0 or 1,
-            // so the last entry is never chosen.
-            photonView.RPC("SendChosenSpikeSolutionRPC", PhotonTargets.All, Random.Range(0, solutions.Length - 1));
+            photonView.RPC("SendChosenSpikeSolutionRPC", PhotonTargets.All, Random.Range(0, solutions.Length));
         }
 
         // Blocks every row again so navigation restarts from the first row after a failure.
@@ -79,7 +77,7 @@ public class SpikePuzzleController : BasePuzzleController
     [PunRPC]
     void SpikeAchievementsUnlocked()
     {
-        if (pModel.GetUserRole() == PlayerRole.Professor)
+        if (pModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
         {
             EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", "SPIKE_PUZZLE_ROAM");
         }
@@ -101,7 +99,7 @@ public class SpikePuzzleController : BasePuzzleController
     {
         if (PhotonNetwork.isMasterClient)
         {
-            photonView.RPC("SendChosenSpikeSolutionRPC", PhotonTargets.All, Random.Range(0, solutions.Length - 1));
+            photonView.RPC("SendChosenSpikeSolutionRPC", PhotonTargets.All, Random.Range(0, solutions.Length));
         }
     }
 

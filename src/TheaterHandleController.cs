@@ -15,7 +15,7 @@ public class TheaterHandleController : HandleController
         base.Start();
         EventManager.StartListening("HANDLE_START_ROTATING", OnHandleStartRotating);
         EventManager.StartListening("HANDLE_STOP_ROTATING", OnHandleStopRotating);
-        EventManager.StartListening("HANDLE_COMPLETE_ROTATIONS", OnHandleCompleteRotations);
+        EventManager.StartListening("HANDLE_ROTATIONS_COMPLETE", OnHandleCompleteRotations);
         EventManager.StartListening("HANDLE_SINGLE_ROTATION_COMPLETE", OnHandleSingleRotation);
 
         // Applied after base.Start so it replaces the defaults set by the base class.
@@ -29,7 +29,7 @@ public class TheaterHandleController : HandleController
     {
         EventManager.StopListening("HANDLE_START_ROTATING", OnHandleStartRotating);
         EventManager.StopListening("HANDLE_STOP_ROTATING", OnHandleStopRotating);
-        EventManager.StopListening("HANDLE_COMPLETE_ROTATIONS", OnHandleCompleteRotations);
+        EventManager.StopListening("HANDLE_ROTATIONS_COMPLETE", OnHandleCompleteRotations);
         EventManager.StopListening("HANDLE_SINGLE_ROTATION_COMPLETE", OnHandleSingleRotation);
     }
 
@@ -47,12 +47,12 @@ public class TheaterHandleController : HandleController
     {
         switch (index)
         {
-            case (int)RotationManager.ROTATION_DIR.CLOCKWISE:
+            case (int)RotationManager.LOCALROTATION.RIGHT:
                 // Clockwise lowers the position index and anticlockwise raises it.
                 EventManager.TriggerEvent(TheaterEventTypes.MOVE_THEATER_PROP, scene_prop, -1);
                 break;
 
-            case (int)RotationManager.ROTATION_DIR.ANTI_CLOCKWISE:
+            case (int)RotationManager.LOCALROTATION.LEFT:
                 EventManager.TriggerEvent(TheaterEventTypes.MOVE_THEATER_PROP, scene_prop, 1);
                 break;
 
@@ -73,7 +73,7 @@ public class TheaterHandleController : HandleController
 
     void OnHandleCompleteRotations(object[] args)
     {
-        if (!isMine((int)args[0])) return;
+        if ((RotationManager)args[0] != rotationManager) return;
 
         // Turns the handle back on for use after all its rotations are done.
         boxCollider.enabled = true;

@@ -121,7 +121,7 @@ public class TheaterPuzzleController : BasePuzzleController
     [PunRPC]
     void TheaterAchievementsUnlocked()
     {
-        if (pModel.GetUserRole() == PlayerRole.Professor)
+        if (pModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
         {
             EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", "THEATER_PUZZLE_ROAM");
         }

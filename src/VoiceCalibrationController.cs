@@ -19,20 +19,22 @@ public class VoiceCalibrationController : Photon.PunBehaviour {
 
     void OnEnable () {
 
-        // Without a connection the test waits for the lobby and room callbacks; with one it starts
-        // at once.
-        if(!PhotonNetwork.connected) {
-            // Needed so OnJoinedLobby fires and creates the room.
-            PhotonNetwork.autoJoinLobby = true;
-            PhotonNetwork.ConnectUsingSettings("voiceTest");
-        } else {
-            RunTest();
-        }
-
         isTesting = false;
         timer.text = "Connecting To Servers To Run Test";
         eventSystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
         eventSystem.SetSelectedGameObject(cancelButton);
+
+        // Without a connection the test waits for the lobby and room callbacks; outside a room it
+        // makes a hidden one; in a room it starts at once.
+        if(!PhotonNetwork.connected) {
+            // Needed so OnJoinedLobby fires and creates the room.
+            PhotonNetwork.autoJoinLobby = true;
+            PhotonNetwork.ConnectUsingSettings("voiceTest");
+        } else if (!PhotonNetwork.inRoom) {
+            OnJoinedLobby();
+        } else {
+            RunTest();
+        }
     }
 
     private void Update(){

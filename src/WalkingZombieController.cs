@@ -49,7 +49,7 @@ public class WalkingZombieController : MonoBehaviour {
     void startZombieEffect()
     {
         // Runs at most once per instance because of playedOnce.
-        if (!playerModel.GetActive() && !playedOnce)
+        if (!playerModel.activeSelf && !playedOnce)
         {
             playerModel.SetActive(true);
             // The enum value is the animator state: CRAWL is 0, WALK is 1.
@@ -62,7 +62,7 @@ public class WalkingZombieController : MonoBehaviour {
     {
         // remainingDistance can read near zero before the path is computed, which would hide the
         // zombie at once.
-        if (playerModel.GetActive() && (agent.remainingDistance < 0.01f))
+        if (playerModel.activeSelf && (agent.remainingDistance < 0.01f))
         {
             playerModel.SetActive(false);
         }

@@ -115,7 +115,7 @@ public class WaterPuzzleController : BasePuzzleController
 	{
 		// The achievement depends on each client's own role, so two roles in one session unlock
 		// different ones.
-		if (pModel.GetUserRole() == Roles.ROAMER)
+		if (pModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
 			EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", new object[] { "WATER_PUZZLE_ROAM" });
 		else
 			EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", new object[] { "WATER_PUZZLE_STUDY" });

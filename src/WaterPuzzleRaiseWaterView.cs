@@ -63,7 +63,7 @@ public class WaterPuzzleRaiseWaterView : MonoBehaviour
 		{
 			EventManager.TriggerEvent( WaterEventTypes.OPEN_DOORS );
 
-            if (playerInfoModel.GetUserRole() == Roles.ROAMER)
+            if (playerInfoModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
             {
                 EventManager.TriggerEvent("DYNAMIC_MESH_FILTER_TOGGLE_MESH_AREAS", new object [] { areasEnabledOnComplete, 0.05f } );
             }
