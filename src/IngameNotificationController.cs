@@ -27,7 +27,7 @@ public class NotificationText {
 /// </summary>
 public class IngameNotificationController : UnityEngine.MonoBehaviour {
 
-    public GameObject panel;
+    public Transform panel;
     public GameObject prefab;
 
     void Start()
@@ -47,7 +47,8 @@ public class IngameNotificationController : UnityEngine.MonoBehaviour {
     /// </summary>
     void DisplayText(object[] args)
     {
-        GameObject notification = Instantiate(prefab, panel.transform);
+        GameObject notification = Instantiate(prefab);
+        notification.transform.SetParent(panel, false);
         notification.GetComponent<Text>().text = (string)args[0];
     }
 
