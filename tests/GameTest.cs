@@ -22,7 +22,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        string[] errors = EngineHost.log.FindAll(line => line.StartsWith("Error: ") && !line.Contains("Could not read the saved")).ToArray();
+        string[] errors = EngineHost.log.FindAll(line => line.StartsWith("Error: ") && !line.Contains("Could not read the saved") && !line.StartsWith("Error: Achievement Unlocked: ")).ToArray();
         EngineHost.Reset();
         if (Directory.Exists(saveFolder))
         {
