@@ -1,5 +1,6 @@
 // The start: the engine's part only. Starts the game (GameScenes), runs the frame loop for the
-// seconds given (5 by default) and prints the game's log as it goes.
+// seconds given (5 by default; Steam's launch line, +connect_lobby <id>, may follow or stand alone)
+// and prints the game's log as it goes.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -9,7 +10,8 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 5f;
+        float seconds;
+        seconds = args.Length > 0 && float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) ? seconds : 5f;
         SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene loaded: " + (LoadingController.Scenes)scene.buildIndex);
         GameScenes.Start();
         EngineHost.Run(seconds);
