@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class OptionsTests : GameTest, IDisposable
+{
+    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
+
+    void IDisposable.Dispose()
+    {
+        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
+        Dispose();
+    }
+
+    List<object[]> Hear(string eventName)
+    {
+        List<object[]> heard = new List<object[]>();
+        Action<object[]> listener = heard.Add;
+        EventManager.StartListening(eventName, listener);
+        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
+        return heard;
+    }
+
+    static void Click(string name)
+    {
+        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static OptionsModel Options()
+    {
+        return (OptionsModel)ModelManager.instance.GetModel(OptionsModel.ID);
+    }
+
+    static void ToMainMenu()
+    {
+        GameScenes.Start();
+        EngineHost.Run(3f);
+    }
+
+    /// <summary>From the main menu's Options button.</summary>
+    static OptionController OpenOptions()
+    {
+        Click("OptionsButton");
+        EngineHost.Step();
+        return Find<OptionController>();
+    }
+
+    /// <summary>The options menu in the game scene, one of its changeEscInScenes, run 2 s.</summary>
+    static AutoQualityChooser InGameMenu()
+    {
+        EngineHost.SetScene((int)LoadingController.Scenes.GAME_SCENE, () =>
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            GameScenes.BuildOptionsMenu(null);
+        });
+        SceneManager.LoadScene((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Run(2f);
+        return Find<AutoQualityChooser>();
+    }
+
+    /// <summary>What a fresh ModelManager loads from the save.</summary>
+    static T Saved<T>(string id) where T : SaveModel
+    {
+        ModelManager.instance = null;
+        EngineHost.Build(() => new GameObject("SavedModels").AddComponent<ModelManager>());
+        return (T)ModelManager.instance.GetModel(id);
+    }
+
+    [Fact]
+    public void AudioSliderSetsTheMusicSavesOnBackAndResets()
+    {
+        ToMainMenu();
+        OpenOptions();
+        Options().SetMicDevice("Old Mic");
+        EngineHost.PlugMicrophone("USB Mic");
+        Click("AudioButton");
+        AudioOptionsController audio = Find<AudioOptionsController>();
+
+        audio.musicSlider.value = 0.5f;
+        Assert.Equal("100", audio.musicValueText.text);
+        Assert.Equal(0.5f * MenuSoundManager.instance.menuSoundsModifier, MenuSoundManager.instance.menuMusicSource.volume);
+
+        Click("AudioBackButton");
+        Assert.False(audio.gameObject.activeSelf);
+        Assert.Null(PhotonVoiceNetwork.MicrophoneDevice);
+        OptionsModel saved = Saved<OptionsModel>(OptionsModel.ID);
+        Assert.Equal(0.5f, saved.GetMusicVolume());
+        Assert.Equal("Old Mic", saved.GetMicDevice());
+
+        Click("AudioButton");
+        Click("AudioResetButton");
+        Assert.Equal(new[] { 0.25f, 0.25f, 1f }, new[] { audio.musicSlider.value, audio.soundEffectSlider.value, audio.voiceChatVolume.value });
+        Assert.Equal(new[] { "50", "50", "100" }, new[] { audio.musicValueText.text, audio.soundEffectValueText.text, audio.voiceChatValueText.text });
+    }
+
+    [Fact]
+    public void GameOptionsSendFieldOfViewAndInputAndResetSaved()
+    {
+        ToMainMenu();
+        OpenOptions();
+        Click("GameButton");
+        EngineHost.Step();
+        GameOptionsController game = Find<GameOptionsController>();
+        List<object[]> fieldOfView = Hear(OptionEventTypes.FIELD_OF_VIEW_CHANGED);
+        List<object[]> input = Hear(OptionEventTypes.UPDATE_INPUT_PROPERTIES);
+
+        game.fieldOfViewSlider.value = 90f;
+        Assert.Equal(90f, Assert.Single(fieldOfView)[0]);
+        game.mouseInvertedToggle.isOn = true;
+        game.mouseSensitivitySlider.value = 0.8f;
+        OptionsModel sent = (OptionsModel)Assert.Single(input)[0];
+        Assert.True(sent.GetMouseYInverted());
+        Assert.Equal(0.8f, sent.GetMouseSensitivity());
+        Assert.Equal("8", game.mouseSensitivityValueText.text);
+
+        Click("GameResetButton");
+        Assert.False(game.mouseInvertedToggle.isOn);
+        OptionsModel saved = Saved<OptionsModel>(OptionsModel.ID);
+        Assert.Equal(new[] { 0.5f, 5f, 75f }, new[] { saved.GetMouseSensitivity(), saved.GetControllerSensitivity(), saved.GetFieldOfView() });
+        Assert.False(saved.GetMouseYInverted());
+    }
+
+    [Fact]
+    public void OptionsApplyTheSavedGraphicsAndAutoQualityStepsDown()
+    {
+        EngineHost.Build(() => new GameObject("Models").AddComponent<ModelManager>());
+        GraphicsModel graphics = (GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID);
+        graphics.SetAntiAliasing(1);
+        graphics.SetShadowMode(1);
+        graphics.SetTextureResolution(2);
+        graphics.SetMaxQueuedFrames(false);
+        ModelManager.instance.SaveData();
+        EngineHost.Reset();
+        ToMainMenu();
+        Assert.Equal(AnisotropicFiltering.Enable, QualitySettings.anisotropicFiltering);
+
+        OpenOptions();
+        Assert.Equal(2, QualitySettings.antiAliasing);
+        Assert.Equal(ShadowQuality.HardOnly, QualitySettings.shadows);
+        Assert.Equal(2, QualitySettings.masterTextureLimit);
+        Assert.Equal(2, QualitySettings.maxQueuedFrames);
+        Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
+
+        // Mistake: a shadow mode outside 0-2 leaves the shadows as they are.
+        ((GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID)).SetShadowMode(5);
+        QualitySettings.shadows = ShadowQuality.Disable;
+        Click("ExitMenuButton");
+        EngineHost.Step();
+        OpenOptions();
+        Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+
+        AutoQualityChooser chooser = InGameMenu();
+        chooser.minimumFps = 60;
+        Click("OptimiseSettingsButton");
+        Assert.Equal(8, QualitySettings.antiAliasing);
+        Assert.True(chooser.testPanel.activeSelf);
+        EngineHost.Run(30f);
+        Assert.Equal(0, QualitySettings.antiAliasing);
+        Assert.Equal(2, QualitySettings.masterTextureLimit);
+        Assert.Equal(ShadowQuality.HardOnly, QualitySettings.shadows);
+        Assert.Equal(0, ((GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID)).GetQualityLevel());
+        Assert.False(chooser.testPanel.activeSelf);
+    }
+
+    [Fact]
+    public void ExitButtonReturnsToTheMainMenuSaved()
+    {
+        ToMainMenu();
+        OptionController menu = OpenOptions();
+        Assert.Equal("Return to Menu", menu.exitMenuButton.GetComponentInChildren<Text>().text);
+        Assert.False(menu.leaveGameButton.activeSelf);
+        Assert.False(menu.optimiseSettings.activeSelf);
+        Assert.False(menu.fpsCounter.enabled);
+
+        Options().SetFieldOfView(80f);
+        Click("ExitMenuButton");
+        EngineHost.Step();
+
+        Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(80f, Saved<OptionsModel>(OptionsModel.ID).GetFieldOfView());
+    }
+
+    [Fact]
+    public void TogglesRaiseNothingAndBackSavesAndSendsTheWholeModel()
+    {
+        ToMainMenu();
+        OpenOptions();
+        Click("GameButton");
+        EngineHost.Step();
+        GameOptionsController game = Find<GameOptionsController>();
+        List<object[]> input = Hear(OptionEventTypes.UPDATE_INPUT_PROPERTIES);
+        List<object[]> fieldOfView = Hear(OptionEventTypes.FIELD_OF_VIEW_CHANGED);
+
+        game.controllerInvertedToggle.isOn = true;
+        game.crouchToggle.isOn = true;
+        Assert.Empty(input);
+        Assert.Empty(fieldOfView);
+
+        Click("GameBackButton");
+        Assert.Same(Options(), Assert.Single(input)[0]);
+        OptionsModel saved = Saved<OptionsModel>(OptionsModel.ID);
+        Assert.True(saved.GetControllerYInverted());
+        Assert.True(saved.GetHoldToCrouch());
+    }
+
+    [Fact]
+    public void MicrophonesListSelectStoreAndRebuildAndCalibrateOpensItsPanel()
+    {
+        ToMainMenu();
+        OpenOptions();
+        Options().SetMicDevice("B");
+        List<object[]> updated = Hear(OptionEventTypes.MICROPHONE_UPDATED);
+        Click("AudioButton");
+        Dropdown mics = Find<AudioOptionsController>().micSelectorDropdown;
+        Assert.Empty(mics.options);
+        Assert.Equal(string.Empty, mics.captionText.text);
+
+        Click("AudioBackButton");
+        Click("ExitMenuButton");
+        EngineHost.Step();
+        OpenOptions();
+        EngineHost.PlugMicrophone("A", "B");
+        Click("AudioButton");
+        AudioOptionsController audio = Find<AudioOptionsController>();
+        mics = audio.micSelectorDropdown;
+        Assert.Equal(1, mics.value);
+        Assert.Equal("B", mics.captionText.text);
+        Assert.Empty(updated);
+
+        mics.value = 0;
+        Assert.Single(updated);
+        Assert.Equal("A", Options().GetMicDevice());
+        Assert.Equal("A", PhotonVoiceNetwork.MicrophoneDevice);
+
+        EngineHost.PlugMicrophone("C");
+        EngineHost.Step();
+        Assert.Equal(3, mics.options.Count);
+        Assert.Equal("A", mics.captionText.text);
+        Assert.Single(updated);
+
+        Click("CalibrateButton");
+        Assert.True(audio.voiceCalibrationPanel.activeSelf);
+    }
+
+    [Fact]
+    public void AutoQualityAboveTheMinimumKeepsTheHighestAfterOneRound()
+    {
+        ToMainMenu();
+        AutoQualityChooser chooser = InGameMenu();
+        Click("OptimiseSettingsButton");
+        EngineHost.Run(6f);
+
+        Assert.Equal(8, QualitySettings.antiAliasing);
+        Assert.Equal(3, ((GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID)).GetAntiAliasing());
+        Assert.False(chooser.testPanel.activeSelf);
+    }
+}
