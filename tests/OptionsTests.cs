@@ -81,7 +81,7 @@ public class OptionsTests : GameTest, IDisposable
         ToMainMenu();
         OpenOptions();
         Options().SetMicDevice("Old Mic");
-        EngineHost.PlugMicrophone("USB Mic");
+        EngineHost.microphones.Add("USB Mic");
         Click("AudioButton");
         AudioOptionsController audio = Find<AudioOptionsController>();
 
@@ -228,7 +228,7 @@ public class OptionsTests : GameTest, IDisposable
         Click("ExitMenuButton");
         EngineHost.Step();
         OpenOptions();
-        EngineHost.PlugMicrophone("A", "B");
+        EngineHost.microphones.AddRange(new[] { "A", "B" });
         Click("AudioButton");
         AudioOptionsController audio = Find<AudioOptionsController>();
         mics = audio.micSelectorDropdown;
@@ -241,7 +241,7 @@ public class OptionsTests : GameTest, IDisposable
         Assert.Equal("A", Options().GetMicDevice());
         Assert.Equal("A", PhotonVoiceNetwork.MicrophoneDevice);
 
-        EngineHost.PlugMicrophone("C");
+        EngineHost.microphones.Add("C");
         EngineHost.Step();
         Assert.Equal(3, mics.options.Count);
         Assert.Equal("A", mics.captionText.text);

@@ -2,13 +2,13 @@
 // rebuilt; it keeps the microphone device the game names.
 using UnityEngine;
 
-public partial class PhotonVoiceNetwork : MonoBehaviour
+public static class PhotonVoiceNetwork
 {
-    /// <summary>The device the recorders use; null until the game sets it.</summary>
-    public static string MicrophoneDevice;
-
     static PhotonVoiceNetwork()
     {
         EngineHost.resetting += () => MicrophoneDevice = null;
     }
+
+    /// <summary>The device the recorders record from; null: the default one.</summary>
+    public static string MicrophoneDevice { get; set; }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Microphone: no sound device here; the devices are those the host side
-// plugs in (EngineHost.PlugMicrophone), none by default.
+// plugs in (EngineHost.microphones), none by default.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +13,7 @@ namespace UnityEngine
             EngineHost.resetting += plugged.Clear;
         }
 
-        /// <summary>A fresh array of the plugged-in devices' names.</summary>
+        /// <summary>A fresh array of the names of the plugged-in devices.</summary>
         public static string[] devices
         {
             get { return plugged.ToArray(); }
@@ -22,10 +22,10 @@ namespace UnityEngine
 
     public static partial class EngineHost
     {
-        /// <summary>Plugs in microphones: Microphone.devices lists them until Reset.</summary>
-        public static void PlugMicrophone(params string[] names)
+        /// <summary>The microphones plugged in, by name; Reset unplugs them all.</summary>
+        public static List<string> microphones
         {
-            Microphone.plugged.AddRange(names);
+            get { return Microphone.plugged; }
         }
     }
 }
