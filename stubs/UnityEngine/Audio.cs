@@ -1,5 +1,7 @@
 // Stand-in for the engine's audio: a clip is a blank placeholder with a name and a length, and an
 // AudioSource keeps the state the game sets; no sound is played.
+using System;
+
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -20,6 +22,7 @@ namespace UnityEngine
         public float volume = 1f;
         bool playing;
         double startedAt;
+        double pausedAfter = -1;
 
         /// <summary>From Play until Stop, or until the clip's length has passed unless it loops.</summary>
         public bool isPlaying
@@ -27,14 +30,26 @@ namespace UnityEngine
             get { return playing && clip != null && (loop || EngineHost.now - startedAt < clip.length); }
         }
 
+        /// <summary>From the start, or on from where Pause left it.</summary>
         public void Play()
         {
             playing = true;
-            startedAt = EngineHost.now;
+            startedAt = EngineHost.now - Math.Max(pausedAfter, 0);
+            pausedAfter = -1;
         }
 
         public void Stop()
         {
+            playing = false;
+            pausedAfter = -1;
+        }
+
+        public void Pause()
+        {
+            if (isPlaying)
+            {
+                pausedAfter = EngineHost.now - startedAt;
+            }
             playing = false;
         }
 

@@ -12,6 +12,12 @@ namespace UnityEngine
         {
             get { return EngineHost.FrameTime; }
         }
+
+        /// <summary>Seconds of game time since the start (the host's frames).</summary>
+        public static float time
+        {
+            get { return (float)EngineHost.now; }
+        }
     }
 
     public static class Application
@@ -88,6 +94,17 @@ namespace UnityEngine
     {
         public static bool fullScreen = true;
 
+        /// <summary>A fixed window of 1920×1080 pixels.</summary>
+        public static int width
+        {
+            get { return 1920; }
+        }
+
+        public static int height
+        {
+            get { return 1080; }
+        }
+
         static Screen()
         {
             EngineHost.resetting += () => fullScreen = true;
@@ -146,10 +163,22 @@ namespace UnityEngine
         Confined
     }
 
+    public enum CursorMode
+    {
+        Auto
+    }
+
     public static class Cursor
     {
         public static CursorLockMode lockState;
         public static bool visible = true;
+        internal static Texture2D texture;
+
+        /// <summary>Keeps the texture (read by EngineHost.cursorTexture); null is the system's arrow.</summary>
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            Cursor.texture = texture;
+        }
 
         static Cursor()
         {
@@ -157,6 +186,7 @@ namespace UnityEngine
             {
                 lockState = CursorLockMode.None;
                 visible = true;
+                texture = null;
             };
         }
     }

@@ -138,6 +138,7 @@ namespace UnityEngine
             scenes.Clear();
             resources.Clear();
             log.Clear();
+            microphones.Clear();
             pendingScene = -1;
             activeScene = new Scene(0);
             now = 0;

@@ -54,6 +54,26 @@ namespace UnityEngine
             get { return (float)Math.Sqrt(x * x + y * y + z * z); }
         }
 
+        internal float sqrMagnitude
+        {
+            get { return x * x + y * y + z * z; }
+        }
+
+        internal Vector3 normalized
+        {
+            get { return magnitude > Tolerance ? this / magnitude : zero; }
+        }
+
+        internal float this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : z; }
+        }
+
+        internal static float Dot(Vector3 a, Vector3 b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z;
+        }
+
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;

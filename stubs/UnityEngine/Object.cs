@@ -158,6 +158,11 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
         public bool activeSelf
         {
             get { return active; }
