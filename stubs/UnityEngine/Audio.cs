@@ -53,6 +53,19 @@ namespace UnityEngine
             playing = false;
         }
 
+        /// <summary>As the engine does it: a "One shot audio" object at the point plays the clip and is
+        /// destroyed when the clip's length has passed.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.volume = volume;
+            source.Play();
+            Destroy(go, clip.length);
+        }
+
         /// <summary>A one-shot sound changes none of the source's state.</summary>
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

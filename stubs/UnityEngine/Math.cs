@@ -240,6 +240,12 @@ namespace UnityEngine
     {
         public const float Rad2Deg = (float)(180.0 / Math.PI);
 
+        /// <summary>Moves current towards target by at most maxDelta, landing on it.</summary>
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+        }
+
         public static float Floor(float f)
         {
             return (float)Math.Floor(f);
