@@ -24,10 +24,12 @@ namespace UnityEngine.UI
 
     public partial class Image : Graphic
     {
+        public Sprite sprite;
     }
 
     public partial class RawImage : Graphic
     {
+        public Texture texture;
     }
 
     /// <summary>A control the player can select and use while it is interactable.</summary>
