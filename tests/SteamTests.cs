@@ -139,20 +139,20 @@ public class SteamTests : GameTest
         Assert.True(avatars.avatarPanel.activeSelf);
         Assert.Equal(184, avatars.playerAvatar.texture.width);
 
-        PhotonHost.JoinRoom(PhotonNetwork.room.name);
+        PhotonHost.JoinRoom();
         EngineHost.Step(3);
         Texture2D sent = new Texture2D(0, 0);
         Assert.True(sent.LoadImage((byte[])PhotonHost.received.Single(rpc => rpc.method == "SteamRPC_SendAvatarToPlayer").args[0]));
         Assert.Equal(184, sent.height);
         Assert.Equal(SteamHost.user.ToString(), PhotonHost.received.Single(rpc => rpc.method == "SendPlayerID").args[0]);
 
-        PhotonHost.RPC(2, "SteamRPC_SendAvatarToPlayer", new Texture2D(64, 64).EncodeToPNG());
-        PhotonHost.RPC(2, "SendPlayerID", SteamHost.friend.ToString());
+        PhotonHost.SendRpc(2, "SteamRPC_SendAvatarToPlayer", new Texture2D(64, 64).EncodeToPNG());
+        PhotonHost.SendRpc(2, "SendPlayerID", SteamHost.friend.ToString());
         EngineHost.Step(3);
         Assert.Equal(64, avatars.otherPlayerAvatar.texture.width);
         Assert.Equal(new[] { SteamHost.friend }, SteamHost.playedWith);
 
-        PhotonHost.LeaveRoom(PhotonNetwork.room.name);
+        PhotonHost.LeaveRoom();
         EngineHost.Step(3);
         Assert.Equal(0, avatars.otherPlayerAvatar.texture.width);
 
@@ -196,8 +196,8 @@ public class SteamTests : GameTest
         Assert.Empty(SteamHost.lobbies);
 
         Invite();
-        PhotonHost.JoinRoom(PhotonNetwork.room.name);
-        PhotonHost.RPC(1, "LaunchGame");
+        PhotonHost.JoinRoom();
+        PhotonHost.SendRpc(1, "LaunchGame");
         EngineHost.Step(3);
         Assert.Empty(SteamHost.lobbies);
         Assert.Equal((int)LoadingController.Scenes.GAME_SCENE, Scene());
