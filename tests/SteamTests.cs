@@ -97,12 +97,12 @@ public class SteamTests : GameTest
     public void InvitingOpensAHiddenRoomNamedByTheLobbyAndAcceptingJoinsTheFriendsRoom()
     {
         MatchmakingController flow = ToLobby();
-        OpenInvitePanel();
+        SteamInviteAFriendPanelController invites = OpenInvitePanel();
         CSteamID lobby = SteamHost.lobbies.Keys.Single();
         Assert.Equal(ELobbyType.k_ELobbyTypePrivate, SteamHost.lobbies[lobby].type);
         Assert.Equal(2, SteamHost.lobbies[lobby].maxMembers);
 
-        Press(In(Object.FindObjectOfType<SteamInviteAFriendPanelController>().steamPanel, "Invite"));
+        Press(In(invites.steamPanel, "Invite"));
         Assert.Equal("invite dialog for lobby " + lobby, SteamHost.overlay.Single());
         Assert.Equal(lobby.ToString(), PhotonNetwork.room.name);
         Assert.False(PhotonNetwork.room.visible);
@@ -146,8 +146,8 @@ public class SteamTests : GameTest
         Assert.Equal(184, sent.height);
         Assert.Equal(SteamHost.user.ToString(), PhotonHost.received.Single(rpc => rpc.method == "SendPlayerID").args[0]);
 
-        PhotonHost.SendRpc(2, "SteamRPC_SendAvatarToPlayer", new Texture2D(64, 64).EncodeToPNG());
-        PhotonHost.SendRpc(2, "SendPlayerID", SteamHost.friend.ToString());
+        PhotonHost.SendRpc(3, "SteamRPC_SendAvatarToPlayer", new Texture2D(64, 64).EncodeToPNG());
+        PhotonHost.SendRpc(3, "SendPlayerID", SteamHost.friend.ToString());
         EngineHost.Step(3);
         Assert.Equal(64, avatars.otherPlayerAvatar.texture.width);
         Assert.Equal(new[] { SteamHost.friend }, SteamHost.playedWith);
