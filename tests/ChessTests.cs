@@ -1,0 +1,302 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+using VRTK;
+using Xunit;
+
+/// <summary>The chess room of GAME_SCENE, both players in the room, this one ROLE_ONE. The board's
+/// line: white pawn 75-55, black bishop 33-44, the pawn takes on 44.</summary>
+public class ChessTests : GameTest
+{
+    readonly List<object[]> heard = new List<object[]>();
+
+    void EnterGame()
+    {
+        // TODO: the game scene with both players, as the game scene's tests enter it.
+        foreach (string name in new[] { "PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", "PUZZLE_EVENT_PLAYER_FAILS", "ACHIEVEMENT_UNLOCKED", "PUZZLE_EVENT_PUZZLE_PERFECT_PLAY_STATUS", "CHESS_PUZZLE_GENERATOR_BAROMETER_COMPLETED", "CHESS_PUZZLE_PLAY_FILM_PROJECTOR", "CHESS_PUZZLE_STOP_FILM_PROJECTOR", "gotStartGameOverTimer", "gameGameOver" })
+        {
+            EventManager.StartListening(name, args => heard.Add(new object[] { name }.Concat(args ?? new object[0]).ToArray()));
+        }
+    }
+
+    int Heard(params object[] ev)
+    {
+        return heard.Count(h => h.Take(ev.Length).SequenceEqual(ev));
+    }
+
+    static GameObject Find(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    static void Use(Component part)
+    {
+        part.GetComponent<VRTK_InteractableObject>().StartUsing();
+        EngineHost.Step();
+    }
+
+    static ChessBoardTileView Tile(int square)
+    {
+        return Find("ChessTile" + square).GetComponent<ChessBoardTileView>();
+    }
+
+    static void Move(int from, int to)
+    {
+        Use(Tile(from).currentPiece);
+        Use(Tile(to));
+        EngineHost.Run(1f);
+    }
+
+    static void PlayLine()
+    {
+        Move(75, 55);
+        Move(33, 44);
+        Move(55, 44);
+    }
+
+    /// <summary>The highlighted tiles in board order, an attack marked x.</summary>
+    static string Lit()
+    {
+        return string.Join(" ", Object.FindObjectsOfType<ChessBoardTileView>().Where(t => t.IsInteractable()).OrderBy(t => t.row * 10 + t.column)
+            .Select(t => (t.GetComponent<Renderer>().material.color.Equals(t.attackColor) ? "x" : "") + t.row + t.column));
+    }
+
+    void StepOnSlab()
+    {
+        Find("ChessSlab").SendMessage("OnTriggerEnter", PlayerReferences.instance.playerPhotonView.GetComponent<Collider>());
+        EngineHost.Step();
+    }
+
+    static void Laps(string crank, int laps, bool right = true)
+    {
+        Collider handle = Find(crank).GetComponent<Collider>();
+        for (int i = 0; i < laps * 4; i++)
+        {
+            Find(crank + "Index" + (right ? i % 4 : 3 - i % 4) * 90).SendMessage("OnTriggerEnter", handle);
+        }
+        EngineHost.Step();
+    }
+
+    /// <summary>Barometer shots, each past the lock of the one before, while the meter runs.</summary>
+    static void Shoot(int shots)
+    {
+        for (int i = 0; i < shots; i++)
+        {
+            EngineHost.Run(1.1f);
+            Use(Find("Barometer").transform);
+        }
+    }
+
+    static int Lamps()
+    {
+        return Enumerable.Range(1, 3).Count(i => GameObject.Find("BarometerLamps").transform.Find("BarometerLamp" + i).gameObject.activeSelf);
+    }
+
+    static string GeneratorClip()
+    {
+        return Find("Generator").GetComponent<AudioSource>().clip?.name;
+    }
+
+    static void SnapRoll()
+    {
+        Find("FilmRollSlot").GetComponent<VR_FilmRollSlotView>().OnObjectSnappedToDropZone(new SnapDropZoneEventArgs { snappedObject = Find("FilmRoll") });
+    }
+
+    static void Play()
+    {
+        Use(Find("ProjectorPlayButton").transform);
+    }
+
+    static bool ProjectorLit()
+    {
+        return Find("FilmProjector").transform.Find("ProjectorLight").gameObject.activeSelf;
+    }
+
+    [Fact]
+    public void Job35PowerTheGeneratorPlayTheFilmAndPlayItsMoves()
+    {
+        EnterGame();
+        StepOnSlab();
+        Use(Find("Barometer").transform);
+        Shoot(3);
+        Assert.Equal(3, Lamps());
+        Laps("GeneratorHandle", 3);
+        // TODO: ToggleGeneratorRPC to the other player.
+
+        SnapRoll();
+        Play();
+        Assert.Equal(0, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
+        Laps("ProjectorHandle", 3);
+        Play();
+        FilmScreenVideoView screen = Find("FilmScreen").GetComponent<FilmScreenVideoView>();
+        EngineHost.Run(1f);
+        Assert.True(screen.videoScreen.enabled && ProjectorLit());
+        Assert.Contains(screen.videoScreen.texture, screen.imageSequence.Skip(20).Take(10));
+        EngineHost.Run(1.5f);
+        Assert.Equal(1, Heard("CHESS_PUZZLE_STOP_FILM_PROJECTOR"));
+        Assert.False(screen.videoScreen.enabled || ProjectorLit());
+
+        PlayLine();
+        Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
+        Assert.False(Find("ChessExitDoor").GetComponent<DoorView>().doorIsLocked);
+        // TODO: OnSolutionCorrectRPC to the other player.
+        Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.CHESS_PUZZLE_ROAM));
+        Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.PERFECT_PLAY_CHESS_PUZZLE));
+    }
+
+    [Fact]
+    public void EachPieceLightsItsMovesOnlyTheSideToMoveSelectsAndACaptureSinks()
+    {
+        EnterGame();
+        StepOnSlab();
+        Use(Tile(84).currentPiece);
+        Assert.Equal("51 62 73 81 82 83", Lit());
+        Use(Tile(77).currentPiece);
+        Assert.Equal("56 58 65", Lit());
+        Use(Tile(85).currentPiece);
+        Assert.Equal("76 86", Lit());
+        Use(Tile(18).currentPiece);
+        Assert.Equal("76 86", Lit());
+        Use(Tile(75).currentPiece);
+        Assert.Equal("55 65", Lit());
+        Use(Tile(55));
+        EngineHost.Run(1f);
+
+        Use(Tile(55).currentPiece);
+        Assert.Equal("", Lit());
+        Use(Tile(18).currentPiece);
+        Assert.Equal("16 17 28 38 48 58 68 78 88", Lit());
+        ChessPiece bishop = Tile(33).currentPiece;
+        Use(bishop);
+        Assert.Equal("11 22 24 42 44 51 x55", Lit());
+        Use(Tile(44));
+        EngineHost.Run(1f);
+        Use(Tile(55).currentPiece);
+        Assert.Equal("x44 45", Lit());
+        Use(Tile(44));
+        EngineHost.Run(1f);
+        Assert.Equal(-1.5f, bishop.transform.position.y, 3);
+        Assert.Equal("ChessPieceP75", Tile(44).currentPiece.name);
+    }
+
+    [Fact]
+    public void ChecksWaitForTheirMoveARightBoardSolvesAWrongOneResetsToWhite()
+    {
+        EnterGame();
+        StepOnSlab();
+        Move(74, 64);
+        Assert.Equal(0, Heard("PUZZLE_EVENT_PLAYER_FAILS"));
+        Move(33, 44);
+        Assert.Equal(1, Heard("PUZZLE_EVENT_PLAYER_FAILS", PuzzleTypes.CHESS));
+        Assert.Equal("ChessPiecep33", Tile(33).currentPiece.name);
+        Assert.Null(Tile(64).currentPiece);
+        Assert.Equal(Tile(74).transform.position.z, Tile(74).currentPiece.transform.position.z);
+
+        Move(75, 55);
+        Move(33, 44);
+        Move(74, 64);
+        Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_FAILS", PuzzleTypes.CHESS));
+        Use(Tile(18).currentPiece);
+        Assert.Equal("", Lit());
+        Use(Tile(75).currentPiece);
+        Assert.Equal("55 65", Lit());
+        Use(Tile(75).currentPiece);
+
+        PlayLine();
+        Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
+        Assert.Equal(1, Heard("PUZZLE_EVENT_PUZZLE_PERFECT_PLAY_STATUS", false));
+        Assert.Equal(0, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.PERFECT_PLAY_CHESS_PUZZLE));
+        EventManager.TriggerEvent("gotGameOverTimerExpired");
+        Assert.Equal(0, Heard("gameGameOver"));
+    }
+
+    [Fact]
+    public void BarometerHitsLightAndMissesUnlightLampsTillAllLitEnableTheCrank()
+    {
+        EnterGame();
+        Use(Find("Barometer").transform);
+        Shoot(2);
+        BarometerSolutionModel solution = Object.FindObjectOfType<BarometerSolutionModel>();
+        solution.pointerRotationMin = 10f;
+        solution.pointerRotationMax = -10f;
+        Shoot(1);
+        Assert.Equal(1, Lamps());
+        solution.pointerRotationMin = -60f;
+        solution.pointerRotationMax = 60f;
+        Shoot(1);
+        Laps("GeneratorHandle", 3);
+        Assert.Equal(0, Heard("CHESS_PUZZLE_GENERATOR_BAROMETER_COMPLETED"));
+        Assert.Null(GeneratorClip());
+        Shoot(1);
+        Assert.Equal(3, Lamps());
+        Assert.Equal(1, Heard("CHESS_PUZZLE_GENERATOR_BAROMETER_COMPLETED"));
+        Laps("GeneratorHandle", 3);
+        Assert.Equal("generatorWarmingUp", GeneratorClip());
+    }
+
+    [Fact]
+    public void CranksCountRightLapsInARowOnlyWhenEnabledOrWithARollPlaced()
+    {
+        EnterGame();
+        Use(Find("Barometer").transform);
+        Shoot(3);
+        Laps("GeneratorHandle", 2);
+        Laps("GeneratorHandle", 1, false);
+        Laps("GeneratorHandle", 2);
+        Assert.Equal("generatorHumming", GeneratorClip());
+        Laps("GeneratorHandle", 1);
+        Assert.Equal("generatorWarmingUp", GeneratorClip());
+
+        Laps("ProjectorHandle", 3);
+        SnapRoll();
+        Play();
+        Assert.Equal(0, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
+        Laps("ProjectorHandle", 3);
+        Play();
+        Assert.Equal(1, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
+    }
+
+    [Fact]
+    public void TheOtherPlayersPowerRunsHereAndTheFilmNeedsPowerARollAndNoFilmRunning()
+    {
+        EnterGame();
+        SnapRoll();
+        Laps("ProjectorHandle", 3);
+        Play();
+        Assert.Equal(0, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
+        OtherPlayerTogglesGenerator(true);
+        Assert.Equal(10f, Find("Snow").GetComponent<WindZone>().windMain);
+        Assert.Equal("generatorWarmingUp", GeneratorClip());
+        EngineHost.Run(3.1f);
+        Assert.Equal("generatorOn", GeneratorClip());
+        Play();
+        Play();
+        Assert.Equal(1, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
+
+        OtherPlayerTogglesGenerator(false);
+        Assert.Equal(1, Heard("CHESS_PUZZLE_STOP_FILM_PROJECTOR"));
+        Assert.False(ProjectorLit());
+        Play();
+        Assert.Equal(1, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
+        Laps("GeneratorHandle", 3);
+        Assert.Equal("generatorWarmingUp", GeneratorClip());
+    }
+
+    [Fact]
+    public void TheSlabStartsTheFreezeWhoseEndBeforeTheSolveEndsTheGame()
+    {
+        EnterGame();
+        StepOnSlab();
+        Assert.Equal(1, Heard("gotStartGameOverTimer", 600f, PuzzleTypes.CHESS));
+        Assert.True(Find("ChessRoomDoor").GetComponent<DoorView>().doorIsLocked);
+        FrostEffect frost = Object.FindObjectOfType<FrostEffect>();
+        Assert.True(frost.effectOn);
+        Assert.Equal(600f, frost.seconds);
+        Assert.Equal("Froze to Death", ((GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID)).GetCauseOfDeath());
+        Find("ChessExitTrigger").SendMessage("OnTriggerEnter", PlayerReferences.instance.playerPhotonView.GetComponent<Collider>());
+        Assert.False(frost.effectOn);
+        EventManager.TriggerEvent("gotGameOverTimerExpired");
+        Assert.Equal(1, Heard("gameGameOver", false));
+    }
+}
