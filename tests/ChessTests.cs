@@ -11,9 +11,21 @@ public class ChessTests : GameTest
 {
     readonly List<object[]> heard = new List<object[]>();
 
+    /// <summary>The master of a room with the other player in, at the chess checkpoint: the game
+    /// scene loads, the other player says it is ready, this player spawns.</summary>
     void EnterGame()
     {
-        // TODO: the game scene with both players, as the game scene's tests enter it.
+        GameScenes.Start();
+        EngineHost.Run(3f);
+        PhotonNetwork.CreateRoom("Chess", new RoomOptions { MaxPlayers = 2 }, null);
+        EngineHost.Step(2);
+        PhotonHost.JoinRoom();
+        ((PlayerInfoModel)ModelManager.instance.GetModel(PlayerInfoModel.ID)).SetUserRole((int)SpawnPointView.PLAYER_ROLE.ROLE_ONE);
+        ((GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID)).SetlastReachedCheckpoint((int)SpawnPointView.CHECKPOINTS.TWO);
+        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Step(2);
+        PhotonHost.SendRpc(Object.FindObjectOfType<GameSceneController>().photonView.viewID, "SendReadyStatusToMaster");
+        EngineHost.Run(1f);
         foreach (string name in new[] { "PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", "PUZZLE_EVENT_PLAYER_FAILS", "ACHIEVEMENT_UNLOCKED", "PUZZLE_EVENT_PUZZLE_PERFECT_PLAY_STATUS", "CHESS_PUZZLE_GENERATOR_BAROMETER_COMPLETED", "CHESS_PUZZLE_PLAY_FILM_PROJECTOR", "CHESS_PUZZLE_STOP_FILM_PROJECTOR", "gotStartGameOverTimer", "gameGameOver" })
         {
             EventManager.StartListening(name, args => heard.Add(new object[] { name }.Concat(args ?? new object[0]).ToArray()));
