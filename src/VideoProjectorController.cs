@@ -22,6 +22,15 @@ public class VideoProjectorController : MonoBehaviour
         EventManager.StartListening(ChessPuzzleEventTypes.STOP_FILM_PROJECTOR, VideoStoppedPlaying);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.StopListening(ChessPuzzleEventTypes.FILM_ROLL_PLACED, FilmRollPlaced);
+        EventManager.StopListening(ChessPuzzleEventTypes.GENERATOR_TURNED_ON, GeneratorOn);
+        EventManager.StopListening(ChessPuzzleEventTypes.GENERATOR_TURNED_OFF, GeneratorOff);
+        EventManager.StopListening(ChessPuzzleEventTypes.PLAY_FILM_PRESSED, PlayButtonPressed);
+        EventManager.StopListening(ChessPuzzleEventTypes.STOP_FILM_PROJECTOR, VideoStoppedPlaying);
+    }
+
     private void PlayButtonPressed(object[] arg0)
     {
         // All three conditions must hold; this prevents starting the film twice.

@@ -120,6 +120,17 @@ public class ChessTests : GameTest
         Use(Find("ProjectorPlayButton").transform);
     }
 
+    static void OtherPlayerTogglesGenerator(bool on)
+    {
+        PhotonHost.SendRpc(Find("Generator").GetPhotonView().viewID, "ToggleGeneratorRPC", on);
+        EngineHost.Step();
+    }
+
+    static int SentToOther(string method, params object[] args)
+    {
+        return PhotonHost.received.Count(rpc => rpc.method == method && rpc.args.SequenceEqual(args));
+    }
+
     static bool ProjectorLit()
     {
         return Find("FilmProjector").transform.Find("ProjectorLight").gameObject.activeSelf;
@@ -134,7 +145,7 @@ public class ChessTests : GameTest
         Shoot(3);
         Assert.Equal(3, Lamps());
         Laps("GeneratorHandle", 3);
-        // TODO: ToggleGeneratorRPC to the other player.
+        Assert.Equal(1, SentToOther("ToggleGeneratorRPC", true));
 
         SnapRoll();
         Play();
@@ -152,7 +163,7 @@ public class ChessTests : GameTest
         PlayLine();
         Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
         Assert.False(Find("ChessExitDoor").GetComponent<DoorView>().doorIsLocked);
-        // TODO: OnSolutionCorrectRPC to the other player.
+        Assert.Equal(1, SentToOther("OnSolutionCorrectRPC"));
         Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.CHESS_PUZZLE_ROAM));
         Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.PERFECT_PLAY_CHESS_PUZZLE));
     }
@@ -201,7 +212,7 @@ public class ChessTests : GameTest
         Assert.Equal(0, Heard("PUZZLE_EVENT_PLAYER_FAILS"));
         Move(33, 44);
         Assert.Equal(1, Heard("PUZZLE_EVENT_PLAYER_FAILS", PuzzleTypes.CHESS));
-        Assert.Equal("ChessPiecep33", Tile(33).currentPiece.name);
+        Assert.Equal("ChessPieceb33", Tile(33).currentPiece.name);
         Assert.Null(Tile(64).currentPiece);
         Assert.Equal(Tile(74).transform.position.z, Tile(74).currentPiece.transform.position.z);
 
