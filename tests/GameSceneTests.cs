@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
+using VRTK;
+using Xunit;
+
+/// <summary>
+/// Jobs 23-30 and the in-game menu, on the GAME_SCENE builder: the lobby's hand-on (a room with the
+/// partner, role and checkpoint), then the partner's part played through the Photon host side.
+/// </summary>
+public class GameSceneTests : GameTest, IDisposable
+{
+    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
+
+    void IDisposable.Dispose()
+    {
+        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
+        Dispose();
+    }
+
+    List<object[]> Hear(string eventName)
+    {
+        List<object[]> heard = new List<object[]>();
+        Action<object[]> listener = args => heard.Add(args);
+        EventManager.StartListening(eventName, listener);
+        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
+        return heard;
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static GameObject Named(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    static T Model<T>(string id) where T : SaveModel
+    {
+        return (T)ModelManager.instance.GetModel(id);
+    }
+
+    /// <summary>Boot, a room shared with the partner (made here when master), the lobby's role and
+    /// checkpoint, then GAME_SCENE.</summary>
+    static void StartGame(int checkpoint, int role = 0, bool master = true)
+    {
+        GameScenes.Start();
+        EngineHost.Run(3f);
+        Partner.Enter(master);
+        Model<PlayerInfoModel>(PlayerInfoModel.ID).SetUserRole(role);
+        Model<GameOverModel>(GameOverModel.ID).SetlastReachedCheckpoint(checkpoint);
+        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Step(2);
+    }
+
+    /// <summary>The partner's ready ping: both ready, the local VrPlayer spawned.</summary>
+    static GameObject Ready()
+    {
+        Partner.Rpc(Find<GameSceneController>(), "SendReadyStatusToMaster");
+        EngineHost.Step(3);
+        return PlayerReferences.instance.playerPhotonView.gameObject;
+    }
+
+    static int Sounds(AudioClip clip)
+    {
+        return UnityEngine.Object.FindObjectsOfType<AudioSource>().Count(source => source.clip == clip);
+    }
+
+    [Fact]
+    public void Job23_ThePartnersReadySpawnsAtTheRolesPointOfTheCheckpointAndOpensItsDoors()
+    {
+        StartGame(2, 1);
+        SpawnController spawn = Find<SpawnController>();
+        DoorView chessDoor = Named("ChessDoor").GetComponent<DoorView>();
+        spawn.checkpointModel[1].doorsToOpen = new[] { null, chessDoor };
+
+        GameObject player = Ready();
+
+        Vector3 point = spawn.spawnPoints[1].spawnPoints[1].transform.position;
+        Assert.Equal(point, player.transform.position);
+        Assert.Equal(point, Named("VrPlayerTeleportable").transform.position);
+        Assert.Equal(new[] { "Open" }, EngineHost.Triggers(chessDoor.GetComponent<Animator>()));
+        Assert.Contains("[PlayerSpawningController]: Invalid DoorView", EngineHost.log);
+        Assert.Null(Named("VRWaitingRoom"));
+    }
+
+    [Fact]
+    public void Job24_TheIntroVideoPlaysAndTwoSkipVotesStartTheGame()
+    {
+        StartGame(1);
+        List<object[]> started = Hear(GameEventTypes.GAME_STARTED);
+        Ready();
+        IntroVideoController intro = Find<IntroVideoController>();
+        Assert.True(intro.videoPlayer.isPlaying);
+        Assert.False(intro.skipButton.activeSelf);
+
+        EngineHost.Run(3f);
+        Assert.Equal(intro.skipButton, Find<EventSystem>().currentSelectedGameObject);
+        Button skip = intro.skipButton.GetComponent<Button>();
+        skip.onClick.Invoke();
+        skip.onClick.Invoke();
+        Assert.Equal("SKIP 1/2", intro.skipButton.GetComponentInChildren<Text>().text);
+        Assert.Empty(started);
+
+        Partner.Rpc(intro, "RequestForSkip");
+        EngineHost.Step();
+        Assert.Single(started);
+        Assert.Null(Named("VRWaitingRoom"));
+        Assert.False(intro.videoPlayer.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Job25_VrUseOpensDoorsUsesTrapDoorsAndTorchesAndTheHeadsRayShowsTheCrosshair()
+    {
+        StartGame(2);
+        GameObject player = Ready();
+        player.transform.position = Vector3.zero;
+        EngineHost.Run(0.2f);
+        CrosshairManager crosshair = Find<CrosshairManager>();
+        Assert.True(crosshair.crossHair.enabled);
+        Assert.Equal(crosshair.crosshairSprites.Last(), crosshair.crossHair.sprite);
+
+        DoorView door = Named("StartDoor").GetComponent<DoorView>();
+        door.GetComponent<VR_DoorView>().StartUsing();
+        EngineHost.Step();
+        Assert.Equal(new[] { "Open" }, EngineHost.Triggers(door.GetComponent<Animator>()));
+        Assert.Equal("Close", door.GetUseIndicator());
+        Assert.Contains(Partner.Sent("ToggleDoorRPC"), args => (int)args[0] == door.photonView.viewID && (bool)args[1]);
+
+        Named("TrapDoor").GetComponent<VR_TrapDoorView>().StartUsing();
+        Assert.Equal(new Vector3(-6f, -6f, 2f), player.transform.position);
+
+        InteractableTorches torch = Named("Torch").GetComponent<InteractableTorches>();
+        torch.GetComponent<VR_InteractableTorch>().StartUsing();
+        Assert.True(torch.torchLight.activeSelf && torch.particles.activeSelf);
+        torch.GetComponent<VR_InteractableTorch>().StartUsing();
+        Assert.False(torch.torchLight.activeSelf);
+
+        GameObject barred = Named("BarredDoor");
+        barred.GetComponent<VR_DoorView>().StartUsing();
+        Assert.Equal(new[] { "Close" }, EngineHost.Triggers(barred.GetComponent<Animator>()).Concat(EngineHost.Triggers(barred.GetComponent<DoorView>().bars.GetComponent<Animator>())));
+        Assert.Equal(1, Sounds(SoundEffectTypes.instance.DOOR_LOCKED));
+    }
+
+    [Fact]
+    public void Job26_GrabbingAWalkieFillsTheLeftHandAndSnappingASlabFillsTheSlot()
+    {
+        StartGame(2);
+        GameObject player = Ready();
+        SpawnController spawn = Find<SpawnController>();
+        WalkieTalkie walkie = spawn.walkieTalkies[0];
+        walkie.GetComponent<VR_WalkieTalkie>().Grabbed();
+        PlayerLeftHand hand = player.GetComponentInChildren<PlayerLeftHand>();
+        Assert.Same(walkie, hand.GetPickup());
+        Assert.Contains(Partner.Sent("OnInteractionRPC"), args => (int)args[0] == player.GetComponent<PhotonView>().viewID);
+
+        spawn.walkieTalkies[1].GetComponent<VR_WalkieTalkie>().Grabbed();
+        Assert.Same(walkie, hand.GetPickup());
+        Assert.Contains("You already have a walkie talkie in your left hand", EngineHost.log);
+
+        List<object[]> placed = Hear(HieroglyphEventTypes.HIEROGLYPH_SLAB_PLACED_IN_SLOT);
+        List<object[]> removed = Hear("HIEROGLYPH_PUZZLE_HIEROGLYPH_SLAB_REMOVED_FROM_SLOT");
+        GameObject slab = Named("HieroglyphSlab");
+        VR_HieroglyphSlabSlotView slot = Named("HieroglyphSlot").GetComponent<VR_HieroglyphSlabSlotView>();
+        slot.OnObjectSnappedToDropZone(new SnapDropZoneEventArgs { snappedObject = slab });
+        HieroglyphSlabModel model = slab.GetComponent<HieroglyphSlabModel>();
+        Assert.Same(model, placed.Single()[0]);
+        Assert.Equal(HieroglyphSlabSlotView.Slot.ONE, model.placedInSlot);
+        slot.OnObjectUnsnappedFromDropZone(new SnapDropZoneEventArgs { snappedObject = slab });
+        Assert.Same(model, removed.Single()[0]);
+        Assert.Equal(HieroglyphSlabSlotView.Slot.EMPTY, model.placedInSlot);
+    }
+
+    [Fact]
+    public void Job27_ReachingACheckpointSavesItAndShowsANoticeForItsLifetime()
+    {
+        StartGame(1);
+        GameObject player = Ready();
+        SpawnPointView point = Find<SpawnController>().spawnPoints[1].spawnPoints[0];
+        System.IO.File.Delete(SavePath(GameOverModel.ID));
+        point.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+        EngineHost.Step();
+        Assert.Equal(2, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
+        Assert.Equal(2, Model<ProgressionModel>(ProgressionModel.ID).GetCheckpoint());
+        Assert.True(System.IO.File.Exists(SavePath(GameOverModel.ID)));
+        Transform panel = Find<IngameNotificationController>().panel;
+        Text notice = panel.GetComponentInChildren<Text>();
+        Assert.Equal("Checkpoint Reached", notice.text);
+
+        point.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+        EngineHost.Run(3.9f);
+        Assert.Equal(1f, notice.color.a);
+        EngineHost.Run(1f);
+        Assert.InRange(notice.color.a, 0.2f, 0.3f);
+        Assert.Single(panel.Cast<Transform>());
+        EngineHost.Run(0.2f);
+        Assert.Empty(panel.Cast<Transform>());
+    }
+
+    [Fact]
+    public void Job28_ThePartnerLeavingShowsANoticeAndReturnsToTheMenu()
+    {
+        StartGame(2);
+        Ready();
+        Partner.Leave();
+        EngineHost.Step(2);
+        Assert.Equal("Your partner left, returning to menu", Find<IngameNotificationController>().panel.GetComponentInChildren<Text>().text);
+        EngineHost.Run(3f);
+        Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
+        Assert.False(PhotonNetwork.inRoom);
+    }
+
+    [Fact]
+    public void Job29_MeshAreasStreamAndTheAmbientRespondsToTheLocalPlayer()
+    {
+        StartGame(2);
+        GameObject player = Ready();
+        Collider body = player.GetComponent<Collider>();
+        DynamicMeshController meshes = Find<DynamicMeshController>();
+        GameObject water = meshes.meshAreas.First(m => m.area == DynamicMeshArea.WATER).meshes[0];
+        GameObject chess = meshes.meshAreas.First(m => m.area == DynamicMeshArea.CHESS).meshes[0];
+        GameObject trigger = Named("WaterMeshTrigger");
+
+        trigger.SendMessage("OnTriggerEnter", Partner.Instantiate("VrPlayer").GetComponent<Collider>());
+        EngineHost.Run(1f);
+        Assert.False(water.activeSelf);
+        trigger.SendMessage("OnTriggerEnter", body);
+        EngineHost.Run(0.15f);
+        Assert.True(water.activeSelf);
+        Assert.False(water.transform.Find("WATERProps").gameObject.activeSelf);
+        EngineHost.Run(1f);
+        Assert.True(water.transform.Find("WATERProps").gameObject.activeSelf);
+        Assert.False(chess.activeSelf);
+
+        Named("SunTrigger").SendMessage("OnTriggerEnter", body);
+        Assert.True(Find<DirectionalLightController>().dirLight.activeSelf);
+        WalkingZombieController figure = Find<WalkingZombieController>();
+        figure.SendMessage("OnTriggerEnter", body);
+        Assert.True(figure.playerModel.activeSelf);
+        Assert.Equal(1, figure.playerAnimator.GetInteger("state"));
+        EngineHost.Run(2.5f);
+        Assert.False(figure.playerModel.activeSelf);
+        Assert.Equal(figure.destination.position, figure.playerModel.transform.position);
+        Assert.Equal(Named("LiftTop").transform.position, Named("Lift").transform.position);
+
+        VideoFromImageSequenceController frames = Find<VideoFromImageSequenceController>();
+        Texture shown = frames.display.texture;
+        EngineHost.Run(0.6f);
+        Assert.NotSame(shown, frames.display.texture);
+
+        SnowParticleController snow = Find<SnowParticleController>();
+        EventManager.TriggerEvent("CHESS_PUZZLE_TOGGLE_SNOW_PARTICLES", false, PhotonNetwork.player.ID);
+        Assert.False(snow.GetComponent<ParticleSystem>().emission.enabled);
+
+        PlayerFootsteps steps = player.GetComponent<PlayerFootsteps>();
+        EngineHost.ControllerHit(player.GetComponent<CharacterController>(), trigger, new Vector3(0f, 0f, 6f));
+        Assert.Contains(player.GetComponent<AudioSource>().clip, steps.stone);
+        Assert.True(player.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void Job30_SinglePlayerUtilSpawnsThePlayerAloneInAHiddenRoom()
+    {
+        GameScenes.Start();
+        List<object[]> solutions = Hear(GameEventTypes.CALCULATE_PUZZLE_SOLUTION);
+        List<object[]> started = Hear(GameEventTypes.GAME_STARTED);
+        EngineHost.SetScene((int)LoadingController.Scenes.GAME_SCENE, GameScenes.BuildSinglePlayerScene);
+        SceneManager.LoadScene((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Run(1f);
+
+        Assert.Null(Named("Main Camera"));
+        Assert.False(Find<SpawnController>().enabled);
+        Assert.True(PhotonNetwork.inRoom);
+        Assert.False(PhotonNetwork.room.visible);
+        GameObject player = PlayerReferences.instance.playerPhotonView.gameObject;
+        Assert.Equal("[VRTK][AUTOGEN][BodyColliderContainer]", player.transform.parent.name);
+        Assert.Equal(new Vector3(0f, 0f, 40f), Named("VrPlayerTeleportable").transform.position);
+        Assert.Equal(new Vector3(0f, 0f, 40f), player.transform.position);
+        Assert.Equal(Enum.GetValues(typeof(PuzzleTypes)).Cast<object>(), solutions.Select(args => args[0]));
+        Assert.Single(started);
+    }
+
+    [Fact]
+    public void Job8_ButtonTwoOpensTheInGameMenuWhichReturnsToTheGameOrExits()
+    {
+        StartGame(2);
+        GameObject player = Ready();
+        GameObject canvas = player.GetComponent<PlayerController>().VRMenuCanvas;
+        GameObject selector = canvas.GetComponent<InGameOptionsController>().optionsMenuSelector;
+        Named("LeftController").GetComponent<VRTK_ControllerEvents>().OnButtonTwoPressed(new ControllerInteractionEventArgs());
+        Assert.True(canvas.activeSelf && selector.activeSelf);
+        Button exitMenu = canvas.GetComponent<OptionController>().exitMenuButton.GetComponent<Button>();
+        Assert.Equal("Return to Game", exitMenu.GetComponentInChildren<Text>().text);
+        exitMenu.onClick.Invoke();
+        Assert.False(canvas.activeSelf || selector.activeSelf);
+
+        Named("LeftController").GetComponent<VRTK_ControllerEvents>().OnButtonTwoPressed(new ControllerInteractionEventArgs());
+        canvas.GetComponent<OptionController>().leaveGameButton.GetComponent<Button>().onClick.Invoke();
+        Named("ExitGameButton").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Step(2);
+        Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
+        Assert.False(PhotonNetwork.inRoom);
+    }
+}
