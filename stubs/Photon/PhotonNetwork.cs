@@ -1,6 +1,7 @@
 // Stand-in for PUN 1.x (PhotonNetwork) and Photon's cloud, which can't be had here: one in-process
-// server for the one local client. Connecting, the master server and the lobby answer on the next
-// frames, one step a frame, through the callbacks PUN sends by name to every script.
+// server for the one local client. The server's answers and what the other player sends are queued
+// and delivered at the start of the next frame (all that was queued before it), through the
+// callbacks PUN sends by name to every script; connecting and the lobby take one step a frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,14 +13,27 @@ public enum DisconnectCause
     DisconnectByServerTimeout
 }
 
-public static class PhotonNetwork
+/// <summary>Where the client stands; only shown (ToString) by the game.</summary>
+public enum ClientState
+{
+    Disconnected,
+    ConnectingToMasterserver,
+    Authenticating,
+    ConnectedToMaster,
+    JoinedLobby,
+    Joining,
+    Joined,
+    Leaving
+}
+
+public static partial class PhotonNetwork
 {
     /// <summary>When true, the lobby is joined on connecting and OnConnectedToMaster is not sent.</summary>
     public static bool autoJoinLobby = true;
 
-    static bool isConnected;
-    static bool inLobby;
-    static bool connecting;
+    static ClientState state;
+    static bool loadingLevel;
+    static int lastSerializeTick;
     static readonly Queue<Action> incoming = new Queue<Action>();
 
     static PhotonNetwork()
@@ -28,55 +42,73 @@ public static class PhotonNetwork
         EngineHost.resetting += () =>
         {
             autoJoinLobby = true;
-            isConnected = false;
-            inLobby = false;
-            connecting = false;
+            state = ClientState.Disconnected;
+            loadingLevel = false;
+            lastSerializeTick = 0;
             incoming.Clear();
+            ResetRooms();
         };
     }
 
     public static bool connected
     {
-        get { return isConnected; }
+        get { return state != ClientState.Disconnected && state != ClientState.ConnectingToMasterserver; }
+    }
+
+    /// <summary>Connected, and no connection, lobby or room operation under way.</summary>
+    public static bool connectedAndReady
+    {
+        get { return state == ClientState.ConnectedToMaster || state == ClientState.JoinedLobby || state == ClientState.Joined; }
+    }
+
+    public static ClientState connectionStateDetailed
+    {
+        get { return state; }
     }
 
     public static bool insideLobby
     {
-        get { return inLobby; }
+        get { return state == ClientState.JoinedLobby; }
     }
 
     /// <summary>Connects to the in-process server: OnConnectedToPhoton, then the lobby (or
     /// OnConnectedToMaster without autoJoinLobby) on the next frames.</summary>
     public static bool ConnectUsingSettings(string gameVersion)
     {
-        if (isConnected || connecting)
+        if (state != ClientState.Disconnected)
         {
             return false;
         }
-        connecting = true;
+        state = ClientState.ConnectingToMasterserver;
         incoming.Enqueue(() =>
         {
-            connecting = false;
-            isConnected = true;
+            state = ClientState.Authenticating;
             EngineHost.Broadcast("OnConnectedToPhoton");
-        });
-        incoming.Enqueue(() =>
-        {
-            if (autoJoinLobby)
-            {
-                JoinedLobby();
-            }
-            else
-            {
-                EngineHost.Broadcast("OnConnectedToMaster");
-            }
+            incoming.Enqueue(ReachedMaster);
         });
         return true;
     }
 
+    static void ReachedMaster()
+    {
+        if (!connected)
+        {
+            return;
+        }
+        state = ClientState.ConnectedToMaster;
+        if (autoJoinLobby)
+        {
+            JoinedLobby();
+        }
+        else
+        {
+            EngineHost.Broadcast("OnConnectedToMaster");
+        }
+    }
+
     public static bool JoinLobby()
     {
-        if (!isConnected || inLobby)
+        if (state != ClientState.ConnectedToMaster)
         {
             return false;
         }
@@ -86,42 +118,53 @@ public static class PhotonNetwork
 
     static void JoinedLobby()
     {
-        if (isConnected)
+        if (state == ClientState.ConnectedToMaster)
         {
-            inLobby = true;
+            state = ClientState.JoinedLobby;
             EngineHost.Broadcast("OnJoinedLobby");
         }
     }
 
-    /// <summary>No room can be joined on this part of the stand-in, so there is none to leave.</summary>
-    public static bool LeaveRoom()
-    {
-        return false;
-    }
-
+    /// <summary>Leaving a room also ends its part there: OnLeftRoom, then OnDisconnectedFromPhoton.</summary>
     public static void Disconnect()
     {
         incoming.Enqueue(() =>
         {
-            if (isConnected)
+            if (state == ClientState.Disconnected)
             {
-                isConnected = false;
-                inLobby = false;
-                EngineHost.Broadcast("OnDisconnectedFromPhoton");
+                return;
             }
+            bool wasInRoom = current != null;
+            LeftRoom();
+            state = ClientState.Disconnected;
+            if (wasInRoom)
+            {
+                EngineHost.Broadcast("OnLeftRoom");
+            }
+            EngineHost.Broadcast("OnDisconnectedFromPhoton");
         });
     }
 
+    /// <summary>Loads the scene; what comes from the network waits until it has loaded, as PUN
+    /// pauses its message queue.</summary>
     public static void LoadLevel(int levelNumber)
     {
+        loadingLevel = true;
         SceneManager.LoadScene(levelNumber);
     }
 
     static void Dispatch()
     {
-        if (incoming.Count > 0)
+        loadingLevel = false;
+        for (int count = incoming.Count; count > 0 && incoming.Count > 0 && !loadingLevel; count--)
         {
             incoming.Dequeue()();
+        }
+        int tick = (int)Math.Floor(EngineHost.now * 10 + 1e-6);
+        if (tick != lastSerializeTick)
+        {
+            lastSerializeTick = tick;
+            PhotonView.SerializeAll();
         }
     }
 }
