@@ -53,17 +53,38 @@ public class GameSceneTests : GameTest, IDisposable
     {
         GameScenes.Start();
         EngineHost.Run(3f);
-        Partner.Enter(master);
+        if (master)
+        {
+            PhotonNetwork.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 }, null);
+            EngineHost.Step(3);
+            PhotonHost.JoinRoom();
+        }
+        else
+        {
+            PhotonHost.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 });
+            PhotonNetwork.JoinRoom("Game");
+        }
+        EngineHost.Step(3);
         Model<PlayerInfoModel>(PlayerInfoModel.ID).SetUserRole(role);
         Model<GameOverModel>(GameOverModel.ID).SetlastReachedCheckpoint(checkpoint);
         PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
         EngineHost.Step(2);
     }
 
+    static void PartnerSends(Component target, string method, params object[] args)
+    {
+        PhotonHost.SendRpc(target.GetComponent<PhotonView>().viewID, method, args);
+    }
+
+    static IEnumerable<object[]> Sent(string method)
+    {
+        return PhotonHost.received.Where(call => call.method == method).Select(call => call.args);
+    }
+
     /// <summary>The partner's ready ping: both ready, the local VrPlayer spawned.</summary>
     static GameObject Ready()
     {
-        Partner.Rpc(Find<GameSceneController>(), "SendReadyStatusToMaster");
+        PartnerSends(Find<GameSceneController>(), "SendReadyStatusToMaster");
         EngineHost.Step(3);
         return PlayerReferences.instance.playerPhotonView.gameObject;
     }
@@ -109,7 +130,7 @@ public class GameSceneTests : GameTest, IDisposable
         Assert.Equal("SKIP 1/2", intro.skipButton.GetComponentInChildren<Text>().text);
         Assert.Empty(started);
 
-        Partner.Rpc(intro, "RequestForSkip");
+        PartnerSends(intro, "RequestForSkip");
         EngineHost.Step();
         Assert.Single(started);
         Assert.Null(Named("VRWaitingRoom"));
@@ -132,7 +153,7 @@ public class GameSceneTests : GameTest, IDisposable
         EngineHost.Step();
         Assert.Equal(new[] { "Open" }, EngineHost.Triggers(door.GetComponent<Animator>()));
         Assert.Equal("Close", door.GetUseIndicator());
-        Assert.Contains(Partner.Sent("ToggleDoorRPC"), args => (int)args[0] == door.photonView.viewID && (bool)args[1]);
+        Assert.Contains(Sent("ToggleDoorRPC"), args => (int)args[0] == door.photonView.viewID && (bool)args[1]);
 
         Named("TrapDoor").GetComponent<VR_TrapDoorView>().StartUsing();
         Assert.Equal(new Vector3(-6f, -6f, 2f), player.transform.position);
@@ -159,7 +180,7 @@ public class GameSceneTests : GameTest, IDisposable
         walkie.GetComponent<VR_WalkieTalkie>().Grabbed();
         PlayerLeftHand hand = player.GetComponentInChildren<PlayerLeftHand>();
         Assert.Same(walkie, hand.GetPickup());
-        Assert.Contains(Partner.Sent("OnInteractionRPC"), args => (int)args[0] == player.GetComponent<PhotonView>().viewID);
+        Assert.Contains(Sent("OnInteractionRPC"), args => (int)args[0] == player.GetComponent<PhotonView>().viewID);
 
         spawn.walkieTalkies[1].GetComponent<VR_WalkieTalkie>().Grabbed();
         Assert.Same(walkie, hand.GetPickup());
@@ -209,7 +230,7 @@ public class GameSceneTests : GameTest, IDisposable
     {
         StartGame(2);
         Ready();
-        Partner.Leave();
+        PhotonHost.LeaveRoom();
         EngineHost.Step(2);
         Assert.Equal("Your partner left, returning to menu", Find<IngameNotificationController>().panel.GetComponentInChildren<Text>().text);
         EngineHost.Run(3f);
@@ -228,7 +249,7 @@ public class GameSceneTests : GameTest, IDisposable
         GameObject chess = meshes.meshAreas.First(m => m.area == DynamicMeshArea.CHESS).meshes[0];
         GameObject trigger = Named("WaterMeshTrigger");
 
-        trigger.SendMessage("OnTriggerEnter", Partner.Instantiate("VrPlayer").GetComponent<Collider>());
+        trigger.SendMessage("OnTriggerEnter", PhotonHost.Instantiate("VrPlayer", new Vector3(0f, 0f, 20f), Quaternion.identity).GetComponent<Collider>());
         EngineHost.Run(1f);
         Assert.False(water.activeSelf);
         trigger.SendMessage("OnTriggerEnter", body);
