@@ -7,9 +7,19 @@ using Xunit;
 
 /// <summary>The chess room of GAME_SCENE, both players in the room, this one ROLE_ONE. The board's
 /// line: white pawn 75-55, black bishop 33-44, the pawn takes on 44.</summary>
-public class ChessTests : GameTest
+public class ChessTests : GameTest, System.IDisposable
 {
     readonly List<object[]> heard = new List<object[]>();
+    readonly Dictionary<string, System.Action<object[]>> listeners = new Dictionary<string, System.Action<object[]>>();
+
+    void System.IDisposable.Dispose()
+    {
+        foreach (KeyValuePair<string, System.Action<object[]>> listener in listeners)
+        {
+            EventManager.StopListening(listener.Key, listener.Value);
+        }
+        Dispose();
+    }
 
     /// <summary>The master of a room with the other player in, at the chess checkpoint: the game
     /// scene loads, the other player says it is ready, this player spawns.</summary>
@@ -28,7 +38,8 @@ public class ChessTests : GameTest
         EngineHost.Run(1f);
         foreach (string name in new[] { "PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", "PUZZLE_EVENT_PLAYER_FAILS", "ACHIEVEMENT_UNLOCKED", "PUZZLE_EVENT_PUZZLE_PERFECT_PLAY_STATUS", "CHESS_PUZZLE_GENERATOR_BAROMETER_COMPLETED", "CHESS_PUZZLE_PLAY_FILM_PROJECTOR", "CHESS_PUZZLE_STOP_FILM_PROJECTOR", "gotStartGameOverTimer", "gameGameOver" })
         {
-            EventManager.StartListening(name, args => heard.Add(new object[] { name }.Concat(args ?? new object[0]).ToArray()));
+            listeners[name] = args => heard.Add(new object[] { name }.Concat(args ?? new object[0]).ToArray());
+            EventManager.StartListening(name, listeners[name]);
         }
     }
 
@@ -102,7 +113,7 @@ public class ChessTests : GameTest
 
     static int Lamps()
     {
-        return Enumerable.Range(1, 3).Count(i => GameObject.Find("BarometerLamps").transform.Find("BarometerLamp" + i).gameObject.activeSelf);
+        return Enumerable.Range(1, 3).Count(i => Find("BarometerLamps").transform.Find("BarometerLamp" + i).gameObject.activeSelf);
     }
 
     static string GeneratorClip()
