@@ -311,6 +311,7 @@ public class ChessTests : GameTest, System.IDisposable
         OtherPlayerTogglesGenerator(false);
         Assert.Equal(1, Heard("CHESS_PUZZLE_STOP_FILM_PROJECTOR"));
         Assert.False(ProjectorLit());
+        Assert.Equal("generatorHumming", GeneratorClip());
         Play();
         Assert.Equal(1, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
         Laps("GeneratorHandle", 3);
