@@ -329,4 +329,128 @@ public class GameSceneTests : GameTest, IDisposable
         Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
         Assert.False(PhotonNetwork.inRoom);
     }
+
+    [Fact]
+    public void Rules_ReadyPingsRepeatTillAnsweredAndAllPlayersReadyComesOnce()
+    {
+        StartGame(1);
+        List<object[]> ready = Hear(GameEventTypes.ALL_PLAYERS_READY);
+        EngineHost.Run(2.5f);
+        Assert.Equal(3, Sent("SendReadyStatusToClient").Count());
+        PartnerSends(Find<GameSceneController>(), "ClientReceivedReadyMessage");
+        EngineHost.Run(2f);
+        Assert.Equal(3, Sent("SendReadyStatusToClient").Count());
+        Ready();
+        PartnerSends(Find<GameSceneController>(), "SendReadyStatusToMaster");
+        EngineHost.Run(1f);
+        Assert.Single(ready);
+    }
+
+    [Fact]
+    public void Rules_ANonMasterFromACheckpointSkipsTheVideoButNeitherComputesSolutionsNorOpensDoors()
+    {
+        StartGame(2, 0, false);
+        List<object[]> solutions = Hear(GameEventTypes.CALCULATE_PUZZLE_SOLUTION);
+        List<object[]> started = Hear(GameEventTypes.GAME_STARTED);
+        EngineHost.Step();
+        Assert.NotEmpty(Sent("SendReadyStatusToMaster"));
+        PartnerSends(Find<GameSceneController>(), "SendReadyStatusToClient");
+        EngineHost.Step(3);
+        Assert.Empty(solutions);
+        Assert.Empty(EngineHost.Triggers(Named("ChessDoor").GetComponent<Animator>()));
+        Assert.False(Find<IntroVideoController>().videoPlayer.isPlaying);
+        Assert.Single(started);
+        Assert.NotNull(PlayerReferences.instance.playerPhotonView);
+    }
+
+    [Fact]
+    public void Rules_TheHeadsRayPointsOnceAtATargetWithinItsDistanceAndLeavesIt()
+    {
+        StartGame(2);
+        GameObject player = Ready();
+        List<object[]> pointed = Hear(InteractionEventTypes.SNAP_ITEM_TO_POSITION);
+        List<object[]> left = Hear(InteractionEventTypes.SNAP_ITEM_CANCELLED);
+        player.transform.position = new Vector3(-2f, 0f, -1f);
+        EngineHost.Run(0.2f);
+        Assert.Empty(pointed);
+        player.transform.position = new Vector3(-2f, 0f, 0f);
+        EngineHost.Run(0.2f);
+        Assert.Single(pointed);
+        Assert.Empty(left);
+        player.transform.position = new Vector3(10f, 0f, 0f);
+        EngineHost.Run(0.2f);
+        Assert.Single(left);
+    }
+
+    [Fact]
+    public void Rules_DoorsActOnTheirOwnViewIdLockUnlockAndUseTakesOwnership()
+    {
+        StartGame(2);
+        Ready();
+        DoorView door = Named("StartDoor").GetComponent<DoorView>();
+        Animator animator = door.GetComponent<Animator>();
+        int id = door.photonView.viewID;
+        EventManager.TriggerEvent(InteractionEventTypes.DOOR_LOCK, id);
+        Assert.True(door.doorIsLocked);
+        Assert.False(Named("ChessDoor").GetComponent<DoorView>().doorIsLocked);
+        door.GetComponent<VR_DoorView>().StartUsing();
+        Assert.Empty(EngineHost.Triggers(animator));
+        Assert.Equal(PhotonNetwork.player.ID, door.photonView.ownerId);
+
+        EventManager.TriggerEvent(InteractionEventTypes.DOOR_UNLOCK, id);
+        door.GetComponent<VR_DoorView>().StartUsing();
+        door.GetComponent<VR_DoorView>().StartUsing();
+        PartnerSends(door, "ToggleDoorRPC", id + 1, true);
+        EngineHost.Step();
+        Assert.Equal(new[] { "Open", "Close" }, EngineHost.Triggers(animator));
+        Assert.Equal("Open", door.GetUseIndicator());
+    }
+
+    [Fact]
+    public void Rules_WaterAndFrostEffectsActForTheLocalPlayersIdAndDrownAfterTheirTime()
+    {
+        StartGame(2);
+        Ready();
+        CameraEffectsController effects = Find<CameraEffectsController>();
+        List<object[]> drowned = Hear("WaterPuzzlePLAYER_DROWNED");
+        int me = PhotonNetwork.player.ID;
+        EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_FROST_EFFECT, me + 1, 2f);
+        EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_WATER_EFFECT, me + 1, 2f);
+        Assert.False(effects.GetComponent<FrostEffect>().effectOn);
+        Assert.Equal(0f, effects.GetComponent<VignetteAndChromaticAberration>().blur);
+        EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_FROST_EFFECT, me, 2f);
+        Assert.True(effects.GetComponent<FrostEffect>().effectOn);
+        EventManager.TriggerEvent(PlayerEventTypes.REMOVE_CAMERA_FROST_EFFECT, me);
+        Assert.False(effects.GetComponent<FrostEffect>().effectOn);
+
+        EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_WATER_EFFECT, me, 2f);
+        Assert.Equal(1f, effects.GetComponent<VignetteAndChromaticAberration>().blur);
+        EngineHost.Run(9.4f);
+        Assert.Empty(drowned);
+        EngineHost.Run(0.7f);
+        Assert.Single(drowned);
+        EventManager.TriggerEvent(PlayerEventTypes.REMOVE_CAMERA_WATER_EFFECT, me);
+        EngineHost.Run(3f);
+        Assert.True(effects.GetComponent<VignetteAndChromaticAberration>().intensity <= 0f);
+    }
+
+    [Fact]
+    public void Rules_AudioFadingEndsAtItsTargetVolumeOrStopped()
+    {
+        GameScenes.Start();
+        MonoBehaviour runner = Find<MenuSoundManager>();
+        AudioSource source = new GameObject("Faded").AddComponent<AudioSource>();
+        source.clip = GameScenes.Clip("faded", 60f);
+        source.volume = 0.6f;
+        runner.StartCoroutine(AudioFading.FadeIn(source, 1f));
+        EngineHost.Run(0.5f);
+        Assert.InRange(source.volume, 0.2f, 0.4f);
+        EngineHost.Run(0.6f);
+        Assert.Equal(0.6f, source.volume);
+        Assert.True(source.isPlaying);
+        runner.StartCoroutine(AudioFading.FadeOut(source, 1f));
+        EngineHost.Run(1.1f);
+        Assert.Equal(0f, source.volume);
+        Assert.False(source.isPlaying);
+    }
 }
