@@ -37,8 +37,31 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         EngineHost.Run(3f);
         ((GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID)).SetlastReachedCheckpoint(3);
         ((PlayerInfoModel)ModelManager.instance.GetModel(PlayerInfoModel.ID)).SetUserRole(0);
-        // TODO: room with the partner, scene load, ready handshake (as the game scene's tests do)
+        if (master)
+        {
+            PhotonNetwork.CreateRoom("Stage", new RoomOptions { MaxPlayers = 2 }, null);
+            EngineHost.Step(2);
+            PhotonHost.JoinRoom();
+        }
+        else
+        {
+            PhotonHost.CreateRoom("Stage", new RoomOptions { MaxPlayers = 2 });
+            PhotonNetwork.JoinRoom("Stage");
+        }
+        EngineHost.Step(2);
+        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Step(2);
+        Partner(Find<GameSceneController>(), master ? "SendReadyStatusToMaster" : "SendReadyStatusToClient");
+        EngineHost.Step(2);
         player = Object.FindObjectsOfType<PlayerController>().First(p => p.GetComponent<PhotonView>().isMine).gameObject;
+        PhotonHost.received.Clear();
+    }
+
+    /// <summary>The other player's RPC to the view of the component, run here on the next frame.</summary>
+    static void Partner(Component view, string method, params object[] args)
+    {
+        PhotonHost.SendRpc(view.GetComponent<PhotonView>().viewID, method, args);
+        EngineHost.Step();
     }
 
     static T Find<T>() where T : Object
@@ -128,8 +151,7 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         Enter(false);
         SpikePuzzleController spikes = Find<SpikePuzzleController>();
         Transform rig = Find<VRTK_HeightAdjustTeleport>().transform;
-        PhotonHost.RPC(spikes.GetComponent<PhotonView>().viewID, "SendChosenSpikeSolutionRPC", 0);
-        EngineHost.Step();
+        Partner(spikes, "SendChosenSpikeSolutionRPC", 0);
 
         Touch(Plate(23).gameObject, player);
         Assert.Equal(new[] { false, false, false, true }, Rows(spikes));
@@ -138,7 +160,7 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         Assert.DoesNotContain(Object.FindObjectsOfType<SpikePressurePlateSlotView>(), Raised);
 
         Vector3 before = rig.position;
-        GameObject partner = PartnerAvatar();
+        GameObject partner = PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
         Touch(Plate(32).gameObject, partner);
         EngineHost.Run(1.5f);
         Assert.True(Raised(Plate(32)));
@@ -181,11 +203,6 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
     {
         Find<T>().StartUsing();
         EngineHost.Step();
-    }
-
-    static int ViewOf<T>() where T : Component
-    {
-        return Find<T>().GetComponent<PhotonView>().viewID;
     }
 
     static SceneProp Prop(SceneProp.SCENE_PROP name)
@@ -236,12 +253,10 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         Assert.Equal("Scene 4", SceneText());
         Crank(SceneProp.SCENE_PROP.KING, 1);
         Crank(SceneProp.SCENE_PROP.EVIL_KING, 3);
-        PhotonHost.RPC(ViewOf<TheaterSolutionLever>(), "OnTheaterScenePlayButtonRPC");
-        EngineHost.Step();
+        Partner(Find<TheaterSolutionLever>(), "OnTheaterScenePlayButtonRPC");
         Assert.Equal("Scene 5", SceneText());
-        PhotonHost.RPC(Prop(SceneProp.SCENE_PROP.PEOPLE).GetComponent<PhotonView>().viewID, "MoveTheaterPropRPC", 3);
-        PhotonHost.RPC(ViewOf<TheaterRedLightSwitch>(), "OnRedLightSwitchInteractionRPC");
-        EngineHost.Step();
+        Move(SceneProp.SCENE_PROP.PEOPLE, 3);
+        Partner(Find<TheaterRedLightSwitch>(), "OnRedLightSwitchInteractionRPC");
         Use<VR_TheaterSolutionLever>();
 
         Assert.Empty(fails);
@@ -257,8 +272,7 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
 
     static void Move(SceneProp.SCENE_PROP name, int index)
     {
-        PhotonHost.RPC(Prop(name).GetComponent<PhotonView>().viewID, "MoveTheaterPropRPC", index);
-        EngineHost.Step();
+        Partner(Prop(name), "MoveTheaterPropRPC", index);
     }
 
     [Fact]
