@@ -22,6 +22,11 @@ public class SteamTests : GameTest
     static MatchmakingController ToLobby()
     {
         StartToMainMenu();
+        return EnterLobby();
+    }
+
+    static MatchmakingController EnterLobby()
+    {
         Object.FindObjectOfType<MainMenuController>().StartGame();
         EngineHost.Step();
         return Object.FindObjectOfType<MatchmakingController>();
@@ -34,11 +39,9 @@ public class SteamTests : GameTest
         return invites;
     }
 
-    static SteamInviteAFriendPanelController Invite()
+    static void Invite()
     {
-        SteamInviteAFriendPanelController invites = OpenInvitePanel();
-        Press(In(invites.steamPanel, "Invite"));
-        return invites;
+        Press(In(OpenInvitePanel().steamPanel, "Invite"));
     }
 
     static GameObject In(GameObject panel, string name)
@@ -132,8 +135,7 @@ public class SteamTests : GameTest
         Press(GameObject.Find("SoundtrackButton"));
         Assert.Equal(new[] { "store page of app 0", "store page of app 0" }, SteamHost.overlay);
 
-        Object.FindObjectOfType<MainMenuController>().StartGame();
-        EngineHost.Step();
+        EnterLobby();
         Invite();
         SteamAvatarController avatars = Object.FindObjectOfType<SteamAvatarController>();
         Assert.True(avatars.avatarPanel.activeSelf);
@@ -228,8 +230,7 @@ public class SteamTests : GameTest
         Assert.Equal(2, EngineHost.log.Count(line => line == FailedToJoinLobby));
         Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, Scene());
 
-        Object.FindObjectOfType<MainMenuController>().StartGame();
-        EngineHost.Step();
+        EnterLobby();
         Invite();
         CSteamID friends = SteamHost.FriendLobby();
         HostRoom(friends);
