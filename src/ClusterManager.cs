@@ -24,6 +24,11 @@ public class ClusterManager : MonoBehaviour
 		intensityStep = clusterLight.intensity / clusterModel.candles.Length;
 	}
 
+	void OnDestroy()
+	{
+		EventManager.StopListening(CandleClusterEventTypes.BLOW_OUT_CANDLE, UpdateCandlesAndLight);
+	}
+
 	void FixedUpdate()
 	{
 		// clusterActive makes CLUSTER_OFF fire only once, after the final candle.

@@ -159,7 +159,7 @@ namespace UnityEngine
                 LoadNow(index);
             }
             frameCount++;
-            now = frameCount * (double)FrameTime;
+            now = frameCount / 50.0; // FrameTime (0.02 s) exactly, so invoke times fall on frames
             RunStarts();
             if (frameStarted != null)
             {
