@@ -173,7 +173,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job26_GrabbingAWalkieFillsTheLeftHandAndSnappingASlabFillsTheSlot()
     {
-        StartGame(2);
+        StartGame(1);
         GameObject player = Ready();
         SpawnController spawn = Find<SpawnController>();
         WalkieTalkie walkie = spawn.walkieTalkies[0];
