@@ -172,7 +172,6 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     public void Job32_TheThreeSlabsThePaintingShowsSolveBeforeTheCandlesGoOutOrDarknessEndsTheGame()
     {
         GameObject player = Play();
-        HieroglyphPuzzleController painting = Find<HieroglyphPuzzleController>();
         HieroglyphSolutionModel solution = Painting();
         Step("PaintingStartingSlab", player);
 
@@ -194,6 +193,7 @@ public class EyesAndPaintingTests : GameTest, IDisposable
         Assert.Equal((int)LoadingController.Scenes.GAME_SCENE, SceneManager.GetActiveScene().buildIndex);
 
         EngineHost.Reset();
+        File.Delete(SavePath(GameOverModel.ID));
         player = Play();
         Step("PaintingStartingSlab", player);
         ClusterManager[] clusters = UnityEngine.Object.FindObjectsOfType<ClusterManager>();
@@ -318,9 +318,9 @@ public class EyesAndPaintingTests : GameTest, IDisposable
         Assert.Equal(0f, clusters[0].GetComponent<ClusterManager>().clusterLight.intensity, 3);
         Assert.Equal(2.4f, clusters[1].GetComponent<ClusterManager>().clusterLight.intensity, 3);
         Assert.Equal(3f, clusters[2].GetComponent<ClusterManager>().clusterLight.intensity, 3);
+        EngineHost.Run(84.8f);
         Assert.False(knocking.isPlaying);
-
-        EngineHost.Run(85f);
+        EngineHost.Run(0.2f);
         Assert.True(knocking.isPlaying);
         Assert.Equal("knockingFailed", knocking.clip.name);
 
