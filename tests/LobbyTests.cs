@@ -1,0 +1,394 @@
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The lobby scene as the player meets it, the other player on Photon's host side, who
+/// has the rooms Alpha (open) and Beta (password "pw").</summary>
+public class LobbyTests : GameTest
+{
+    MatchmakingController flow;
+
+    void OpenLobby(bool rooms = true)
+    {
+        GameScenes.Start();
+        EngineHost.Run(3f);
+        if (rooms)
+        {
+            HostRoom("Alpha", string.Empty);
+            HostRoom("Beta", "pw");
+        }
+        ToLobby();
+    }
+
+    void ToLobby()
+    {
+        Object.FindObjectOfType<MainMenuController>().StartGame();
+        EngineHost.Step();
+        flow = Object.FindObjectOfType<MatchmakingController>();
+        EngineHost.Run(2.1f);
+    }
+
+    static void HostRoom(string name, string password)
+    {
+        PhotonHost.CreateRoom(name, new RoomOptions
+        {
+            MaxPlayers = 2,
+            CustomRoomProperties = new Hashtable { { "language", "English" }, { "password", password } },
+            CustomRoomPropertiesForLobby = new[] { "language", "password" }
+        });
+    }
+
+    static T Part<T>(GameObject panel, string path)
+    {
+        return panel.transform.Find(path).GetComponent<T>();
+    }
+
+    static void Click(GameObject panel, string path)
+    {
+        Part<Button>(panel, path).onClick.Invoke();
+        EngineHost.Step(3);
+    }
+
+    string Message()
+    {
+        return flow.messagePanel.activeSelf ? Part<Text>(flow.messagePanel, "Message").text : null;
+    }
+
+    Transform[] Rows()
+    {
+        return Object.FindObjectOfType<ServerList>().panel.Cast<Transform>().ToArray();
+    }
+
+    void ClickRow(string room)
+    {
+        Rows().First(r => r.Find("ServerText").GetComponent<Text>().text == room).GetComponent<Button>().onClick.Invoke();
+        EngineHost.Step(3);
+    }
+
+    void CreateRoom(string name, string password = "")
+    {
+        Click(flow.lobbyPanel, "CreateRoom");
+        Part<InputField>(flow.createRoomPanel, "Interactables/RoomName").text = name;
+        Part<Toggle>(flow.createRoomPanel, "Interactables/UsePassword").isOn = password != string.Empty;
+        Part<InputField>(flow.createRoomPanel, "Interactables/Password").text = password;
+        Click(flow.createRoomPanel, "Interactables/Confirm");
+    }
+
+    void Password(string password)
+    {
+        Part<InputField>(flow.inputPasswordPanel, "Password").text = password;
+        Click(flow.inputPasswordPanel, "Confirm");
+    }
+
+    string Room(string path)
+    {
+        return Part<Text>(flow.roomPanel, path).text;
+    }
+
+    static T Model<T>(string id) where T : SaveModel
+    {
+        return (T)ModelManager.instance.GetModel(id);
+    }
+
+    static bool Received(string method, params object[] args)
+    {
+        return PhotonHost.received.Any(rpc => rpc.method == method && rpc.args.SequenceEqual(args));
+    }
+
+    [Fact]
+    public void ServerListShowsARowPerRoomAndNoGamesFoundWhenEmpty()
+    {
+        OpenLobby();
+
+        Transform[] rows = Rows();
+        Assert.Equal(new[] { "Alpha", "1/2", "English", "Open" }, new[] { "ServerText", "PlayerText", "Language", "HostName" }.Select(t => rows[0].Find(t).GetComponent<Text>().text));
+        Assert.False(rows[0].Find("Password").GetComponent<Image>().enabled);
+        Assert.Equal("Beta", rows[1].Find("ServerText").GetComponent<Text>().text);
+        Assert.True(rows[1].Find("Password").GetComponent<Image>().enabled);
+
+        PhotonHost.LeaveRoom("Alpha");
+        PhotonHost.LeaveRoom("Beta");
+        Click(flow.lobbyPanel, "Refresh");
+        Assert.Empty(Rows());
+        Assert.Equal("Searching for Games!", Part<Text>(flow.lobbyPanel, "ServerList/Status").text);
+        EngineHost.Run(5f);
+        Assert.Equal("No Games Found!", Part<Text>(flow.lobbyPanel, "ServerList/Status").text);
+    }
+
+    [Fact]
+    public void CreatingARoomWithAPasswordOpensTheRoomAsMasterAndATakenNameIsRefused()
+    {
+        OpenLobby();
+
+        CreateRoom("Alpha");
+        Assert.Equal("Name is already used", Message());
+        Click(flow.messagePanel, "Close");
+        CreateRoom("Gamma", "pw");
+
+        Assert.True(flow.roomPanel.activeSelf);
+        Assert.False(flow.createRoomPanel.activeSelf);
+        Assert.True(PhotonNetwork.isMasterClient);
+        Assert.Equal("Room: Gamma", Room("RoomName"));
+        Assert.Equal("pw", PhotonHost.GetRoomList().First(r => r.name == "Gamma").customProperties["password"]);
+    }
+
+    [Fact]
+    public void ClickingARoomJoinsItAndAClosedRoomFails()
+    {
+        OpenLobby();
+
+        ClickRow("Alpha");
+        Assert.True(flow.roomPanel.activeSelf);
+        Assert.Equal("Partner: " + PhotonHost.playerName, Room("PlayerTwo"));
+        Assert.False(PhotonNetwork.isMasterClient);
+
+        Click(flow.roomPanel, "Leave");
+        PhotonHost.SetOpen("Alpha", false);
+        ClickRow("Alpha");
+        Assert.Equal("Failed to join room", Message());
+        Assert.Equal("Failed to join room", Part<Text>(Object.FindObjectOfType<LobbySystem>().joinPanel, "Message").text);
+        Assert.False(PhotonNetwork.inRoom);
+    }
+
+    [Fact]
+    public void APasswordRoomAsksForItAndRefusesAWrongOne()
+    {
+        OpenLobby();
+
+        ClickRow("Beta");
+        Assert.True(flow.inputPasswordPanel.activeSelf);
+        Password("no");
+        Assert.Equal("Password is incorrect", Message());
+        Assert.False(PhotonNetwork.inRoom);
+        Click(flow.messagePanel, "Close");
+
+        Password("pw");
+        Assert.Equal("Beta", PhotonNetwork.room.name);
+        Assert.True(flow.roomPanel.activeSelf);
+        Assert.False(flow.inputPasswordPanel.activeSelf);
+    }
+
+    [Fact]
+    public void QuickMatchJoinsAnOpenRoomWithoutPasswordOrOffersToCreateOne()
+    {
+        OpenLobby();
+
+        Click(flow.lobbyPanel, "QuickMatch");
+        Assert.Equal("Alpha", PhotonNetwork.room.name);
+        Assert.True(flow.roomPanel.activeSelf);
+        Assert.False(flow.joinRandomPanel.activeSelf);
+
+        Click(flow.roomPanel, "Leave");
+        PhotonHost.SetOpen("Alpha", false);
+        Click(flow.lobbyPanel, "QuickMatch");
+        Assert.Equal("No games are found", Part<Text>(flow.joinRandomPanel, "Status").text);
+        Assert.True(Part<Button>(flow.joinRandomPanel, "CreateRoom").interactable);
+        Click(flow.joinRandomPanel, "CreateRoom");
+        Assert.True(flow.createRoomPanel.activeSelf);
+        Assert.False(flow.joinRandomPanel.activeSelf);
+    }
+
+    [Fact]
+    public void RoomPanelLeavesKicksReadiesCountsDownAndLaunches()
+    {
+        OpenLobby();
+        ClickRow("Alpha");
+        Click(flow.roomPanel, "Leave");
+        Assert.False(PhotonNetwork.inRoom);
+        Assert.True(flow.lobbyPanel.activeSelf);
+        ClickRow("Alpha");
+        PhotonHost.RPC(1, "KickPlayer");
+        EngineHost.Step(3);
+        Assert.Equal("You have been kicked by the host", Message());
+        Assert.False(PhotonNetwork.inRoom);
+        Assert.True(flow.lobbyPanel.activeSelf);
+        Click(flow.lobbyPanel, "Back");
+        Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
+
+        ToLobby();
+        CreateRoom("Gamma");
+        PhotonHost.JoinRoom("Gamma");
+        EngineHost.Step(3);
+        Assert.Equal("Partner: " + PhotonHost.playerName, Room("PlayerTwo"));
+        Click(flow.roomPanel, "Kick");
+        Assert.True(Received("KickPlayer"));
+        Click(flow.roomPanel, "Ready");
+        Assert.True(Received("SyncReadyStateMaster"));
+        PhotonHost.RPC(1, "SyncReadyStateClient");
+        EngineHost.Run(9.8f);
+        Assert.False(Received("LaunchGame"));
+        EngineHost.Run(0.5f);
+        Assert.True(Received("LaunchGame"));
+        Assert.False(PhotonNetwork.room.open);
+        Assert.False(PhotonNetwork.room.visible);
+        Assert.True(PhotonNetwork.isMasterClient);
+        Assert.Equal((int)LoadingController.Scenes.GAME_SCENE, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void MasterPicksRoleAndCheckpointAndTheJoinerGetsThem()
+    {
+        OpenLobby();
+        Model<ProgressionModel>(ProgressionModel.ID).SetCheckpoint(3);
+        CreateRoom("Gamma");
+        Assert.Equal(1, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
+
+        Click(flow.roomPanel, "SwitchRole");
+        Part<Dropdown>(flow.roomPanel, "Checkpoint").value = 2;
+        Assert.Equal(1, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
+        Assert.Equal("Librarian", Room("PlayerOneRole"));
+        Assert.Equal(3, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
+        PhotonHost.JoinRoom("Gamma");
+        EngineHost.Step(3);
+        Assert.True(Received("SwitchRole", 1));
+        Assert.True(Received("SetCheckPoint", 2));
+
+        Click(flow.roomPanel, "Leave");
+        ClickRow("Alpha");
+        PhotonHost.RPC(1, "SwitchRole", 1);
+        PhotonHost.RPC(1, "SetCheckPoint", 1);
+        EngineHost.Step(3);
+        Click(flow.roomPanel, "SwitchRole");
+        Assert.Equal(0, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
+        Assert.Equal("Explorer", Room("PlayerOneRole"));
+        Assert.Equal(2, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
+        Assert.False(Part<Dropdown>(flow.roomPanel, "Checkpoint").interactable);
+        Assert.False(Part<Button>(flow.roomPanel, "SwitchRole").interactable);
+
+        Click(flow.roomPanel, "Leave");
+        CreateRoom("Delta");
+        GameSetup setup = null;
+        EngineHost.Build(() =>
+        {
+            setup = new GameObject("GameSetup").AddComponent<GameSetup>();
+            setup.gameObject.AddComponent<PhotonView>().viewID = 2;
+            setup.playerOneRole = setup.gameObject.AddComponent<Text>();
+            setup.playerTwoRole = new GameObject().AddComponent<Text>();
+            setup.roleSelectButton = setup.gameObject.AddComponent<Button>();
+            setup.checkPointSelectButton = setup.gameObject.AddComponent<Dropdown>();
+        });
+        setup.OnRoleChanged();
+        PhotonHost.received.Clear();
+        PhotonHost.JoinRoom("Delta");
+        EngineHost.Step(3);
+        Assert.True(Received("SwitchRoles", 1));
+        Assert.True(Received("SetCheckPoint", 0));
+        PhotonHost.RPC(2, "SwitchRoles", 1);
+        EngineHost.Step(3);
+        Assert.Equal(0, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
+    }
+
+    [Fact]
+    public void ThePlayerHasARandomNameShownInTheRoom()
+    {
+        OpenLobby();
+        ClickRow("Alpha");
+
+        Assert.Contains(PhotonNetwork.playerName, RandomNamesList.names);
+        Assert.Equal("You: " + PhotonNetwork.playerName, Room("PlayerOne"));
+    }
+
+    [Fact]
+    public void CheckpointOptionsFollowSavedProgressAndAJoinerGetsThemAll()
+    {
+        OpenLobby();
+        string[][] expected =
+        {
+            new[] { "Play From Start" },
+            new[] { "Play From Start", "Resume at Chess" },
+            new[] { "Play From Start", "Resume at Chess", "Resume at Spike" }
+        };
+        for (int progress = 1; progress <= 3; progress++)
+        {
+            Model<ProgressionModel>(ProgressionModel.ID).SetCheckpoint(progress);
+            CreateRoom("Gamma" + progress);
+            Assert.Equal(expected[progress - 1], Part<Dropdown>(flow.roomPanel, "Checkpoint").options.Select(o => o.text));
+            Click(flow.roomPanel, "Leave");
+        }
+
+        Model<ProgressionModel>(ProgressionModel.ID).SetCheckpoint(1);
+        ClickRow("Alpha");
+        Assert.Equal(expected[2], Part<Dropdown>(flow.roomPanel, "Checkpoint").options.Select(o => o.text));
+    }
+
+    [Fact]
+    public void RefusedAndUnansweredRequestsSaySo()
+    {
+        OpenLobby();
+        CreateRoom(" ");
+        Assert.Equal("Please enter a valid name", Message());
+        Click(flow.messagePanel, "Close");
+
+        PhotonHost.SetVisible("Alpha", false);
+        CreateRoom("Alpha");
+        Assert.Equal("Failed to create room", Message());
+        Assert.False(PhotonNetwork.inRoom);
+        Click(flow.messagePanel, "Close");
+
+        PhotonHost.holdAnswers = true;
+        CreateRoom("Gamma");
+        EngineHost.Run(9.8f);
+        Assert.Null(Message());
+        EngineHost.Run(0.3f);
+        Assert.Equal("Failed to create room", Message());
+        Click(flow.messagePanel, "Close");
+
+        ClickRow("Beta");
+        Password("pw");
+        EngineHost.Run(10.1f);
+        Assert.Equal("Failed to join room", Message());
+        Click(flow.messagePanel, "Close");
+
+        Click(flow.lobbyPanel, "QuickMatch");
+        EngineHost.Run(10.1f);
+        Assert.Equal("No games are found", Part<Text>(flow.joinRandomPanel, "Status").text);
+
+        PhotonHost.holdAnswers = false;
+        for (int i = 0; i < 500; i++)
+        {
+            HostRoom("Room" + i, string.Empty);
+        }
+        Click(flow.joinRandomPanel, "CreateRoom");
+        Click(flow.createRoomPanel, "Interactables/Confirm");
+        Assert.Equal("There are too many rooms active", Message());
+    }
+
+    [Fact]
+    public void ReadyCountResetsWhenAPlayerJoinsOrLeaves()
+    {
+        OpenLobby();
+        CreateRoom("Gamma");
+        PhotonHost.JoinRoom("Gamma");
+        EngineHost.Step(3);
+        PhotonHost.RPC(1, "SyncReadyStateClient");
+        PhotonHost.LeaveRoom("Gamma");
+        PhotonHost.JoinRoom("Gamma");
+        EngineHost.Step(3);
+        Click(flow.roomPanel, "Ready");
+        Assert.Equal("Waiting for all players to be ready", Room("RoomStatus"));
+
+        PhotonHost.RPC(1, "SyncReadyStateClient");
+        EngineHost.Run(5f);
+        Assert.StartsWith("Game starting in: ", Room("RoomStatus"));
+        PhotonHost.LeaveRoom("Gamma");
+        EngineHost.Run(6f);
+        Assert.Equal("Waiting for other player", Room("RoomStatus"));
+        Assert.Equal((int)LoadingController.Scenes.LOBBY_SCENE, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void MessageModelKeepsItsFirstInstance()
+    {
+        OpenLobby(false);
+        MessageModel first = MessageModel.instance;
+        GameObject second = new GameObject("Second");
+        second.AddComponent<MessageModel>();
+        EngineHost.Step();
+
+        Assert.Same(first, MessageModel.instance);
+        Assert.True(second == null);
+    }
+}
