@@ -132,7 +132,7 @@ public class LobbyTests : GameTest
         Assert.False(flow.createRoomPanel.activeSelf);
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.Equal("Room: Gamma", Room("RoomName"));
-        Assert.Equal("pw", PhotonHost.GetRoomList().First(r => r.name == "Gamma").customProperties["password"]);
+        Assert.Equal("pw", PhotonNetwork.GetRoomList().First(r => r.name == "Gamma").customProperties["password"]);
     }
 
     [Fact]
@@ -142,11 +142,11 @@ public class LobbyTests : GameTest
 
         ClickRow("Alpha");
         Assert.True(flow.roomPanel.activeSelf);
-        Assert.Equal("Partner: " + PhotonHost.playerName, Room("PlayerTwo"));
+        Assert.Equal("Partner: Partner", Room("PlayerTwo"));
         Assert.False(PhotonNetwork.isMasterClient);
 
         Click(flow.roomPanel, "Leave");
-        PhotonHost.SetOpen("Alpha", false);
+        PhotonHost.FindRoom("Alpha").open = false;
         ClickRow("Alpha");
         Assert.Equal("Failed to join room", Message());
         Assert.Equal("Failed to join room", Part<Text>(Object.FindObjectOfType<LobbySystem>().joinPanel, "Message").text);
@@ -182,7 +182,7 @@ public class LobbyTests : GameTest
         Assert.False(flow.joinRandomPanel.activeSelf);
 
         Click(flow.roomPanel, "Leave");
-        PhotonHost.SetOpen("Alpha", false);
+        PhotonHost.FindRoom("Alpha").open = false;
         Click(flow.lobbyPanel, "QuickMatch");
         Assert.Equal("No games are found", Part<Text>(flow.joinRandomPanel, "Status").text);
         Assert.True(Part<Button>(flow.joinRandomPanel, "CreateRoom").interactable);
@@ -200,7 +200,7 @@ public class LobbyTests : GameTest
         Assert.False(PhotonNetwork.inRoom);
         Assert.True(flow.lobbyPanel.activeSelf);
         ClickRow("Alpha");
-        PhotonHost.RPC(1, "KickPlayer");
+        PhotonHost.SendRpc(1, "KickPlayer");
         EngineHost.Step(3);
         Assert.Equal("You have been kicked by the host", Message());
         Assert.False(PhotonNetwork.inRoom);
@@ -210,14 +210,14 @@ public class LobbyTests : GameTest
 
         ToLobby();
         CreateRoom("Gamma");
-        PhotonHost.JoinRoom("Gamma");
+        PhotonHost.JoinRoom();
         EngineHost.Step(3);
-        Assert.Equal("Partner: " + PhotonHost.playerName, Room("PlayerTwo"));
+        Assert.Equal("Partner: Partner", Room("PlayerTwo"));
         Click(flow.roomPanel, "Kick");
         Assert.True(Received("KickPlayer"));
         Click(flow.roomPanel, "Ready");
         Assert.True(Received("SyncReadyStateMaster"));
-        PhotonHost.RPC(1, "SyncReadyStateClient");
+        PhotonHost.SendRpc(1, "SyncReadyStateClient");
         EngineHost.Run(9.8f);
         Assert.False(Received("LaunchGame"));
         EngineHost.Run(0.5f);
@@ -241,15 +241,15 @@ public class LobbyTests : GameTest
         Assert.Equal(1, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
         Assert.Equal("Librarian", Room("PlayerOneRole"));
         Assert.Equal(3, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
-        PhotonHost.JoinRoom("Gamma");
+        PhotonHost.JoinRoom();
         EngineHost.Step(3);
         Assert.True(Received("SwitchRole", 1));
         Assert.True(Received("SetCheckPoint", 2));
 
         Click(flow.roomPanel, "Leave");
         ClickRow("Alpha");
-        PhotonHost.RPC(1, "SwitchRole", 1);
-        PhotonHost.RPC(1, "SetCheckPoint", 1);
+        PhotonHost.SendRpc(1, "SwitchRole", 1);
+        PhotonHost.SendRpc(1, "SetCheckPoint", 1);
         EngineHost.Step(3);
         Click(flow.roomPanel, "SwitchRole");
         Assert.Equal(0, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
@@ -272,11 +272,11 @@ public class LobbyTests : GameTest
         });
         setup.OnRoleChanged();
         PhotonHost.received.Clear();
-        PhotonHost.JoinRoom("Delta");
+        PhotonHost.JoinRoom();
         EngineHost.Step(3);
         Assert.True(Received("SwitchRoles", 1));
         Assert.True(Received("SetCheckPoint", 0));
-        PhotonHost.RPC(2, "SwitchRoles", 1);
+        PhotonHost.SendRpc(2, "SwitchRoles", 1);
         EngineHost.Step(3);
         Assert.Equal(0, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
     }
@@ -322,7 +322,7 @@ public class LobbyTests : GameTest
         Assert.Equal("Please enter a valid name", Message());
         Click(flow.messagePanel, "Close");
 
-        PhotonHost.SetVisible("Alpha", false);
+        PhotonHost.FindRoom("Alpha").visible = false;
         CreateRoom("Alpha");
         Assert.Equal("Failed to create room", Message());
         Assert.False(PhotonNetwork.inRoom);
@@ -346,7 +346,6 @@ public class LobbyTests : GameTest
         EngineHost.Run(10.1f);
         Assert.Equal("No games are found", Part<Text>(flow.joinRandomPanel, "Status").text);
 
-        PhotonHost.holdAnswers = false;
         for (int i = 0; i < 500; i++)
         {
             HostRoom("Room" + i, string.Empty);
@@ -361,16 +360,16 @@ public class LobbyTests : GameTest
     {
         OpenLobby();
         CreateRoom("Gamma");
-        PhotonHost.JoinRoom("Gamma");
+        PhotonHost.JoinRoom();
         EngineHost.Step(3);
-        PhotonHost.RPC(1, "SyncReadyStateClient");
+        PhotonHost.SendRpc(1, "SyncReadyStateClient");
         PhotonHost.LeaveRoom("Gamma");
-        PhotonHost.JoinRoom("Gamma");
+        PhotonHost.JoinRoom();
         EngineHost.Step(3);
         Click(flow.roomPanel, "Ready");
         Assert.Equal("Waiting for all players to be ready", Room("RoomStatus"));
 
-        PhotonHost.RPC(1, "SyncReadyStateClient");
+        PhotonHost.SendRpc(1, "SyncReadyStateClient");
         EngineHost.Run(5f);
         Assert.StartsWith("Game starting in: ", Room("RoomStatus"));
         PhotonHost.LeaveRoom("Gamma");
