@@ -54,6 +54,26 @@ namespace UnityEngine
             get { return (float)Math.Sqrt(x * x + y * y + z * z); }
         }
 
+        internal float sqrMagnitude
+        {
+            get { return x * x + y * y + z * z; }
+        }
+
+        internal Vector3 normalized
+        {
+            get { return magnitude > Tolerance ? this / magnitude : zero; }
+        }
+
+        internal float this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : z; }
+        }
+
+        internal static float Dot(Vector3 a, Vector3 b)
+        {
+            return a.x * b.x + a.y * b.y + a.z * b.z;
+        }
+
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
@@ -219,6 +239,12 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Rad2Deg = (float)(180.0 / Math.PI);
+
+        /// <summary>Moves current towards target by at most maxDelta, landing on it.</summary>
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+        }
 
         public static float Floor(float f)
         {
