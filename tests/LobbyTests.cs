@@ -132,7 +132,7 @@ public class LobbyTests : GameTest
         Assert.False(flow.createRoomPanel.activeSelf);
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.Equal("Room: Gamma", Room("RoomName"));
-        Assert.Equal("pw", PhotonNetwork.GetRoomList().First(r => r.name == "Gamma").customProperties["password"]);
+        Assert.Equal("pw", PhotonHost.FindRoom("Gamma").customProperties["password"]);
     }
 
     [Fact]
@@ -335,24 +335,38 @@ public class LobbyTests : GameTest
         EngineHost.Run(0.3f);
         Assert.Equal("Failed to create room", Message());
         Click(flow.messagePanel, "Close");
+        ReleaseAndLeave();
 
         ClickRow("Beta");
         Password("pw");
         EngineHost.Run(10.1f);
         Assert.Equal("Failed to join room", Message());
         Click(flow.messagePanel, "Close");
+        ReleaseAndLeave();
 
         Click(flow.lobbyPanel, "QuickMatch");
         EngineHost.Run(10.1f);
         Assert.Equal("No games are found", Part<Text>(flow.joinRandomPanel, "Status").text);
+        Click(flow.joinRandomPanel, "Cancel");
+        PhotonHost.holdAnswers = false;
+        EngineHost.Step(3);
 
         for (int i = 0; i < 500; i++)
         {
             HostRoom("Room" + i, string.Empty);
         }
-        Click(flow.joinRandomPanel, "CreateRoom");
-        Click(flow.createRoomPanel, "Interactables/Confirm");
+        CreateRoom("Delta");
         Assert.Equal("There are too many rooms active", Message());
+    }
+
+    /// <summary>The held answer comes late and enters the room: leave it, and hold the next.</summary>
+    void ReleaseAndLeave()
+    {
+        PhotonHost.holdAnswers = false;
+        EngineHost.Step(3);
+        Assert.True(PhotonNetwork.inRoom);
+        Click(flow.roomPanel, "Leave");
+        PhotonHost.holdAnswers = true;
     }
 
     [Fact]
