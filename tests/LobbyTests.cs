@@ -11,15 +11,12 @@ public class LobbyTests : GameTest
 {
     MatchmakingController flow;
 
-    void OpenLobby(bool rooms = true)
+    void OpenLobby()
     {
         GameScenes.Start();
         EngineHost.Run(3f);
-        if (rooms)
-        {
-            HostRoom("Alpha", string.Empty);
-            HostRoom("Beta", "pw");
-        }
+        HostRoom("Alpha", string.Empty);
+        HostRoom("Beta", "pw");
         ToLobby();
     }
 
@@ -395,7 +392,7 @@ public class LobbyTests : GameTest
     [Fact]
     public void MessageModelKeepsItsFirstInstance()
     {
-        OpenLobby(false);
+        OpenLobby();
         MessageModel first = MessageModel.instance;
         GameObject second = new GameObject("Second");
         second.AddComponent<MessageModel>();
