@@ -52,7 +52,18 @@ public class EndOfGameTests : GameTest, IDisposable
     {
         GameScenes.Start();
         EngineHost.Run(3f);
-        Partner.Enter(master);
+        if (master)
+        {
+            PhotonNetwork.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 }, null);
+            EngineHost.Step(3);
+            PhotonHost.JoinRoom();
+        }
+        else
+        {
+            PhotonHost.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 });
+            PhotonNetwork.JoinRoom("Game");
+        }
+        EngineHost.Step(3);
         Model.SetlastReachedCheckpoint(2);
         PhotonNetwork.LoadLevel(GameScene);
         EngineHost.Step(2);
@@ -60,9 +71,19 @@ public class EndOfGameTests : GameTest, IDisposable
         {
             return null;
         }
-        Partner.Rpc(Find<GameSceneController>(), "SendReadyStatusToMaster");
+        PartnerSends(Find<GameSceneController>(), "SendReadyStatusToMaster");
         EngineHost.Step(3);
         return PlayerReferences.instance.playerPhotonView.gameObject;
+    }
+
+    static void PartnerSends(Component target, string method, params object[] args)
+    {
+        PhotonHost.SendRpc(target.GetComponent<PhotonView>().viewID, method, args);
+    }
+
+    static GameObject PartnersAvatar()
+    {
+        return PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
     }
 
     static void Send(string target, string message, GameObject other)
@@ -109,17 +130,18 @@ public class EndOfGameTests : GameTest, IDisposable
     public void Job39_TheCountdownRunningOutLosesTheGameWithTheCauseOfDeath()
     {
         GameObject player = StartGame();
-        Send("WaterStartSlab", "OnTriggerEnter", player);
         TimeBasedGameOver timer = Find<TimeBasedGameOver>();
-        EventManager.TriggerEvent("gotStartGameOverTimer", 2f, PuzzleTypes.CHESS);
+        Find<ChessPuzzleController>().puzzleTimeInSeconds = 2f;
+        Send("ChessSlab", "OnTriggerEnter", player);
         EngineHost.Run(1f);
-        EventManager.TriggerEvent("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS);
+        Assert.InRange(timer.timeLeft, 0.9f, 1.1f);
+        EventManager.TriggerEvent("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.WATER);
         EngineHost.Run(2f);
         Assert.Equal(GameScene, Scene);
         Assert.Equal(0f, timer.timeLeft);
 
         PhotonHost.streamed.Clear();
-        EventManager.TriggerEvent("gotStartGameOverTimer", 2f, PuzzleTypes.HIEROGLYPH);
+        EventManager.TriggerEvent("gotStartGameOverTimer", 2f, PuzzleTypes.CHESS);
         EngineHost.Run(1.9f);
         float[] streamed = PhotonHost.streamed.Where(s => s.Key == timer.photonView.viewID).Select(s => (float)s.Value.Single()).ToArray();
         Assert.InRange(streamed.Length, 18, 20);
@@ -129,7 +151,7 @@ public class EndOfGameTests : GameTest, IDisposable
         Assert.Equal(GameOver, Scene);
         Assert.False(Model.PlayerWonGame());
         RetryFromCheckpointView retry = Find<RetryFromCheckpointView>();
-        Assert.Equal("Drowned", retry.causeOfDeathText.text);
+        Assert.Equal("Froze to Death", retry.causeOfDeathText.text);
         Assert.Equal(retry.retryButton, Find<EventSystem>().currentSelectedGameObject);
     }
 
@@ -138,22 +160,22 @@ public class EndOfGameTests : GameTest, IDisposable
     {
         StartGame();
         Assert.True(PhotonHost.voiceConnected);
-        Partner.Rpc(Find<GameSceneController>(), "GameOverRPC", false);
+        PartnerSends(Find<GameSceneController>(), "GameOverRPC", false);
         EngineHost.Step(3);
         RetryFromCheckpointView retry = Find<RetryFromCheckpointView>();
         Button button = retry.retryButton.GetComponent<Button>();
         button.onClick.Invoke();
         button.onClick.Invoke();
         Assert.Equal("Retry from Checkpoint (1/2)", retry.retryText.text);
-        Assert.Single(Partner.Sent("UpdateRetryFromCheckpoint"));
-        Partner.Rpc(retry, "UpdateRetryFromCheckpoint");
+        Assert.Single(PhotonHost.received, call => call.method == "UpdateRetryFromCheckpoint");
+        PartnerSends(retry, "UpdateRetryFromCheckpoint");
         EngineHost.Step(2);
         Assert.Equal("Retry from Checkpoint (2/2)", retry.retryText.text);
         Assert.False(PhotonHost.voiceConnected);
         Assert.Equal(GameScene, Scene);
 
         Model.SetCauseOfDeath("Froze to Death");
-        Partner.Rpc(Find<GameSceneController>(), "GameOverRPC", false);
+        PartnerSends(Find<GameSceneController>(), "GameOverRPC", false);
         EngineHost.Step(3);
         Find<GameOverSceneController>().quitButton.GetComponent<Button>().onClick.Invoke();
         EngineHost.Step(3);
@@ -186,7 +208,7 @@ public class EndOfGameTests : GameTest, IDisposable
     public void Escape_OnlyPlayersCountLeavingCancelsAndTwoInsideShowTheTwoPlayerEnding()
     {
         GameObject player = StartGame();
-        GameObject partner = Partner.Instantiate("VrPlayer");
+        GameObject partner = PartnersAvatar();
         List<object[]> achieved = Hear("ACHIEVEMENT_UNLOCKED");
         GameObject crate = new GameObject("Crate");
         crate.AddComponent<BoxCollider>();
@@ -217,7 +239,7 @@ public class EndOfGameTests : GameTest, IDisposable
     public void FinalGate_OpensForAPlayerStaysOpenWhileOneRemainsAndClosesAfterTheLast()
     {
         GameObject player = StartGame();
-        GameObject partner = Partner.Instantiate("VrPlayer");
+        GameObject partner = PartnersAvatar();
         GameObject crate = new GameObject("Crate");
         crate.AddComponent<BoxCollider>();
         DropGateView gate = GameObject.Find("FinalGate").GetComponent<DropGateView>();
