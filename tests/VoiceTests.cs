@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using VRTK;
+using Xunit;
+
+/// <summary>Jobs 20-22: the room's voice object, calibration from the options, walkie-talkie
+/// push-to-talk; the partner played through the Photon host side.</summary>
+public class VoiceTests : GameTest, IDisposable
+{
+    readonly List<object[]> micUpdates = new List<object[]>();
+
+    public VoiceTests()
+    {
+        EventManager.StartListening(OptionEventTypes.MICROPHONE_UPDATED, micUpdates.Add);
+    }
+
+    void IDisposable.Dispose()
+    {
+        EventManager.StopListening(OptionEventTypes.MICROPHONE_UPDATED, micUpdates.Add);
+        Dispose();
+    }
+
+    static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    static void Click(string name, int frames = 1)
+    {
+        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
+        EngineHost.Step(frames);
+    }
+
+    static OptionsModel Options()
+    {
+        return (OptionsModel)ModelManager.instance.GetModel(OptionsModel.ID);
+    }
+
+    static void Boot()
+    {
+        GameScenes.Start();
+        EngineHost.Run(3f);
+    }
+
+    /// <summary>From the main menu: a room with the partner, GAME_SCENE, both ready; the local VrPlayer.</summary>
+    static GameObject InGame()
+    {
+        PhotonNetwork.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 }, null);
+        EngineHost.Step(3);
+        PhotonHost.JoinRoom();
+        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Step(3);
+        PhotonHost.SendRpc(Find<GameSceneController>().photonView.viewID, "SendReadyStatusToMaster");
+        EngineHost.Step(3);
+        return PlayerReferences.instance.playerPhotonView.gameObject;
+    }
+
+    static VoiceCalibrationController OpenCalibration()
+    {
+        Click("OptionsButton");
+        Click("AudioButton");
+        Click("CalibrateButton");
+        return Find<VoiceCalibrationController>();
+    }
+
+    static IEnumerable<T> Mine<T>() where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.GetComponent<PhotonView>().isMine);
+    }
+
+    static VR_WalkieTalkie Walkie(int i)
+    {
+        return Find<SpawnController>().walkieTalkies[i].GetComponent<VR_WalkieTalkie>();
+    }
+
+    static void Grab(int i)
+    {
+        VRTK_InteractGrab grab = GameObject.Find("LeftController").GetComponent<VRTK_InteractGrab>();
+        grab.touchedObject = Walkie(i).gameObject;
+        grab.AttemptGrab();
+        EngineHost.Step();
+    }
+
+    static void Talk(int i, bool on)
+    {
+        VRTK_InteractUse use = GameObject.Find("LeftController").GetComponent<VRTK_InteractUse>();
+        if (on)
+        {
+            Walkie(i).StartUsing(use);
+        }
+        else
+        {
+            Walkie(i).StopUsing(use);
+        }
+        EngineHost.Step();
+    }
+
+    static int Sent(string method)
+    {
+        return PhotonHost.received.Count(call => call.method == method);
+    }
+
+    [Fact]
+    public void Job20_ARoomMadeInTheLobbyGetsAnOwnTransmittingVoiceAndTheGameAnotherAtVolumeZero()
+    {
+        Boot();
+        Click("StartGameButton");
+        EngineHost.Run(2.1f);
+        GameObject.Find("CreateRoom").GetComponent<Button>().onClick.Invoke();
+        EngineHost.Step();
+        Find<RoomCreationSystem>().roomNameInputField.text = "Voice";
+        Click("Confirm", 3);
+        Assert.True(PhotonNetwork.inRoom);
+        PhotonVoiceController voice = Find<PhotonVoiceController>();
+        Assert.True(voice.photonView.isMine);
+        Assert.True(PhotonHost.voiceConnected);
+        Assert.True(voice.GetComponent<PhotonVoiceRecorder>().Transmit);
+
+        PhotonHost.JoinRoom();
+        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
+        EngineHost.Step(3);
+        Assert.Null(GameObject.Find("PhotonVoiceCreator"));
+        Assert.Equal("Managers", PhotonVoiceCreator.instance.name);
+        PhotonHost.SendRpc(Find<GameSceneController>().photonView.viewID, "SendReadyStatusToMaster");
+        EngineHost.Step(3);
+        voice = Mine<PhotonVoiceController>().Single();
+        Assert.True(voice.GetComponent<PhotonVoiceRecorder>().Transmit);
+        Assert.Equal(0f, voice.GetComponent<AudioSource>().volume);
+        Assert.True(PhotonHost.voiceConnected);
+    }
+
+    [Fact]
+    public void Job21_CalibrateInTheOptionsTestsInAHiddenRoomAndLeavesIt()
+    {
+        Boot();
+        Assert.True(PhotonNetwork.insideLobby);
+        VoiceCalibrationController calibration = OpenCalibration();
+        EngineHost.Step(2);
+        Assert.True(PhotonNetwork.inRoom);
+        Assert.False(PhotonNetwork.room.visible);
+        Assert.Equal("Time Left: 5", calibration.timer.text);
+        EngineHost.Run(1f);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<PhotonVoiceRecorder>(), r => r.VoiceDetectorCalibrating);
+        EngineHost.Run(4.5f);
+        Assert.Equal("Test Completed!", calibration.timer.text);
+        EngineHost.Run(1f);
+        Assert.False(calibration.gameObject.activeSelf);
+        Assert.False(PhotonNetwork.inRoom);
+        Assert.Equal("CalibrateButton", Find<EventSystem>().currentSelectedGameObject.name);
+
+        EngineHost.microphones.Add("Mic");
+        PhotonVoiceNetwork.MicrophoneDevice = "Mic";
+        Click("ExitMenuButton", 2);
+        InGame();
+        EngineHost.microphones.Clear();
+        EngineHost.Run(1f);
+        Assert.Equal("Mic", PhotonVoiceNetwork.MicrophoneDevice);
+        Assert.Empty(micUpdates);
+    }
+
+    [Fact]
+    public void Job22_AGrabbedWalkieOpensAndClosesTheOwnVoiceAndThePartnersOpenIsHeard()
+    {
+        Boot();
+        Options().SetVoiceChatVolume(0.7f);
+        GameObject player = InGame();
+        PhotonVoiceController voice = Mine<PhotonVoiceController>().Single();
+        AudioSource speaker = voice.GetComponent<AudioSource>();
+        Light light = Find<SpawnController>().walkieTalkies[0].walkietalkieLight;
+        Talk(0, true);
+        Assert.Equal(0f, speaker.volume);
+        Assert.Equal(0, Sent("FirstWalkieTalkieOpened"));
+
+        Grab(0);
+        PlayerLeftHand hand = player.GetComponentInChildren<PlayerLeftHand>();
+        Assert.Same(Walkie(0).GetComponent<WalkieTalkie>(), hand.GetPickup());
+        Talk(0, false);
+        EngineHost.Run(1f);
+        Assert.Equal(0f, light.intensity);
+
+        Talk(0, true);
+        Assert.Equal(0.7f, speaker.volume);
+        Assert.Equal(8f, light.intensity);
+        Assert.Equal(1, Sent("FirstWalkieTalkieOpened"));
+        Talk(0, false);
+        Assert.False(voice.GetComponent<PhotonVoiceRecorder>().Transmit);
+        Assert.Equal(0f, speaker.volume);
+        Assert.Equal(0f, light.intensity);
+
+        GameObject theirs = PhotonHost.Instantiate("PhotonVoicePrefab", Vector3.zero, Quaternion.identity);
+        EngineHost.Step();
+        PhotonHost.SendRpc(theirs.GetComponent<PhotonView>().viewID, "FirstWalkieTalkieOpened");
+        EngineHost.Step();
+        Assert.Equal(0.7f, theirs.GetComponent<AudioSource>().volume);
+    }
+}
