@@ -72,9 +72,9 @@ public class VoiceTests : GameTest, IDisposable
         return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.GetComponent<PhotonView>().isMine);
     }
 
-    static VR_WalkieTalkie Walkie(int i)
+    static WalkieTalkie Walkie(int i)
     {
-        return Find<SpawnController>().walkieTalkies[i].GetComponent<VR_WalkieTalkie>();
+        return Find<SpawnController>().walkieTalkies[i];
     }
 
     static void Grab(int i)
@@ -90,11 +90,11 @@ public class VoiceTests : GameTest, IDisposable
         VRTK_InteractUse use = GameObject.Find("LeftController").GetComponent<VRTK_InteractUse>();
         if (on)
         {
-            Walkie(i).StartUsing(use);
+            Walkie(i).GetComponent<VR_WalkieTalkie>().StartUsing(use);
         }
         else
         {
-            Walkie(i).StopUsing(use);
+            Walkie(i).GetComponent<VR_WalkieTalkie>().StopUsing(use);
         }
         EngineHost.Step();
     }
@@ -170,14 +170,14 @@ public class VoiceTests : GameTest, IDisposable
         GameObject player = InGame();
         PhotonVoiceController voice = Mine<PhotonVoiceController>().Single();
         AudioSource speaker = voice.GetComponent<AudioSource>();
-        Light light = Find<SpawnController>().walkieTalkies[0].walkietalkieLight;
+        Light light = Walkie(0).walkietalkieLight;
         Talk(0, true);
         Assert.Equal(0f, speaker.volume);
         Assert.Equal(0, Sent("FirstWalkieTalkieOpened"));
 
         Grab(0);
         PlayerLeftHand hand = player.GetComponentInChildren<PlayerLeftHand>();
-        Assert.Same(Walkie(0).GetComponent<WalkieTalkie>(), hand.GetPickup());
+        Assert.Same(Walkie(0), hand.GetPickup());
         Talk(0, false);
         EngineHost.Run(1f);
         Assert.Equal(0f, light.intensity);
@@ -196,5 +196,125 @@ public class VoiceTests : GameTest, IDisposable
         PhotonHost.SendRpc(theirs.GetComponent<PhotonView>().viewID, "FirstWalkieTalkieOpened");
         EngineHost.Step();
         Assert.Equal(0.7f, theirs.GetComponent<AudioSource>().volume);
+    }
+
+    [Fact]
+    public void APickupCountsOnlyForItsOwnerOrViewElseOpenAndCloseAreIgnored()
+    {
+        Boot();
+        InGame();
+        GameObject partner = PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
+        PhotonHost.Instantiate("PhotonVoicePrefab", Vector3.zero, Quaternion.identity);
+        EngineHost.Step();
+        PhotonHost.SendRpc(Walkie(1).photonView.viewID, "OnInteractionRPC", partner.GetComponent<PhotonView>().viewID);
+        EngineHost.Step();
+        Assert.True(partner.GetComponent<PlayerController>().leftHand.HasPickup());
+
+        Talk(0, true);
+        Talk(0, false);
+        Assert.Equal(0, Sent("FirstWalkieTalkieOpened") + Sent("OnWalkieTalkieOpenRPC") + Sent("FirstWalkieTalkieClosed") + Sent("OnWalkieTalkieCloseRPC"));
+        Assert.True(Mine<PhotonVoiceController>().Single().GetComponent<PhotonVoiceRecorder>().Transmit);
+        Assert.Equal(new[] { 1, 1 }, new[] { Sent("SecondWalkieTalkieOpened"), Sent("OnSecondWalkieOpenRPC") });
+    }
+
+    [Fact]
+    public void WhileThePartnerTalksMyOpenStaysSilentInBothControllersTillTheyClose()
+    {
+        Boot();
+        Options().SetVoiceChatVolume(0.7f);
+        GameObject player = InGame();
+        Grab(0);
+        PhotonView[] views = { Mine<PhotonVoiceController>().Single().photonView, player.GetComponentInChildren<VoiceController>().photonView };
+        PhotonHost.SendRpc(views[0].viewID, "SecondWalkieTalkieOpened");
+        PhotonHost.SendRpc(views[1].viewID, "OnSecondWalkieOpenRPC");
+        EngineHost.Step();
+        Talk(0, true);
+        Assert.All(views, v => Assert.Equal(0f, v.GetComponent<AudioSource>().volume));
+        Assert.All(views, v => Assert.True(v.GetComponent<PhotonVoiceRecorder>().Transmit));
+
+        PhotonHost.SendRpc(views[0].viewID, "SecondWalkieTalkieClosed");
+        PhotonHost.SendRpc(views[1].viewID, "OnSecondWalkieCloseRPC");
+        EngineHost.Step();
+        Assert.All(views, v => Assert.Equal(0.7f, v.GetComponent<AudioSource>().volume));
+    }
+
+    [Fact]
+    public void MicrophonesListPickAndStoreAndOnlyTheGameTakesTheFirstOnACountChange()
+    {
+        EngineHost.microphones.AddRange(new[] { "Mic A", "Mic B" });
+        Boot();
+        Options().SetMicDevice("Mic B");
+        Click("OptionsButton");
+        Click("AudioButton");
+        Dropdown mics = Find<AudioOptionsController>().micSelectorDropdown;
+        Assert.Equal(new[] { "Mic A", "Mic B" }, mics.options.Select(o => o.text));
+        Assert.Equal("Mic B", mics.captionText.text);
+        mics.value = 0;
+        Assert.Equal(new[] { "Mic A", "Mic A" }, new[] { Options().GetMicDevice(), PhotonVoiceNetwork.MicrophoneDevice });
+        mics.value = 1;
+        EngineHost.microphones.Add("Mic C");
+        EngineHost.Run(1f);
+        Assert.Equal("Mic B", PhotonVoiceNetwork.MicrophoneDevice);
+        Assert.Equal(2, micUpdates.Count);
+
+        Click("ExitMenuButton", 2);
+        InGame();
+        EngineHost.microphones.Add("Mic D");
+        EngineHost.Run(1f);
+        Assert.Equal("Mic A", PhotonVoiceNetwork.MicrophoneDevice);
+        Assert.Equal(3, micUpdates.Count);
+    }
+
+    [Fact]
+    public void CalibrationInTheGameUsesTheVoiceObjectAndKeepsTheRoomWhileCancelElsewhereLeavesIt()
+    {
+        Boot();
+        VoiceCalibrationController calibration = OpenCalibration();
+        EngineHost.Run(2f);
+        Assert.True(PhotonNetwork.inRoom);
+        Click("CancelButton");
+        Assert.False(PhotonNetwork.inRoom);
+        Assert.False(calibration.gameObject.activeSelf);
+        Assert.Equal("CalibrateButton", Find<EventSystem>().currentSelectedGameObject.name);
+
+        Click("ExitMenuButton", 2);
+        GameObject player = InGame();
+        PhotonVoiceRecorder recorder = Mine<PhotonVoiceController>().Single().GetComponent<PhotonVoiceRecorder>();
+        player.GetComponent<PlayerController>().VRMenuCanvas.SetActive(true);
+        Click("AudioButton");
+        Click("CalibrateButton");
+        Assert.True(recorder.VoiceDetectorCalibrating);
+        EngineHost.Run(7f);
+        Assert.False(recorder.VoiceDetectorCalibrating);
+        Assert.Single(Mine<PhotonVoiceController>());
+        Assert.True(PhotonNetwork.inRoom);
+        Assert.False(Find<VoiceCalibrationController>());
+    }
+
+    [Fact]
+    public void TheWalkieBlinksTillGrabbedALaterClaimIsIgnoredAndAFullHandKeepsItsWalkie()
+    {
+        Boot();
+        GameObject player = InGame();
+        Light light = Walkie(0).walkietalkieLight;
+        List<float> seen = new List<float>();
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.Run(1f);
+            seen.Add(light.intensity);
+        }
+        Assert.Contains(seen[0], new[] { 0f, 8f });
+        Assert.Equal(new[] { seen[0], 8f - seen[0], seen[0] }, seen);
+
+        Grab(0);
+        EngineHost.Run(2f);
+        Assert.Equal(seen[0], light.intensity);
+        GameObject partner = PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
+        PhotonHost.SendRpc(Walkie(0).photonView.viewID, "OnInteractionRPC", partner.GetComponent<PhotonView>().viewID);
+        EngineHost.Step();
+        Walkie(1).GetComponent<VR_WalkieTalkie>().Grabbed();
+        PlayerLeftHand hand = player.GetComponent<PlayerController>().leftHand;
+        Assert.Same(Walkie(0), hand.GetPickup());
+        Assert.False(partner.GetComponent<PlayerController>().leftHand.HasPickup());
     }
 }
