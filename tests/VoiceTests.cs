@@ -143,13 +143,16 @@ public class VoiceTests : GameTest, IDisposable
         Assert.True(PhotonNetwork.inRoom);
         Assert.False(PhotonNetwork.room.visible);
         Assert.Equal("Time Left: 5", calibration.timer.text);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<PhotonVoiceRecorder>(), r => r.VoiceDetectorCalibrating);
         EngineHost.Run(1f);
+        Assert.Equal("Time Left: 4", calibration.timer.text);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<PhotonVoiceRecorder>(), r => r.VoiceDetectorCalibrating);
         EngineHost.Run(4.5f);
         Assert.Equal("Test Completed!", calibration.timer.text);
         EngineHost.Run(1f);
         Assert.False(calibration.gameObject.activeSelf);
         Assert.False(PhotonNetwork.inRoom);
+        Assert.False(Find<PhotonVoiceRecorder>());
         Assert.Equal("CalibrateButton", Find<EventSystem>().currentSelectedGameObject.name);
 
         EngineHost.microphones.Add("Mic");
@@ -184,6 +187,7 @@ public class VoiceTests : GameTest, IDisposable
 
         Talk(0, true);
         Assert.Equal(0.7f, speaker.volume);
+        Assert.True(voice.GetComponent<PhotonVoiceRecorder>().Transmit);
         Assert.Equal(8f, light.intensity);
         Assert.Equal(1, Sent("FirstWalkieTalkieOpened"));
         Talk(0, false);
