@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using VRTK;
 using Xunit;
 
 public class WaterAndDungeonTests : GameTest, IDisposable
@@ -99,7 +98,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
             Pull(type);
         }
         EngineHost.Run(3f);
-        DropGateView[] gates = Enumerable.Range(1, 4).Select(i => Find<DropGateView>("DungeonGate" + i)).ToArray();
+        DropGateView[] gates = Gates();
         Assert.Equal(new[] { false, true, true, true }, gates.Select(g => g.isOpen));
         Assert.All(gates, g => Assert.Equal((g.isOpen ? g.openPosition : g.closePosition).position, g.transform.position));
 
@@ -150,6 +149,159 @@ public class WaterAndDungeonTests : GameTest, IDisposable
         Assert.Contains("DUNGEON_PUZZLE_STUDY", Names(achievements));
     }
 
+    [Fact]
+    public void WaterIsSolvedOnlyByTheOpenSetOfItsSolutionAndIgnoresOtherPuzzlesCalculations()
+    {
+        StartGame(true, 0);
+        WaterPuzzleSolutionModel solution = Solution();
+        EventManager.TriggerEvent(GameEventTypes.CALCULATE_PUZZLE_SOLUTION, PuzzleTypes.DUNGEON);
+        Assert.Equal(1, Sent("GetSolutionFromMaster"));
+        List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED"), status = Hear(PuzzleEventTypes.PUZZLE_PERFECT_PLAY_STATUS);
+        Enter("WaterStartSlab", LocalPlayer());
+
+        foreach (WaterPuzzleController.VALVE_COLORS color in Enum.GetValues(typeof(WaterPuzzleController.VALVE_COLORS)))
+        {
+            TurnValve(color);
+        }
+        Assert.Equal(0, Sent("PlayerSolvedWaterPuzzle"));
+        TurnValve(((WaterPuzzleController.VALVE_COLORS[])Enum.GetValues(typeof(WaterPuzzleController.VALVE_COLORS))).Except(solution.valvesNeeded).Single());
+
+        Assert.Equal(1, Sent("PlayerSolvedWaterPuzzle"));
+        Assert.Equal(new[] { "WATER_PUZZLE_ROAM" }, Names(achievements));
+        Assert.Equal(new object[] { false, false }, status.Single());
+    }
+
+    [Fact]
+    public void WaterRisesAtItsSpeedDrainsAtAFixedSpeedAndBackAtTheStartOpensTheDoorsOnce()
+    {
+        StartGame(true, 0);
+        List<object[]> opened = Hear(WaterEventTypes.OPEN_DOORS), meshes = Hear("DYNAMIC_MESH_FILTER_TOGGLE_MESH_AREAS"), removed = Hear("playerRemovecameraWaterEffect");
+        WaterPuzzleRaiseWaterView view = UnityEngine.Object.FindObjectOfType<WaterPuzzleRaiseWaterView>();
+        AudioSource sound = Find<AudioSource>("WaterSounds");
+        Enter("WaterStartSlab", LocalPlayer());
+        EngineHost.Run(2f);
+        float risen = view.waterComponents.position.y - view.StartPosition.position.y;
+        Assert.Equal(view.moveSpeed * 2f, risen, 4);
+        Assert.True(sound.isPlaying);
+
+        foreach (WaterPuzzleController.VALVE_COLORS color in Solution().valvesNeeded)
+        {
+            TurnValve(color);
+        }
+        EngineHost.Step();
+        Assert.Equal(risen - 0.75f * EngineHost.FrameTime, view.waterComponents.position.y - view.StartPosition.position.y, 4);
+        while (opened.Count == 0)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(view.StartPosition.position, view.waterComponents.position);
+        Assert.False(view.gameObject.activeSelf);
+        Assert.Same(view.areasEnabledOnComplete, meshes.Single()[0]);
+        Assert.Equal(new object[] { PhotonNetwork.player.ID }, removed.Single());
+        EngineHost.Run(1.4f);
+        Assert.False(sound.isPlaying);
+        Assert.True(sound.gameObject.activeSelf);
+        EngineHost.Run(0.1f);
+        Assert.False(sound.gameObject.activeSelf);
+        Assert.Single(opened);
+    }
+
+    [Fact]
+    public void AHeadUnderTheSurfaceStartsTheWaterEffectForThisPlayerAboveRemovesItAndOnlyUnderWaterPutsTorchesOut()
+    {
+        StartGame(true, 0);
+        List<object[]> started = Hear("playerStartCameraWaterEffect"), removed = Hear("playerRemovecameraWaterEffect");
+        Transform plane = GameObject.Find("WaterPlane").transform;
+        GameObject head = GameObject.Find("HeadsetCollider"), fire = GameObject.Find("WaterTorchFire"), light = GameObject.Find("WaterTorchLight");
+
+        Enter("UnderWater", head);
+        Assert.Equal(new object[] { PhotonNetwork.player.ID, 10f }, started.Single());
+        Assert.Equal(Quaternion.Euler(-180f, 0f, 0f), plane.rotation);
+        Enter("AboveWater", head);
+        Assert.Equal(new object[] { PhotonNetwork.player.ID }, removed.Single());
+        Assert.Equal(Quaternion.Euler(0f, 0f, 0f), plane.rotation);
+
+        Enter("WaterTorches", GameObject.Find("AboveWater"));
+        Assert.True(fire.activeSelf && light.activeSelf);
+        Enter("WaterTorches", GameObject.Find("UnderWater"));
+        Assert.False(fire.activeSelf || light.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("RED,BLUE,GREEN")]
+    [InlineData("RED,WHITE,GREEN,BLUE")]
+    [InlineData("RED,WHITE,BLUE,GREEN,WHITE")]
+    public void DungeonPerfectPlayNeedsTheLeversInOrderAndCountWhitePullsIncludedYetAnyWayIsSolved(string pulls)
+    {
+        StartGame(true, 0);
+        List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED"), status = Hear(PuzzleEventTypes.PUZZLE_PERFECT_PLAY_STATUS);
+        foreach (string type in pulls.Split(','))
+        {
+            Pull((MazeDoorSwitch.MAZE_DOOR_SWITCH_TYPE)Enum.Parse(typeof(MazeDoorSwitch.MAZE_DOOR_SWITCH_TYPE), type));
+        }
+        Enter("DungeonEndTrigger", LocalPlayer());
+        EngineHost.Step();
+
+        Assert.Equal(new[] { "DUNGEON_PUZZLE_ROAM" }, Names(achievements));
+        Assert.Equal(new object[] { false, false }, status.Single());
+        Assert.False(Find<DoorView>("DungeonExitDoor").doorIsLocked);
+    }
+
+    [Fact]
+    public void ALeverTogglesEachLinkedGateByItsOwnStateAndOnlyThoseGatesMoveAndSound()
+    {
+        StartGame(true, 0);
+        ((OptionsModel)ModelManager.instance.GetModel(OptionsModel.ID)).SetSoundFXVolume(0.3f);
+        DropGateView[] gates = Gates();
+        Pull(MazeDoorSwitch.MAZE_DOOR_SWITCH_TYPE.RED);
+        EngineHost.Run(3f);
+
+        Pull(MazeDoorSwitch.MAZE_DOOR_SWITCH_TYPE.BLUE);
+        Assert.Equal(new[] { false, false, true, false }, gates.Select(g => g.isOpen));
+        Assert.Same(gates[0].gateCloseSound, gates[0].GetComponent<AudioSource>().clip);
+        Assert.Same(gates[2].gateOpenSound, gates[2].GetComponent<AudioSource>().clip);
+        Assert.Equal(0.3f, gates[2].GetComponent<AudioSource>().volume);
+        Assert.Null(gates[1].GetComponent<AudioSource>().clip);
+        EngineHost.Run(3f);
+        Assert.All(gates, g => Assert.Equal((g.isOpen ? g.openPosition : g.closePosition).position, g.transform.position));
+    }
+
+    [Fact]
+    public void TheChandelierGoesDownAndBackUpAndTheMapsFadeWithItsDistance()
+    {
+        StartGame(true, 0);
+        ChandelierView chandelier = UnityEngine.Object.FindObjectOfType<ChandelierView>();
+        Transform model = chandelier.chandelierModel.transform;
+        GameObject map = GameObject.Find("LITDungeonMap");
+        Material lit = map.GetComponent<MeshRenderer>().material, unlit = Find<MeshRenderer>("UNLITDungeonMap").material;
+        VR_ChandelierSwitch lever = Find<VR_ChandelierSwitch>("ChandelierSwitch");
+        Assert.Equal(new[] { 0f, 1f }, new[] { lit.color.a, unlit.color.a });
+
+        lever.StartUsing();
+        EngineHost.Run(2.1f);
+        Assert.Same(chandelier.chandelierUpSound, model.GetComponent<AudioSource>().clip);
+        float low = model.position.y;
+        EngineHost.Run(1f);
+        Assert.True(model.position.y > low);
+        Enter("ChandelierModel", map);
+        EngineHost.Step();
+        float distance = Vector3.Distance(map.transform.position, model.position) / model.GetComponent<SphereCollider>().radius;
+        Assert.Equal(1f - distance, lit.color.a, 4);
+        Assert.Equal(distance, unlit.color.a, 4);
+
+        lever.StartUsing();
+        float y = model.position.y;
+        EngineHost.Step();
+        Assert.True(model.position.y < y);
+        model.SendMessage("OnTriggerExit", map.GetComponent<Collider>());
+        EngineHost.Step();
+        Assert.Equal(new[] { 0f, 1f }, new[] { lit.color.a, unlit.color.a });
+
+        EventManager.TriggerEvent("optionsSFXVolumeChanged", 0.2f);
+        Assert.Equal(0.2f, model.GetComponent<AudioSource>().volume);
+        Assert.Equal(0.2f, Find<AudioSource>("REDLever").volume);
+    }
+
     /// <summary>Starts to the main menu, enters a room with the other player (this client its master
     /// or not) in the given role, loads the game scene and answers the ready ping as the other player.</summary>
     static void StartGame(bool master, int role)
@@ -198,6 +350,11 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     static WaterPuzzleSolutionModel Solution()
     {
         return UnityEngine.Object.FindObjectOfType<WaterPuzzleController>().solutions[(int)PhotonHost.received.Last(c => c.method == "GetSolutionFromMaster").args[0]];
+    }
+
+    static DropGateView[] Gates()
+    {
+        return Enumerable.Range(1, 4).Select(i => Find<DropGateView>("DungeonGate" + i)).ToArray();
     }
 
     static void TurnValve(WaterPuzzleController.VALVE_COLORS color)
