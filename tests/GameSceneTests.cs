@@ -425,13 +425,15 @@ public class GameSceneTests : GameTest, IDisposable
 
         EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_WATER_EFFECT, me, 2f);
         Assert.Equal(1f, effects.GetComponent<VignetteAndChromaticAberration>().blur);
-        EngineHost.Run(9.4f);
+        EngineHost.Run(0.5f);
+        EventManager.TriggerEvent(PlayerEventTypes.REMOVE_CAMERA_WATER_EFFECT, me);
+        EngineHost.Run(0.5f);
+        Assert.True(effects.GetComponent<VignetteAndChromaticAberration>().intensity <= 0f);
+        EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_WATER_EFFECT, me, 2f);
+        EngineHost.Run(11.4f);
         Assert.Empty(drowned);
         EngineHost.Run(0.7f);
         Assert.Single(drowned);
-        EventManager.TriggerEvent(PlayerEventTypes.REMOVE_CAMERA_WATER_EFFECT, me);
-        EngineHost.Run(3f);
-        Assert.True(effects.GetComponent<VignetteAndChromaticAberration>().intensity <= 0f);
     }
 
     [Fact]
