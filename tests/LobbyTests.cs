@@ -281,11 +281,13 @@ public class LobbyTests : GameTest
     [Fact]
     public void ThePlayerHasARandomNameShownInTheRoom()
     {
+        Steamworks.SteamHost.StartOff();
         OpenLobby();
         ClickRow("Alpha");
 
         Assert.Contains(PhotonNetwork.playerName, RandomNamesList.names);
         Assert.Equal("You: " + PhotonNetwork.playerName, Room("PlayerOne"));
+        EngineHost.log.RemoveAll(line => line.StartsWith("Error: InvalidOperationException: Steamworks is not initialized."));
     }
 
     [Fact]
