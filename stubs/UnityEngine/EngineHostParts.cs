@@ -11,12 +11,6 @@ namespace UnityEngine
         /// <summary>The microphones plugged in, by name; Reset unplugs them all.</summary>
         public static readonly List<string> microphones = new List<string>();
 
-        /// <summary>The cursor's texture the game last set, null for the system's arrow.</summary>
-        public static Texture2D cursorTexture
-        {
-            get { return Cursor.texture; }
-        }
-
         /// <summary>A blank material, as the editor's assets give it.</summary>
         public static Material Material(string name)
         {
