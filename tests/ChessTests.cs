@@ -7,50 +7,25 @@ using Xunit;
 
 /// <summary>The chess room of GAME_SCENE, both players in the room, this one ROLE_ONE. The board's
 /// line: white pawn 75-55, black bishop 33-44, the pawn takes on 44.</summary>
-public class ChessTests : GameTest, System.IDisposable
+public class ChessTests : GameTest
 {
-    readonly List<object[]> heard = new List<object[]>();
-    readonly Dictionary<string, System.Action<object[]>> listeners = new Dictionary<string, System.Action<object[]>>();
-
-    void System.IDisposable.Dispose()
-    {
-        foreach (KeyValuePair<string, System.Action<object[]>> listener in listeners)
-        {
-            EventManager.StopListening(listener.Key, listener.Value);
-        }
-        Dispose();
-    }
+    readonly Dictionary<string, List<object[]>> heard = new Dictionary<string, List<object[]>>();
 
     /// <summary>The master of a room with the other player in, at the chess checkpoint: the game
     /// scene loads, the other player says it is ready, this player spawns.</summary>
     void EnterGame()
     {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        PhotonNetwork.CreateRoom("Chess", new RoomOptions { MaxPlayers = 2 }, null);
-        EngineHost.Step(2);
-        PhotonHost.JoinRoom();
-        ((PlayerInfoModel)ModelManager.instance.GetModel(PlayerInfoModel.ID)).SetUserRole((int)SpawnPointView.PLAYER_ROLE.ROLE_ONE);
-        ((GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID)).SetlastReachedCheckpoint((int)SpawnPointView.CHECKPOINTS.TWO);
-        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
-        EngineHost.Step(2);
-        PhotonHost.SendRpc(Object.FindObjectOfType<GameSceneController>().photonView.viewID, "SendReadyStatusToMaster");
+        StartGame((int)SpawnPointView.CHECKPOINTS.TWO, (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE);
         EngineHost.Run(1f);
         foreach (string name in new[] { "PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", "PUZZLE_EVENT_PLAYER_FAILS", "ACHIEVEMENT_UNLOCKED", "PUZZLE_EVENT_PUZZLE_PERFECT_PLAY_STATUS", "CHESS_PUZZLE_GENERATOR_BAROMETER_COMPLETED", "CHESS_PUZZLE_PLAY_FILM_PROJECTOR", "CHESS_PUZZLE_STOP_FILM_PROJECTOR", "gotStartGameOverTimer", "gameGameOver" })
         {
-            listeners[name] = args => heard.Add(new object[] { name }.Concat(args ?? new object[0]).ToArray());
-            EventManager.StartListening(name, listeners[name]);
+            heard[name] = Hear(name);
         }
     }
 
     int Heard(params object[] ev)
     {
-        return heard.Count(h => h.Take(ev.Length).SequenceEqual(ev));
-    }
-
-    static GameObject Find(string name)
-    {
-        return GameObject.Find(name);
+        return heard[(string)ev[0]].Count(args => (args ?? new object[0]).Take(ev.Length - 1).SequenceEqual(ev.Skip(1)));
     }
 
     static void Use(Component part)
@@ -61,7 +36,7 @@ public class ChessTests : GameTest, System.IDisposable
 
     static ChessBoardTileView Tile(int square)
     {
-        return Find("ChessTile" + square).GetComponent<ChessBoardTileView>();
+        return Named("ChessTile" + square).GetComponent<ChessBoardTileView>();
     }
 
     static void Move(int from, int to)
@@ -87,16 +62,15 @@ public class ChessTests : GameTest, System.IDisposable
 
     void StepOnSlab()
     {
-        Find("ChessSlab").SendMessage("OnTriggerEnter", PlayerReferences.instance.playerPhotonView.GetComponent<Collider>());
-        EngineHost.Step();
+        Touch("ChessSlab", LocalPlayer());
     }
 
     static void Laps(string crank, int laps, bool right = true)
     {
-        Collider handle = Find(crank).GetComponent<Collider>();
+        Collider handle = Named(crank).GetComponent<Collider>();
         for (int i = 0; i < laps * 4; i++)
         {
-            Find(crank + "Index" + (right ? i % 4 : 3 - i % 4) * 90).SendMessage("OnTriggerEnter", handle);
+            Named(crank + "Index" + (right ? i % 4 : 3 - i % 4) * 90).SendMessage("OnTriggerEnter", handle);
         }
         EngineHost.Step();
     }
@@ -107,33 +81,33 @@ public class ChessTests : GameTest, System.IDisposable
         for (int i = 0; i < shots; i++)
         {
             EngineHost.Run(1.1f);
-            Use(Find("Barometer").transform);
+            Use(Named("Barometer").transform);
         }
     }
 
     static int Lamps()
     {
-        return Enumerable.Range(1, 3).Count(i => Find("BarometerLamps").transform.Find("BarometerLamp" + i).gameObject.activeSelf);
+        return Enumerable.Range(1, 3).Count(i => Named("BarometerLamps").transform.Find("BarometerLamp" + i).gameObject.activeSelf);
     }
 
     static string GeneratorClip()
     {
-        return Find("Generator").GetComponent<AudioSource>().clip?.name;
+        return Named("Generator").GetComponent<AudioSource>().clip?.name;
     }
 
     static void SnapRoll()
     {
-        Find("FilmRollSlot").GetComponent<VR_FilmRollSlotView>().OnObjectSnappedToDropZone(new SnapDropZoneEventArgs { snappedObject = Find("FilmRoll") });
+        Named("FilmRollSlot").GetComponent<VR_FilmRollSlotView>().OnObjectSnappedToDropZone(new SnapDropZoneEventArgs { snappedObject = Named("FilmRoll") });
     }
 
     static void Play()
     {
-        Use(Find("ProjectorPlayButton").transform);
+        Use(Named("ProjectorPlayButton").transform);
     }
 
     static void OtherPlayerTogglesGenerator(bool on)
     {
-        PhotonHost.SendRpc(Find("Generator").GetPhotonView().viewID, "ToggleGeneratorRPC", on);
+        PhotonHost.SendRpc(Named("Generator").GetPhotonView().viewID, "ToggleGeneratorRPC", on);
         EngineHost.Step();
     }
 
@@ -144,7 +118,7 @@ public class ChessTests : GameTest, System.IDisposable
 
     static bool ProjectorLit()
     {
-        return Find("FilmProjector").transform.Find("ProjectorLight").gameObject.activeSelf;
+        return Named("FilmProjector").transform.Find("ProjectorLight").gameObject.activeSelf;
     }
 
     [Fact]
@@ -152,7 +126,7 @@ public class ChessTests : GameTest, System.IDisposable
     {
         EnterGame();
         StepOnSlab();
-        Use(Find("Barometer").transform);
+        Use(Named("Barometer").transform);
         Shoot(3);
         Assert.Equal(3, Lamps());
         Laps("GeneratorHandle", 3);
@@ -163,7 +137,7 @@ public class ChessTests : GameTest, System.IDisposable
         Assert.Equal(0, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
         Laps("ProjectorHandle", 3);
         Play();
-        FilmScreenVideoView screen = Find("FilmScreen").GetComponent<FilmScreenVideoView>();
+        FilmScreenVideoView screen = Named("FilmScreen").GetComponent<FilmScreenVideoView>();
         EngineHost.Run(1f);
         Assert.True(screen.videoScreen.enabled && ProjectorLit());
         Assert.Contains(screen.videoScreen.texture, screen.imageSequence.Skip(20).Take(10));
@@ -173,7 +147,7 @@ public class ChessTests : GameTest, System.IDisposable
 
         PlayLine();
         Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
-        Assert.False(Find("ChessExitDoor").GetComponent<DoorView>().doorIsLocked);
+        Assert.False(Named("ChessExitDoor").GetComponent<DoorView>().doorIsLocked);
         Assert.Equal(1, SentToOther("OnSolutionCorrectRPC"));
         Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.CHESS_PUZZLE_ROAM));
         Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.PERFECT_PLAY_CHESS_PUZZLE));
@@ -249,7 +223,7 @@ public class ChessTests : GameTest, System.IDisposable
     public void BarometerHitsLightAndMissesUnlightLampsTillAllLitEnableTheCrank()
     {
         EnterGame();
-        Use(Find("Barometer").transform);
+        Use(Named("Barometer").transform);
         Shoot(2);
         BarometerSolutionModel solution = Object.FindObjectOfType<BarometerSolutionModel>();
         solution.pointerRotationMin = 10f;
@@ -273,7 +247,7 @@ public class ChessTests : GameTest, System.IDisposable
     public void CranksCountRightLapsInARowOnlyWhenEnabledOrWithARollPlaced()
     {
         EnterGame();
-        Use(Find("Barometer").transform);
+        Use(Named("Barometer").transform);
         Shoot(3);
         Laps("GeneratorHandle", 2);
         Laps("GeneratorHandle", 1, false);
@@ -300,7 +274,7 @@ public class ChessTests : GameTest, System.IDisposable
         Play();
         Assert.Equal(0, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
         OtherPlayerTogglesGenerator(true);
-        Assert.Equal(10f, Find("Snow").GetComponent<WindZone>().windMain);
+        Assert.Equal(10f, Named("Snow").GetComponent<WindZone>().windMain);
         Assert.Equal("generatorWarmingUp", GeneratorClip());
         EngineHost.Run(3.1f);
         Assert.Equal("generatorOn", GeneratorClip());
@@ -324,12 +298,12 @@ public class ChessTests : GameTest, System.IDisposable
         EnterGame();
         StepOnSlab();
         Assert.Equal(1, Heard("gotStartGameOverTimer", 600f, PuzzleTypes.CHESS));
-        Assert.True(Find("ChessRoomDoor").GetComponent<DoorView>().doorIsLocked);
+        Assert.True(Named("ChessRoomDoor").GetComponent<DoorView>().doorIsLocked);
         FrostEffect frost = Object.FindObjectOfType<FrostEffect>();
         Assert.True(frost.effectOn);
         Assert.Equal(600f, frost.seconds);
         Assert.Equal("Froze to Death", ((GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID)).GetCauseOfDeath());
-        Find("ChessExitTrigger").SendMessage("OnTriggerEnter", PlayerReferences.instance.playerPhotonView.GetComponent<Collider>());
+        Named("ChessExitTrigger").SendMessage("OnTriggerEnter", LocalPlayer().GetComponent<Collider>());
         Assert.False(frost.effectOn);
         EventManager.TriggerEvent("gotGameOverTimerExpired");
         Assert.Equal(1, Heard("gameGameOver", false));

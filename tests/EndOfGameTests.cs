@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -11,31 +10,9 @@ using Xunit;
 /// Jobs 38-40 on the GAME_SCENE and GAME_OVER builders: the escape, the shared countdown, retry and
 /// exit; then the rules of the timer, the escape, the final gate, the wind and the endings.
 /// </summary>
-public class EndOfGameTests : GameTest, IDisposable
+public class EndOfGameTests : GameTest
 {
     const int GameScene = (int)LoadingController.Scenes.GAME_SCENE, GameOver = (int)LoadingController.Scenes.GAME_OVER;
-    readonly List<Action> stops = new List<Action>();
-
-    void IDisposable.Dispose()
-    {
-        stops.ForEach(stop => stop());
-        Dispose();
-    }
-
-    List<object[]> Hear(string eventName)
-    {
-        List<object[]> heard = new List<object[]>();
-        Action<object[]> listener = heard.Add;
-        EventManager.StartListening(eventName, listener);
-        stops.Add(() => EventManager.StopListening(eventName, listener));
-        return heard;
-    }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
     static GameOverModel Model
     {
         get { return (GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID); }
@@ -44,41 +21,6 @@ public class EndOfGameTests : GameTest, IDisposable
     static int Scene
     {
         get { return SceneManager.GetActiveScene().buildIndex; }
-    }
-
-    /// <summary>Boot, a room with the partner, GAME_SCENE at checkpoint 2; as master the partner's
-    /// ready ping spawns the local VrPlayer, returned.</summary>
-    static GameObject StartGame(bool master = true)
-    {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        if (master)
-        {
-            PhotonNetwork.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 }, null);
-            EngineHost.Step(3);
-            PhotonHost.JoinRoom();
-        }
-        else
-        {
-            PhotonHost.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 });
-            PhotonNetwork.JoinRoom("Game");
-        }
-        EngineHost.Step(3);
-        Model.SetlastReachedCheckpoint(2);
-        PhotonNetwork.LoadLevel(GameScene);
-        EngineHost.Step(2);
-        if (!master)
-        {
-            return null;
-        }
-        PartnerSends(Find<GameSceneController>(), "SendReadyStatusToMaster");
-        EngineHost.Step(3);
-        return PlayerReferences.instance.playerPhotonView.gameObject;
-    }
-
-    static void PartnerSends(Component target, string method, params object[] args)
-    {
-        PhotonHost.SendRpc(target.GetComponent<PhotonView>().viewID, method, args);
     }
 
     static GameObject PartnersAvatar()
@@ -94,7 +36,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Job38_EscapingAloneEndsTheGameWonWithTheOnePlayerOutro()
     {
-        GameObject player = StartGame();
+        GameObject player = StartGame(2);
         List<object[]> achieved = Hear("ACHIEVEMENT_UNLOCKED");
         Send("EscapedHallwayTrigger", "OnTriggerEnter", player);
         EngineHost.Run(2.5f);
@@ -129,7 +71,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Job39_TheCountdownRunningOutLosesTheGameWithTheCauseOfDeath()
     {
-        GameObject player = StartGame();
+        GameObject player = StartGame(2);
         TimeBasedGameOver timer = Find<TimeBasedGameOver>();
         Find<ChessPuzzleController>().puzzleTimeInSeconds = 2f;
         Send("ChessSlab", "OnTriggerEnter", player);
@@ -158,7 +100,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Job40_RetryTakesBothVotesAndQuitLeavesForTheMenu()
     {
-        StartGame();
+        StartGame(2);
         Assert.True(PhotonHost.voiceConnected);
         PartnerSends(Find<GameSceneController>(), "GameOverRPC", false);
         EngineHost.Step(3);
@@ -188,7 +130,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Timer_AsClientFollowsTheMastersStreamAndExpiresAtZero()
     {
-        StartGame(false);
+        StartGame(2, 0, false, false);
         List<object[]> expired = Hear(GameOverTimerEventTypes.GAMEOVER_TIMER_EXPIRED);
         TimeBasedGameOver timer = Find<TimeBasedGameOver>();
         EventManager.TriggerEvent("gotStartGameOverTimer", 5f, PuzzleTypes.CHESS);
@@ -207,7 +149,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Escape_OnlyPlayersCountLeavingCancelsAndTwoInsideShowTheTwoPlayerEnding()
     {
-        GameObject player = StartGame();
+        GameObject player = StartGame(2);
         GameObject partner = PartnersAvatar();
         List<object[]> achieved = Hear("ACHIEVEMENT_UNLOCKED");
         GameObject crate = new GameObject("Crate");
@@ -238,7 +180,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void FinalGate_OpensForAPlayerStaysOpenWhileOneRemainsAndClosesAfterTheLast()
     {
-        GameObject player = StartGame();
+        GameObject player = StartGame(2);
         GameObject partner = PartnersAvatar();
         GameObject crate = new GameObject("Crate");
         crate.AddComponent<BoxCollider>();
@@ -262,7 +204,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Wind_OnlyTheTheaterSolveStartsTheStormAndTheEffectsVolumeSetsIt()
     {
-        StartGame();
+        StartGame(2);
         FinalHallwayWindController wind = Find<FinalHallwayWindController>();
         EventManager.TriggerEvent("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.WATER);
         Assert.False(wind.snowstorm.activeSelf || wind.windSource.isPlaying);
@@ -280,8 +222,7 @@ public class EndOfGameTests : GameTest, IDisposable
     [Fact]
     public void Ending_WithNoLinesShowsTheTitleAtOnce()
     {
-        GameScenes.Start();
-        EngineHost.Run(3f);
+        Boot();
         SceneManager.LoadScene(GameOver);
         EngineHost.Step(2);
         EndingController ending = Find<GameOverSceneController>().twoPlayerEscapedPanel.GetComponent<EndingController>();

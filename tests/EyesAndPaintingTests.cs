@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,85 +10,13 @@ using Xunit;
 /// Jobs 31 and 32 and their rules, on the GAME_SCENE builder's eyes and painting rooms: a room with
 /// the partner, GAME_SCENE, the partner's ready ping, then the player's part and the partner's RPCs.
 /// </summary>
-public class EyesAndPaintingTests : GameTest, IDisposable
+public class EyesAndPaintingTests : GameTest
 {
-    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
-
-    void IDisposable.Dispose()
-    {
-        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
-        Dispose();
-    }
-
-    List<object[]> Hear(string eventName)
-    {
-        List<object[]> heard = new List<object[]>();
-        Action<object[]> listener = heard.Add;
-        EventManager.StartListening(eventName, listener);
-        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
-        return heard;
-    }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    static GameObject Named(string name)
-    {
-        return GameObject.Find(name);
-    }
-
-    static int Sent(string method)
-    {
-        return PhotonHost.received.Count(call => call.method == method);
-    }
-
-    static void Rpc(Component target, string method, params object[] args)
-    {
-        PhotonHost.SendRpc(target.GetComponent<PhotonView>().viewID, method, args);
-        EngineHost.Step();
-    }
-
-    /// <summary>Boot, a room with the partner (this client its master or not), GAME_SCENE at the
-    /// start, and the partner's ready ping; returns the local player.</summary>
-    static GameObject Play(bool master = true)
-    {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        PhotonNetwork.ConnectUsingSettings("1");
-        EngineHost.Step(3);
-        if (master)
-        {
-            PhotonNetwork.CreateRoom("room", new RoomOptions { MaxPlayers = 2 }, null);
-            EngineHost.Step(2);
-            PhotonHost.JoinRoom();
-        }
-        else
-        {
-            PhotonHost.CreateRoom("room", new RoomOptions { MaxPlayers = 2 });
-            PhotonNetwork.JoinRoom("room");
-        }
-        EngineHost.Step(2);
-        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
-        EngineHost.Step(2);
-        Rpc(Find<GameSceneController>(), master ? "SendReadyStatusToMaster" : "SendReadyStatusToClient");
-        EngineHost.Step(2);
-        return PlayerReferences.instance.playerPhotonView.gameObject;
-    }
-
-    /// <summary>The player steps on the named starting slab.</summary>
-    static void Step(string slab, GameObject player)
-    {
-        Named(slab).SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-        EngineHost.Step();
-    }
-
     /// <summary>The walkie-talkie grabbed, then the eye slab: returns the solution the eyes show.</summary>
     static EyePuzzleModel StartEyes(GameObject player)
     {
         Named("WalkieTalkie1").GetComponent<VR_WalkieTalkie>().Grabbed();
-        Step("EyeStartingSlab", player);
+        Touch("EyeStartingSlab", player);
         Material left = Named("LeftEye").GetComponent<MeshRenderer>().material;
         Material right = Named("RightEye").GetComponent<MeshRenderer>().material;
         return Find<EyePuzzleController>().eyePuzzleSolutions.Single(s => s.leftEye == left && s.rightEye == right);
@@ -151,10 +78,10 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     [Fact]
     public void Job31_AfterTheWalkieTheEyeSlabShowsTheEyesAndTheirTwoSymbolsInOrderOpenTheExit()
     {
-        GameObject player = Play();
+        GameObject player = StartGame(1);
         List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED");
         EyePuzzleController eyes = Find<EyePuzzleController>();
-        Step("EyeStartingSlab", player);
+        Touch("EyeStartingSlab", player);
         Assert.False(eyes.symbolWall.activeSelf);
 
         EyePuzzleModel solution = StartEyes(player);
@@ -171,9 +98,9 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     [Fact]
     public void Job32_TheThreeSlabsThePaintingShowsSolveBeforeTheCandlesGoOutOrDarknessEndsTheGame()
     {
-        GameObject player = Play();
+        GameObject player = StartGame(1);
         HieroglyphSolutionModel solution = Painting();
-        Step("PaintingStartingSlab", player);
+        Touch("PaintingStartingSlab", player);
 
         Assert.True(Door("PaintingEntranceDoor").doorIsLocked);
         Assert.Equal(180f, Find<TimeBasedGameOver>().timeLeft, 1);
@@ -194,8 +121,8 @@ public class EyesAndPaintingTests : GameTest, IDisposable
 
         EngineHost.Reset();
         File.Delete(SavePath(GameOverModel.ID));
-        player = Play();
-        Step("PaintingStartingSlab", player);
+        player = StartGame(1);
+        Touch("PaintingStartingSlab", player);
         ClusterManager[] clusters = UnityEngine.Object.FindObjectsOfType<ClusterManager>();
         EngineHost.Run(180.1f);
         Assert.All(clusters, c => Assert.Equal(0f, c.clusterLight.intensity, 3));
@@ -208,7 +135,7 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     [Fact]
     public void EyesAWrongPairFailsAndRestoresTheGlowTheNextRightPairSolvesWithoutPerfectPlayHoverGlowsHalf()
     {
-        GameObject player = Play();
+        GameObject player = StartGame(1);
         List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED");
         EyePuzzleModel solution = StartEyes(player);
         int first = solution.glyphIndex[0], second = solution.glyphIndex[1];
@@ -238,10 +165,11 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     [Fact]
     public void ANonMasterTakesTheMastersSolutionsIgnoresEarlySnapsStartsNothingAndOpensNoDoors()
     {
-        GameObject player = Play(false);
+        GameObject player = StartGame(1, 0, false);
         EyePuzzleController eyes = Find<EyePuzzleController>();
         HieroglyphPuzzleController painting = Find<HieroglyphPuzzleController>();
-        Rpc(eyes, "ReceiveSolutionFromMaster", 1);
+        PartnerSends(eyes, "ReceiveSolutionFromMaster", 1);
+        EngineHost.Step();
         Assert.Same(eyes.eyePuzzleSolutions[1], StartEyes(player));
 
         HieroglyphSolutionModel solution = painting.solutions[2];
@@ -249,12 +177,13 @@ public class EyesAndPaintingTests : GameTest, IDisposable
         {
             Snap(solution.solution[i], i);
         }
-        Rpc(painting, "SendSolutionRPC", 2);
+        PartnerSends(painting, "SendSolutionRPC", 2);
+        EngineHost.Step();
         Assert.Same(solution, Painting());
         Assert.Equal(1, Sent("ClientHasSolution"));
         Assert.Equal(0, Sent("HieroglyphPuzzleSolved") + Sent("HieroglyphPuzzleFailed"));
 
-        Step("PaintingStartingSlab", player);
+        Touch("PaintingStartingSlab", player);
         Assert.Equal(0, Sent("SendChosenSolutionRPCHieroglyph"));
         for (int i = 0; i < 3; i++)
         {
@@ -268,16 +197,17 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     [Fact]
     public void TheMasterResendsTheSolutionTillAnsweredStartsOnceAndThreeWrongSlabsResetTillThreeAreIn()
     {
-        GameObject player = Play();
+        GameObject player = StartGame(1);
         HieroglyphPuzzleController painting = Find<HieroglyphPuzzleController>();
         EngineHost.Run(4f);
         int sends = Sent("SendSolutionRPC");
         Assert.InRange(sends, 2, 4);
-        Rpc(painting, "ClientHasSolution");
+        PartnerSends(painting, "ClientHasSolution");
+        EngineHost.Step();
         EngineHost.Run(4f);
         Assert.Equal(sends, Sent("SendSolutionRPC"));
 
-        Step("PaintingStartingSlab", player);
+        Touch("PaintingStartingSlab", player);
         EventManager.TriggerEvent(PuzzleEventTypes.PLAYER_STEPPED_ON_START_PUZZLE_SLAB, PuzzleTypes.HIEROGLYPH, player);
         Assert.Equal(1, Sent("SendChosenSolutionRPCHieroglyph"));
 
@@ -306,10 +236,10 @@ public class EyesAndPaintingTests : GameTest, IDisposable
     [Fact]
     public void CandlesGoOutInEqualStepsClusterByClusterAndTheSoundsFollowTheTimerTheSolveAndTheWaterStart()
     {
-        GameObject player = Play();
+        GameObject player = StartGame(1);
         ClusterModel[] clusters = UnityEngine.Object.FindObjectsOfType<ClusterModel>().OrderBy(c => c.clusterID).ToArray();
         AudioSource knocking = Find<HieroglyphKnockingOnDoor>().audioSource, clock = Find<HieroglyphClockView>().clockSource;
-        Step("PaintingStartingSlab", player);
+        Touch("PaintingStartingSlab", player);
         EngineHost.Run(40.1f);
         Assert.Equal(2.4f, clusters[0].GetComponent<ClusterManager>().clusterLight.intensity, 3);
         Assert.False(clusters[0].candles[0].GetComponent<ParticleSystem>().isPlaying);

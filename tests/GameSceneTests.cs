@@ -13,80 +13,11 @@ using Xunit;
 /// Jobs 23-30 and the in-game menu, on the GAME_SCENE builder: the lobby's hand-on (a room with the
 /// partner, role and checkpoint), then the partner's part played through the Photon host side.
 /// </summary>
-public class GameSceneTests : GameTest, IDisposable
+public class GameSceneTests : GameTest
 {
-    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
-
-    void IDisposable.Dispose()
-    {
-        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
-        Dispose();
-    }
-
-    List<object[]> Hear(string eventName)
-    {
-        List<object[]> heard = new List<object[]>();
-        Action<object[]> listener = args => heard.Add(args);
-        EventManager.StartListening(eventName, listener);
-        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
-        return heard;
-    }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    static GameObject Named(string name)
-    {
-        return GameObject.Find(name);
-    }
-
-    static T Model<T>(string id) where T : SaveModel
-    {
-        return (T)ModelManager.instance.GetModel(id);
-    }
-
-    /// <summary>Boot, a room shared with the partner (made here when master), the lobby's role and
-    /// checkpoint, then GAME_SCENE.</summary>
-    static void StartGame(int checkpoint, int role = 0, bool master = true)
-    {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        if (master)
-        {
-            PhotonNetwork.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 }, null);
-            EngineHost.Step(3);
-            PhotonHost.JoinRoom();
-        }
-        else
-        {
-            PhotonHost.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 });
-            PhotonNetwork.JoinRoom("Game");
-        }
-        EngineHost.Step(3);
-        Model<PlayerInfoModel>(PlayerInfoModel.ID).SetUserRole(role);
-        Model<GameOverModel>(GameOverModel.ID).SetlastReachedCheckpoint(checkpoint);
-        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
-        EngineHost.Step(2);
-    }
-
-    static void PartnerSends(Component target, string method, params object[] args)
-    {
-        PhotonHost.SendRpc(target.GetComponent<PhotonView>().viewID, method, args);
-    }
-
-    static IEnumerable<object[]> Sent(string method)
+    static IEnumerable<object[]> SentArgs(string method)
     {
         return PhotonHost.received.Where(call => call.method == method).Select(call => call.args);
-    }
-
-    /// <summary>The partner's ready ping: both ready, the local VrPlayer spawned.</summary>
-    static GameObject Ready()
-    {
-        PartnerSends(Find<GameSceneController>(), "SendReadyStatusToMaster");
-        EngineHost.Step(3);
-        return PlayerReferences.instance.playerPhotonView.gameObject;
     }
 
     static int Sounds(AudioClip clip)
@@ -97,7 +28,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job23_ThePartnersReadySpawnsAtTheRolesPointOfTheCheckpointAndOpensItsDoors()
     {
-        StartGame(2, 1);
+        StartGame(2, 1, ready: false);
         SpawnController spawn = Find<SpawnController>();
         DoorView chessDoor = Named("ChessDoor").GetComponent<DoorView>();
         spawn.checkpointModel[1].doorsToOpen = new[] { null, chessDoor };
@@ -115,7 +46,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job24_TheIntroVideoPlaysAndTwoSkipVotesStartTheGame()
     {
-        StartGame(1);
+        StartGame(1, ready: false);
         List<object[]> started = Hear(GameEventTypes.GAME_STARTED);
         Ready();
         IntroVideoController intro = Find<IntroVideoController>();
@@ -140,8 +71,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job25_VrUseOpensDoorsUsesTrapDoorsAndTorchesAndTheHeadsRayShowsTheCrosshair()
     {
-        StartGame(2);
-        GameObject player = Ready();
+        GameObject player = StartGame(2);
         player.transform.position = Vector3.zero;
         EngineHost.Run(0.2f);
         CrosshairManager crosshair = Find<CrosshairManager>();
@@ -153,7 +83,7 @@ public class GameSceneTests : GameTest, IDisposable
         EngineHost.Step();
         Assert.Equal(new[] { "Open" }, EngineHost.Triggers(door.GetComponent<Animator>()));
         Assert.Equal("Close", door.GetUseIndicator());
-        Assert.Contains(Sent("ToggleDoorRPC"), args => (int)args[0] == door.photonView.viewID && (bool)args[1]);
+        Assert.Contains(SentArgs("ToggleDoorRPC"), args => (int)args[0] == door.photonView.viewID && (bool)args[1]);
 
         Named("TrapDoor").GetComponent<VR_TrapDoorView>().StartUsing();
         Assert.Equal(new Vector3(-6f, -6f, 2f), player.transform.position);
@@ -173,14 +103,13 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job26_GrabbingAWalkieFillsTheLeftHandAndSnappingASlabFillsTheSlot()
     {
-        StartGame(1);
-        GameObject player = Ready();
+        GameObject player = StartGame(1);
         SpawnController spawn = Find<SpawnController>();
         WalkieTalkie walkie = spawn.walkieTalkies[0];
         walkie.GetComponent<VR_WalkieTalkie>().Grabbed();
         PlayerLeftHand hand = player.GetComponentInChildren<PlayerLeftHand>();
         Assert.Same(walkie, hand.GetPickup());
-        Assert.Contains(Sent("OnInteractionRPC"), args => (int)args[0] == player.GetComponent<PhotonView>().viewID);
+        Assert.Contains(SentArgs("OnInteractionRPC"), args => (int)args[0] == player.GetComponent<PhotonView>().viewID);
 
         spawn.walkieTalkies[1].GetComponent<VR_WalkieTalkie>().Grabbed();
         Assert.Same(walkie, hand.GetPickup());
@@ -202,8 +131,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job27_ReachingACheckpointSavesItAndShowsANoticeForItsLifetime()
     {
-        StartGame(1);
-        GameObject player = Ready();
+        GameObject player = StartGame(1);
         SpawnPointView point = Find<SpawnController>().spawnPoints[1].spawnPoints[0];
         System.IO.File.Delete(SavePath(GameOverModel.ID));
         point.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
@@ -229,7 +157,6 @@ public class GameSceneTests : GameTest, IDisposable
     public void Job28_ThePartnerLeavingShowsANoticeAndReturnsToTheMenu()
     {
         StartGame(2);
-        Ready();
         PhotonHost.LeaveRoom();
         EngineHost.Step(2);
         Assert.Equal("Your partner left, returning to menu", Find<IngameNotificationController>().panel.GetComponentInChildren<Text>().text);
@@ -241,8 +168,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job29_MeshAreasStreamAndTheAmbientRespondsToTheLocalPlayer()
     {
-        StartGame(2);
-        GameObject player = Ready();
+        GameObject player = StartGame(2);
         Collider body = player.GetComponent<Collider>();
         DynamicMeshController meshes = Find<DynamicMeshController>();
         GameObject water = meshes.meshAreas.First(m => m.area == DynamicMeshArea.WATER).meshes[0];
@@ -300,7 +226,7 @@ public class GameSceneTests : GameTest, IDisposable
         Assert.False(Find<SpawnController>().enabled);
         Assert.True(PhotonNetwork.inRoom);
         Assert.False(PhotonNetwork.room.visible);
-        GameObject player = PlayerReferences.instance.playerPhotonView.gameObject;
+        GameObject player = LocalPlayer();
         Assert.Equal("[VRTK][AUTOGEN][BodyColliderContainer]", player.transform.parent.name);
         Assert.Equal(new Vector3(0f, 0f, 40f), Named("VrPlayerTeleportable").transform.position);
         Assert.Equal(new Vector3(0f, 0f, 40f), player.transform.position);
@@ -311,8 +237,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Job8_ButtonTwoOpensTheInGameMenuWhichReturnsToTheGameOrExits()
     {
-        StartGame(2);
-        GameObject player = Ready();
+        GameObject player = StartGame(2);
         GameObject canvas = player.GetComponent<PlayerController>().VRMenuCanvas;
         GameObject selector = canvas.GetComponent<InGameOptionsController>().optionsMenuSelector;
         Named("LeftController").GetComponent<VRTK_ControllerEvents>().OnButtonTwoPressed(new ControllerInteractionEventArgs());
@@ -333,13 +258,13 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Rules_ReadyPingsRepeatTillAnsweredAndAllPlayersReadyComesOnce()
     {
-        StartGame(1);
+        StartGame(1, ready: false);
         List<object[]> ready = Hear(GameEventTypes.ALL_PLAYERS_READY);
         EngineHost.Run(2.5f);
-        Assert.Equal(3, Sent("SendReadyStatusToClient").Count());
+        Assert.Equal(3, Sent("SendReadyStatusToClient"));
         PartnerSends(Find<GameSceneController>(), "ClientReceivedReadyMessage");
         EngineHost.Run(2f);
-        Assert.Equal(3, Sent("SendReadyStatusToClient").Count());
+        Assert.Equal(3, Sent("SendReadyStatusToClient"));
         Ready();
         PartnerSends(Find<GameSceneController>(), "SendReadyStatusToMaster");
         EngineHost.Run(1f);
@@ -349,11 +274,11 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Rules_ANonMasterFromACheckpointSkipsTheVideoButNeitherComputesSolutionsNorOpensDoors()
     {
-        StartGame(2, 0, false);
+        StartGame(2, 0, false, false);
         List<object[]> solutions = Hear(GameEventTypes.CALCULATE_PUZZLE_SOLUTION);
         List<object[]> started = Hear(GameEventTypes.GAME_STARTED);
         EngineHost.Step();
-        Assert.NotEmpty(Sent("SendReadyStatusToMaster"));
+        Assert.NotEmpty(SentArgs("SendReadyStatusToMaster"));
         PartnerSends(Find<GameSceneController>(), "SendReadyStatusToClient");
         EngineHost.Step(3);
         Assert.Empty(solutions);
@@ -366,8 +291,7 @@ public class GameSceneTests : GameTest, IDisposable
     [Fact]
     public void Rules_TheHeadsRayPointsOnceAtATargetWithinItsDistanceAndLeavesIt()
     {
-        StartGame(2);
-        GameObject player = Ready();
+        GameObject player = StartGame(2);
         List<object[]> pointed = Hear(InteractionEventTypes.SNAP_ITEM_TO_POSITION);
         List<object[]> left = Hear(InteractionEventTypes.SNAP_ITEM_CANCELLED);
         player.transform.position = new Vector3(-2f, 0f, -1f);
@@ -386,7 +310,6 @@ public class GameSceneTests : GameTest, IDisposable
     public void Rules_DoorsActOnTheirOwnViewIdLockUnlockAndUseTakesOwnership()
     {
         StartGame(2);
-        Ready();
         DoorView door = Named("StartDoor").GetComponent<DoorView>();
         Animator animator = door.GetComponent<Animator>();
         int id = door.photonView.viewID;
@@ -410,7 +333,6 @@ public class GameSceneTests : GameTest, IDisposable
     public void Rules_WaterAndFrostEffectsActForTheLocalPlayersIdAndDrownAfterTheirTime()
     {
         StartGame(2);
-        Ready();
         CameraEffectsController effects = Find<CameraEffectsController>();
         List<object[]> drowned = Hear("WaterPuzzlePLAYER_DROWNED");
         int me = PhotonNetwork.player.ID;

@@ -13,8 +13,7 @@ public class LobbyTests : GameTest
 
     void OpenLobby()
     {
-        GameScenes.Start();
-        EngineHost.Run(3f);
+        Boot();
         HostRoom("Alpha", string.Empty);
         HostRoom("Beta", "pw");
         ToLobby();
@@ -83,11 +82,6 @@ public class LobbyTests : GameTest
     string Room(string path)
     {
         return Part<Text>(flow.roomPanel, path).text;
-    }
-
-    static T Model<T>(string id) where T : SaveModel
-    {
-        return (T)ModelManager.instance.GetModel(id);
     }
 
     static bool Received(string method, params object[] args)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -6,51 +5,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class OptionsTests : GameTest, IDisposable
+public class OptionsTests : GameTest
 {
-    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
-
-    void IDisposable.Dispose()
-    {
-        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
-        Dispose();
-    }
-
-    List<object[]> Hear(string eventName)
-    {
-        List<object[]> heard = new List<object[]>();
-        Action<object[]> listener = heard.Add;
-        EventManager.StartListening(eventName, listener);
-        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
-        return heard;
-    }
-
-    static void Click(string name)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-    }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    static OptionsModel Options()
-    {
-        return (OptionsModel)ModelManager.instance.GetModel(OptionsModel.ID);
-    }
-
-    static void ToMainMenu()
-    {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-    }
-
     /// <summary>From the main menu's Options button.</summary>
     static OptionController OpenOptions()
     {
-        Click("OptionsButton");
-        EngineHost.Step();
+        Click("OptionsButton", 1);
         return Find<OptionController>();
     }
 
@@ -78,7 +38,7 @@ public class OptionsTests : GameTest, IDisposable
     [Fact]
     public void AudioSliderSetsTheMusicSavesOnBackAndResets()
     {
-        ToMainMenu();
+        Boot();
         OpenOptions();
         Options().SetMicDevice("Old Mic");
         EngineHost.microphones.Add("USB Mic");
@@ -105,10 +65,9 @@ public class OptionsTests : GameTest, IDisposable
     [Fact]
     public void GameOptionsSendFieldOfViewAndInputAndResetSaved()
     {
-        ToMainMenu();
+        Boot();
         OpenOptions();
-        Click("GameButton");
-        EngineHost.Step();
+        Click("GameButton", 1);
         GameOptionsController game = Find<GameOptionsController>();
         List<object[]> fieldOfView = Hear(OptionEventTypes.FIELD_OF_VIEW_CHANGED);
         List<object[]> input = Hear(OptionEventTypes.UPDATE_INPUT_PROPERTIES);
@@ -140,7 +99,7 @@ public class OptionsTests : GameTest, IDisposable
         graphics.SetMaxQueuedFrames(false);
         ModelManager.instance.SaveData();
         EngineHost.Reset();
-        ToMainMenu();
+        Boot();
         Assert.Equal(AnisotropicFiltering.Enable, QualitySettings.anisotropicFiltering);
 
         OpenOptions();
@@ -153,8 +112,7 @@ public class OptionsTests : GameTest, IDisposable
         // Mistake: a shadow mode outside 0-2 leaves the shadows as they are.
         ((GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID)).SetShadowMode(5);
         QualitySettings.shadows = ShadowQuality.Disable;
-        Click("ExitMenuButton");
-        EngineHost.Step();
+        Click("ExitMenuButton", 1);
         OpenOptions();
         Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
 
@@ -174,7 +132,7 @@ public class OptionsTests : GameTest, IDisposable
     [Fact]
     public void ExitButtonReturnsToTheMainMenuSaved()
     {
-        ToMainMenu();
+        Boot();
         OptionController menu = OpenOptions();
         Assert.Equal("Return to Menu", menu.exitMenuButton.GetComponentInChildren<Text>().text);
         Assert.False(menu.leaveGameButton.activeSelf);
@@ -182,8 +140,7 @@ public class OptionsTests : GameTest, IDisposable
         Assert.False(menu.fpsCounter.enabled);
 
         Options().SetFieldOfView(80f);
-        Click("ExitMenuButton");
-        EngineHost.Step();
+        Click("ExitMenuButton", 1);
 
         Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(80f, Saved<OptionsModel>(OptionsModel.ID).GetFieldOfView());
@@ -192,10 +149,9 @@ public class OptionsTests : GameTest, IDisposable
     [Fact]
     public void TogglesRaiseNothingAndBackSavesAndSendsTheWholeModel()
     {
-        ToMainMenu();
+        Boot();
         OpenOptions();
-        Click("GameButton");
-        EngineHost.Step();
+        Click("GameButton", 1);
         GameOptionsController game = Find<GameOptionsController>();
         List<object[]> input = Hear(OptionEventTypes.UPDATE_INPUT_PROPERTIES);
         List<object[]> fieldOfView = Hear(OptionEventTypes.FIELD_OF_VIEW_CHANGED);
@@ -215,7 +171,7 @@ public class OptionsTests : GameTest, IDisposable
     [Fact]
     public void MicrophonesListSelectStoreAndRebuildAndCalibrateOpensItsPanel()
     {
-        ToMainMenu();
+        Boot();
         OpenOptions();
         Options().SetMicDevice("B");
         List<object[]> updated = Hear(OptionEventTypes.MICROPHONE_UPDATED);
@@ -225,8 +181,7 @@ public class OptionsTests : GameTest, IDisposable
         Assert.Equal(string.Empty, mics.captionText.text);
 
         Click("AudioBackButton");
-        Click("ExitMenuButton");
-        EngineHost.Step();
+        Click("ExitMenuButton", 1);
         OpenOptions();
         EngineHost.microphones.AddRange(new[] { "A", "B" });
         Click("AudioButton");
@@ -254,7 +209,7 @@ public class OptionsTests : GameTest, IDisposable
     [Fact]
     public void AutoQualityAboveTheMinimumKeepsTheHighestAfterOneRound()
     {
-        ToMainMenu();
+        Boot();
         AutoQualityChooser chooser = InGameMenu();
         Click("OptimiseSettingsButton");
         EngineHost.Run(6f);

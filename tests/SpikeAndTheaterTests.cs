@@ -9,75 +9,16 @@ using Object = UnityEngine.Object;
 
 /// <summary>The spike floor and the theater of GAME_SCENE, played by the VR player (role 0) with the
 /// other player on Photon's host side.</summary>
-public class SpikeAndTheaterTests : GameTest, IDisposable
+public class SpikeAndTheaterTests : GameTest
 {
-    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
     GameObject player;
-
-    public new void Dispose()
-    {
-        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
-        base.Dispose();
-    }
-
-    List<object[]> Heard(string eventName)
-    {
-        List<object[]> heard = new List<object[]>();
-        Action<object[]> listener = heard.Add;
-        EventManager.StartListening(eventName, listener);
-        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
-        return heard;
-    }
 
     /// <summary>GAME_SCENE from the spike checkpoint, this player the master or not, both ready; the
     /// local VrPlayer spawned.</summary>
     void Enter(bool master)
     {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        ((GameOverModel)ModelManager.instance.GetModel(GameOverModel.ID)).SetlastReachedCheckpoint(3);
-        ((PlayerInfoModel)ModelManager.instance.GetModel(PlayerInfoModel.ID)).SetUserRole(0);
-        if (master)
-        {
-            PhotonNetwork.CreateRoom("Stage", new RoomOptions { MaxPlayers = 2 }, null);
-            EngineHost.Step(2);
-            PhotonHost.JoinRoom();
-        }
-        else
-        {
-            PhotonHost.CreateRoom("Stage", new RoomOptions { MaxPlayers = 2 });
-            PhotonNetwork.JoinRoom("Stage");
-        }
-        EngineHost.Step(2);
-        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
-        EngineHost.Step(2);
-        Partner(Find<GameSceneController>(), master ? "SendReadyStatusToMaster" : "SendReadyStatusToClient");
-        EngineHost.Step(2);
-        player = Object.FindObjectsOfType<PlayerController>().First(p => p.GetComponent<PhotonView>().isMine).gameObject;
+        player = StartGame(3, 0, master);
         PhotonHost.received.Clear();
-    }
-
-    /// <summary>The other player's RPC to the view of the component, run here on the next frame.</summary>
-    static void Partner(Component view, string method, params object[] args)
-    {
-        PhotonHost.SendRpc(view.GetComponent<PhotonView>().viewID, method, args);
-        EngineHost.Step();
-    }
-
-    static T Find<T>() where T : Object
-    {
-        return Object.FindObjectOfType<T>();
-    }
-
-    static void Touch(string name, GameObject who)
-    {
-        Touch(GameObject.Find(name), who);
-    }
-
-    static void Touch(GameObject trigger, GameObject who)
-    {
-        trigger.SendMessage("OnTriggerEnter", who.GetComponent<Collider>());
-        EngineHost.Step();
     }
 
     static List<int> Paths()
@@ -110,7 +51,7 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
     {
         Enter(true);
         SpikePuzzleController spikes = Find<SpikePuzzleController>();
-        List<object[]> achievements = Heard("ACHIEVEMENT_UNLOCKED");
+        List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED");
         Transform rig = Find<VRTK_HeightAdjustTeleport>().transform;
 
         Touch("SpikeSlab", player);
@@ -151,7 +92,8 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         Enter(false);
         SpikePuzzleController spikes = Find<SpikePuzzleController>();
         Transform rig = Find<VRTK_HeightAdjustTeleport>().transform;
-        Partner(spikes, "SendChosenSpikeSolutionRPC", 0);
+        PartnerSends(spikes, "SendChosenSpikeSolutionRPC", 0);
+        EngineHost.Step();
 
         Touch(Plate(23).gameObject, player);
         Assert.Equal(new[] { false, false, false, true }, Rows(spikes));
@@ -220,8 +162,8 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
     {
         Enter(true);
         TheaterPuzzleController theater = Find<TheaterPuzzleController>();
-        List<object[]> dempen = Heard("soundDempenPuzzleAudio"), achievements = Heard("ACHIEVEMENT_UNLOCKED");
-        List<object[]> solved = Heard(PuzzleEventTypes.PLAYER_SOLVED_PUZZLE), fails = Heard(PuzzleEventTypes.PLAYER_FAILS);
+        List<object[]> dempen = Hear("soundDempenPuzzleAudio"), achievements = Hear("ACHIEVEMENT_UNLOCKED");
+        List<object[]> solved = Hear(PuzzleEventTypes.PLAYER_SOLVED_PUZZLE), fails = Hear(PuzzleEventTypes.PLAYER_FAILS);
 
         Use<VR_TheaterSolutionLever>();
         Assert.Empty(fails);
@@ -253,10 +195,12 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         Assert.Equal("Scene 4", SceneText());
         Crank(SceneProp.SCENE_PROP.KING, 1);
         Crank(SceneProp.SCENE_PROP.EVIL_KING, 3);
-        Partner(Find<TheaterSolutionLever>(), "OnTheaterScenePlayButtonRPC");
+        PartnerSends(Find<TheaterSolutionLever>(), "OnTheaterScenePlayButtonRPC");
+        EngineHost.Step();
         Assert.Equal("Scene 5", SceneText());
         Move(SceneProp.SCENE_PROP.PEOPLE, 3);
-        Partner(Find<TheaterRedLightSwitch>(), "OnRedLightSwitchInteractionRPC");
+        PartnerSends(Find<TheaterRedLightSwitch>(), "OnRedLightSwitchInteractionRPC");
+        EngineHost.Step();
         Use<VR_TheaterSolutionLever>();
 
         Assert.Empty(fails);
@@ -272,14 +216,15 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
 
     static void Move(SceneProp.SCENE_PROP name, int index)
     {
-        Partner(Prop(name), "MoveTheaterPropRPC", index);
+        PartnerSends(Prop(name), "MoveTheaterPropRPC", index);
+        EngineHost.Step();
     }
 
     [Fact]
     public void TheaterScenesTakeZeroToTwoForARequiredZeroNeedTheLightInFiveAndAWrongPullFails()
     {
         Enter(true);
-        List<object[]> fails = Heard(PuzzleEventTypes.PLAYER_FAILS), perfect = Heard(PuzzleEventTypes.PUZZLE_PERFECT_PLAY_STATUS);
+        List<object[]> fails = Hear(PuzzleEventTypes.PLAYER_FAILS), perfect = Hear(PuzzleEventTypes.PUZZLE_PERFECT_PLAY_STATUS);
         Use<VR_RecordPlayerView>();
         Crank(SceneProp.SCENE_PROP.KING, 1);
         Crank(SceneProp.SCENE_PROP.PEOPLE, 3);
@@ -341,7 +286,7 @@ public class SpikeAndTheaterTests : GameTest, IDisposable
         Enter(true);
         TheaterPuppetView marionette = Find<TheaterPuppetView>();
         PuppetEffect darkness = Find<PuppetEffect>();
-        List<object[]> toggles = Heard(TheaterEventTypes.TOGGLE_PUPPET_DARKNESS);
+        List<object[]> toggles = Hear(TheaterEventTypes.TOGGLE_PUPPET_DARKNESS);
         EventManager.TriggerEvent(TheaterEventTypes.ACTIVATE_THEATER_PUPPET, 10f);
         Touch(marionette.gameObject, player);
         Assert.True(darkness.effectOn);

@@ -13,9 +13,8 @@ public class StartAndMainMenuTests : GameTest
 
     static MainMenuController StartToMainMenu()
     {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        return UnityEngine.Object.FindObjectOfType<MainMenuController>();
+        Boot();
+        return Find<MainMenuController>();
     }
 
     [Fact]

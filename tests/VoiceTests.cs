@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -9,61 +8,20 @@ using Xunit;
 
 /// <summary>Jobs 20-22: the room's voice object, calibration from the options, walkie-talkie
 /// push-to-talk; the partner played through the Photon host side.</summary>
-public class VoiceTests : GameTest, IDisposable
+public class VoiceTests : GameTest
 {
-    readonly List<object[]> micUpdates = new List<object[]>();
+    readonly List<object[]> micUpdates;
 
     public VoiceTests()
     {
-        EventManager.StartListening(OptionEventTypes.MICROPHONE_UPDATED, micUpdates.Add);
-    }
-
-    void IDisposable.Dispose()
-    {
-        EventManager.StopListening(OptionEventTypes.MICROPHONE_UPDATED, micUpdates.Add);
-        Dispose();
-    }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    static void Click(string name, int frames = 1)
-    {
-        GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-        EngineHost.Step(frames);
-    }
-
-    static OptionsModel Options()
-    {
-        return (OptionsModel)ModelManager.instance.GetModel(OptionsModel.ID);
-    }
-
-    static void Boot()
-    {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-    }
-
-    /// <summary>From the main menu: a room with the partner, GAME_SCENE, both ready; the local VrPlayer.</summary>
-    static GameObject InGame()
-    {
-        PhotonNetwork.CreateRoom("Game", new RoomOptions { MaxPlayers = 2 }, null);
-        EngineHost.Step(3);
-        PhotonHost.JoinRoom();
-        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
-        EngineHost.Step(3);
-        PhotonHost.SendRpc(Find<GameSceneController>().photonView.viewID, "SendReadyStatusToMaster");
-        EngineHost.Step(3);
-        return PlayerReferences.instance.playerPhotonView.gameObject;
+        micUpdates = Hear(OptionEventTypes.MICROPHONE_UPDATED);
     }
 
     static VoiceCalibrationController OpenCalibration()
     {
-        Click("OptionsButton");
-        Click("AudioButton");
-        Click("CalibrateButton");
+        Click("OptionsButton", 1);
+        Click("AudioButton", 1);
+        Click("CalibrateButton", 1);
         return Find<VoiceCalibrationController>();
     }
 
@@ -99,19 +57,13 @@ public class VoiceTests : GameTest, IDisposable
         EngineHost.Step();
     }
 
-    static int Sent(string method)
-    {
-        return PhotonHost.received.Count(call => call.method == method);
-    }
-
     [Fact]
     public void Job20_ARoomMadeInTheLobbyGetsAnOwnTransmittingVoiceAndTheGameAnotherAtVolumeZero()
     {
         Boot();
-        Click("StartGameButton");
+        Click("StartGameButton", 1);
         EngineHost.Run(2.1f);
-        GameObject.Find("CreateRoom").GetComponent<Button>().onClick.Invoke();
-        EngineHost.Step();
+        Click("CreateRoom", 1);
         Find<RoomCreationSystem>().roomNameInputField.text = "Voice";
         Click("Confirm", 3);
         Assert.True(PhotonNetwork.inRoom);
@@ -158,7 +110,7 @@ public class VoiceTests : GameTest, IDisposable
         EngineHost.microphones.Add("Mic");
         PhotonVoiceNetwork.MicrophoneDevice = "Mic";
         Click("ExitMenuButton", 2);
-        InGame();
+        EnterGame(1);
         EngineHost.microphones.Clear();
         EngineHost.Run(1f);
         Assert.Equal("Mic", PhotonVoiceNetwork.MicrophoneDevice);
@@ -170,7 +122,7 @@ public class VoiceTests : GameTest, IDisposable
     {
         Boot();
         Options().SetVoiceChatVolume(0.7f);
-        GameObject player = InGame();
+        GameObject player = EnterGame(1);
         PhotonVoiceController voice = Mine<PhotonVoiceController>().Single();
         AudioSource speaker = voice.GetComponent<AudioSource>();
         Light light = Walkie(0).walkietalkieLight;
@@ -205,8 +157,7 @@ public class VoiceTests : GameTest, IDisposable
     [Fact]
     public void APickupCountsOnlyForItsOwnerOrViewElseOpenAndCloseAreIgnored()
     {
-        Boot();
-        InGame();
+        StartGame(1);
         GameObject partner = PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
         PhotonHost.Instantiate("PhotonVoicePrefab", Vector3.zero, Quaternion.identity);
         EngineHost.Step();
@@ -226,7 +177,7 @@ public class VoiceTests : GameTest, IDisposable
     {
         Boot();
         Options().SetVoiceChatVolume(0.7f);
-        GameObject player = InGame();
+        GameObject player = EnterGame(1);
         Grab(0);
         PhotonView[] views = { Mine<PhotonVoiceController>().Single().photonView, player.GetComponentInChildren<VoiceController>().photonView };
         PhotonHost.SendRpc(views[0].viewID, "SecondWalkieTalkieOpened");
@@ -248,8 +199,8 @@ public class VoiceTests : GameTest, IDisposable
         EngineHost.microphones.AddRange(new[] { "Mic A", "Mic B" });
         Boot();
         Options().SetMicDevice("Mic B");
-        Click("OptionsButton");
-        Click("AudioButton");
+        Click("OptionsButton", 1);
+        Click("AudioButton", 1);
         Dropdown mics = Find<AudioOptionsController>().micSelectorDropdown;
         Assert.Equal(new[] { "Mic A", "Mic B" }, mics.options.Select(o => o.text));
         Assert.Equal("Mic B", mics.captionText.text);
@@ -262,7 +213,7 @@ public class VoiceTests : GameTest, IDisposable
         Assert.Equal(2, micUpdates.Count);
 
         Click("ExitMenuButton", 2);
-        InGame();
+        EnterGame(1);
         EngineHost.microphones.Add("Mic D");
         EngineHost.Run(1f);
         Assert.Equal("Mic A", PhotonVoiceNetwork.MicrophoneDevice);
@@ -276,17 +227,17 @@ public class VoiceTests : GameTest, IDisposable
         VoiceCalibrationController calibration = OpenCalibration();
         EngineHost.Run(2f);
         Assert.True(PhotonNetwork.inRoom);
-        Click("CancelButton");
+        Click("CancelButton", 1);
         Assert.False(PhotonNetwork.inRoom);
         Assert.False(calibration.gameObject.activeSelf);
         Assert.Equal("CalibrateButton", Find<EventSystem>().currentSelectedGameObject.name);
 
         Click("ExitMenuButton", 2);
-        GameObject player = InGame();
+        GameObject player = EnterGame(1);
         PhotonVoiceRecorder recorder = Mine<PhotonVoiceController>().Single().GetComponent<PhotonVoiceRecorder>();
         player.GetComponent<PlayerController>().VRMenuCanvas.SetActive(true);
-        Click("AudioButton");
-        Click("CalibrateButton");
+        Click("AudioButton", 1);
+        Click("CalibrateButton", 1);
         Assert.True(recorder.VoiceDetectorCalibrating);
         EngineHost.Run(7f);
         Assert.False(recorder.VoiceDetectorCalibrating);
@@ -298,8 +249,7 @@ public class VoiceTests : GameTest, IDisposable
     [Fact]
     public void TheWalkieBlinksTillGrabbedALaterClaimIsIgnoredAndAFullHandKeepsItsWalkie()
     {
-        Boot();
-        GameObject player = InGame();
+        GameObject player = StartGame(1);
         Light light = Walkie(0).walkietalkieLight;
         List<float> seen = new List<float>();
         for (int i = 0; i < 3; i++)

@@ -6,25 +6,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class WaterAndDungeonTests : GameTest, IDisposable
+public class WaterAndDungeonTests : GameTest
 {
-    readonly List<KeyValuePair<string, Action<object[]>>> listeners = new List<KeyValuePair<string, Action<object[]>>>();
-
-    void IDisposable.Dispose()
-    {
-        listeners.ForEach(l => EventManager.StopListening(l.Key, l.Value));
-        Dispose();
-    }
-
-    List<object[]> Hear(string eventName)
-    {
-        List<object[]> heard = new List<object[]>();
-        Action<object[]> listener = heard.Add;
-        EventManager.StartListening(eventName, listener);
-        listeners.Add(new KeyValuePair<string, Action<object[]>>(eventName, listener));
-        return heard;
-    }
-
     static string[] Names(List<object[]> heard)
     {
         return heard.Select(a => (string)a[0]).ToArray();
@@ -33,7 +16,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void Job33_TheMasterRoamerOpensTheTwoValvesOfTheNameplatesColourAndTheWaterDrains()
     {
-        StartGame(true, 0);
+        StartGame(1);
         WaterPuzzleSolutionModel solution = Solution();
         Assert.Equal(1, Sent("GetSolutionFromMaster"));
         Assert.Same(solution.namePlateMaterial, Find<MeshRenderer>("WaterDoorNameplate").material);
@@ -60,7 +43,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void Job33_AHeadUnderTheWaterDrownsThePlayerAndTheGameIsLost()
     {
-        StartGame(true, 0);
+        StartGame(1);
         Enter("WaterStartSlab", LocalPlayer());
         EngineHost.Run(1f);
 
@@ -79,7 +62,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void Job34_TheLitMapShowsTheWayTheLeversOpenTheGatesAndTheEndUnlocksTheExit()
     {
-        StartGame(true, 0);
+        StartGame(1);
         List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED"), ends = Hear(DungeonEventTypes.END_OF_DUNGEON_REACHED);
         Material lit = Find<MeshRenderer>("LITDungeonMap").material, unlit = Find<MeshRenderer>("UNLITDungeonMap").material;
 
@@ -125,7 +108,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void Partner_TheOtherPlayersSolutionAndSolvedPuzzlesReachTheClient()
     {
-        StartGame(false, 1);
+        StartGame(1, 1, false);
         GameObject avatar = PhotonHost.Instantiate("VrPlayer", new Vector3(30f, 0f, 16f), Quaternion.identity);
         List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED"), meshes = Hear("DYNAMIC_MESH_FILTER_TOGGLE_MESH_AREAS");
         WaterPuzzleController puzzle = UnityEngine.Object.FindObjectOfType<WaterPuzzleController>();
@@ -152,7 +135,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void WaterIsSolvedOnlyByTheOpenSetOfItsSolutionAndIgnoresOtherPuzzlesCalculations()
     {
-        StartGame(true, 0);
+        StartGame(1);
         WaterPuzzleSolutionModel solution = Solution();
         EventManager.TriggerEvent(GameEventTypes.CALCULATE_PUZZLE_SOLUTION, PuzzleTypes.DUNGEON);
         Assert.Equal(1, Sent("GetSolutionFromMaster"));
@@ -174,7 +157,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void WaterRisesAtItsSpeedDrainsAtAFixedSpeedAndBackAtTheStartOpensTheDoorsOnce()
     {
-        StartGame(true, 0);
+        StartGame(1);
         List<object[]> opened = Hear(WaterEventTypes.OPEN_DOORS), meshes = Hear("DYNAMIC_MESH_FILTER_TOGGLE_MESH_AREAS"), removed = Hear("playerRemovecameraWaterEffect");
         WaterPuzzleRaiseWaterView view = UnityEngine.Object.FindObjectOfType<WaterPuzzleRaiseWaterView>();
         AudioSource sound = Find<AudioSource>("WaterSounds");
@@ -209,7 +192,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void AHeadUnderTheSurfaceStartsTheWaterEffectForThisPlayerAboveRemovesItAndOnlyUnderWaterPutsTorchesOut()
     {
-        StartGame(true, 0);
+        StartGame(1);
         List<object[]> started = Hear("playerStartCameraWaterEffect"), removed = Hear("playerRemovecameraWaterEffect");
         Transform plane = GameObject.Find("WaterPlane").transform;
         GameObject head = GameObject.Find("HeadsetCollider"), fire = GameObject.Find("WaterTorchFire"), light = GameObject.Find("WaterTorchLight");
@@ -233,7 +216,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [InlineData("RED,WHITE,BLUE,GREEN,WHITE")]
     public void DungeonPerfectPlayNeedsTheLeversInOrderAndCountWhitePullsIncludedYetAnyWayIsSolved(string pulls)
     {
-        StartGame(true, 0);
+        StartGame(1);
         List<object[]> achievements = Hear("ACHIEVEMENT_UNLOCKED"), status = Hear(PuzzleEventTypes.PUZZLE_PERFECT_PLAY_STATUS);
         foreach (string type in pulls.Split(','))
         {
@@ -250,7 +233,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void ALeverTogglesEachLinkedGateByItsOwnStateAndOnlyThoseGatesMoveAndSound()
     {
-        StartGame(true, 0);
+        StartGame(1);
         ((OptionsModel)ModelManager.instance.GetModel(OptionsModel.ID)).SetSoundFXVolume(0.3f);
         DropGateView[] gates = Gates();
         Pull(MazeDoorSwitch.MAZE_DOOR_SWITCH_TYPE.RED);
@@ -269,7 +252,7 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     [Fact]
     public void TheChandelierGoesDownAndBackUpAndTheMapsFadeWithItsDistance()
     {
-        StartGame(true, 0);
+        StartGame(1);
         ChandelierView chandelier = UnityEngine.Object.FindObjectOfType<ChandelierView>();
         Transform model = chandelier.chandelierModel.transform;
         GameObject map = GameObject.Find("LITDungeonMap");
@@ -302,31 +285,6 @@ public class WaterAndDungeonTests : GameTest, IDisposable
         Assert.Equal(0.2f, Find<AudioSource>("REDLever").volume);
     }
 
-    /// <summary>Starts to the main menu, enters a room with the other player (this client its master
-    /// or not) in the given role, loads the game scene and answers the ready ping as the other player.</summary>
-    static void StartGame(bool master, int role)
-    {
-        GameScenes.Start();
-        EngineHost.Run(3f);
-        ((PlayerInfoModel)ModelManager.instance.GetModel(PlayerInfoModel.ID)).SetUserRole(role);
-        if (master)
-        {
-            PhotonNetwork.CreateRoom("Room", new RoomOptions(), null);
-            EngineHost.Step();
-            PhotonHost.JoinRoom();
-        }
-        else
-        {
-            PhotonHost.CreateRoom("Room", new RoomOptions());
-            PhotonNetwork.JoinRoom("Room");
-        }
-        EngineHost.Step();
-        PhotonNetwork.LoadLevel((int)LoadingController.Scenes.GAME_SCENE);
-        EngineHost.Step(2);
-        PhotonHost.SendRpc(UnityEngine.Object.FindObjectOfType<GameSceneController>().photonView.viewID, master ? "SendReadyStatusToMaster" : "SendReadyStatusToClient");
-        EngineHost.Run(1f);
-    }
-
     static T Find<T>(string name) where T : Component
     {
         return GameObject.Find(name).GetComponent<T>();
@@ -335,16 +293,6 @@ public class WaterAndDungeonTests : GameTest, IDisposable
     static void Enter(string trigger, GameObject other)
     {
         GameObject.Find(trigger).SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
-    }
-
-    static GameObject LocalPlayer()
-    {
-        return PlayerReferences.instance.playerPhotonView.gameObject;
-    }
-
-    static int Sent(string method)
-    {
-        return PhotonHost.received.Count(c => c.method == method);
     }
 
     static WaterPuzzleSolutionModel Solution()
