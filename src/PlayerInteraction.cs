@@ -37,7 +37,10 @@ public class PlayerInteraction : Photon.MonoBehaviour
 
     void Update()
     {
-        UpdateInteractionIndicator();
+        if (photonView.isMine)
+        {
+            UpdateInteractionIndicator();
+        }
     }
 
     void UpdateInteractionIndicator()

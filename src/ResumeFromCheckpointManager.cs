@@ -51,7 +51,7 @@ public class ResumeFromCheckpointManager : Photon.PunBehaviour
         checkPointSelector.options.Clear();
         checkPointSelector.options.Add(new Dropdown.OptionData() { text = "Play From Start" });
 
-        if (progressModel.GetCheckpoint() == ProgressionModel.ECHECKPOINTS.CHESS)
+        if (progressModel.GetCheckpoint() == ProgressionModel.ECHECKPOINTS.CHESS && PhotonNetwork.isMasterClient)
         {
             checkPointSelector.options.Add(new Dropdown.OptionData() { text = "Resume at Chess" });
         }

@@ -73,7 +73,8 @@ public class GameSceneTests : GameTest
     {
         GameObject player = StartGame(2);
         player.transform.position = Vector3.zero;
-        EngineHost.Run(0.2f);
+        PhotonHost.Instantiate("VrPlayer", new Vector3(10f, 0f, -10f), Quaternion.identity);
+        EngineHost.Run(0.5f);
         CrosshairManager crosshair = Find<CrosshairManager>();
         Assert.True(crosshair.crossHair.enabled);
         Assert.Equal(crosshair.crosshairSprites.Last(), crosshair.crossHair.sprite);
@@ -163,6 +164,17 @@ public class GameSceneTests : GameTest
         EngineHost.Run(3f);
         Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
         Assert.False(PhotonNetwork.inRoom);
+
+        EngineHost.Run(1f);
+        EnterGame(2);
+        PartnerSends(Find<GameSceneController>(), "ClientReceivedReadyMessage");
+        PhotonNetwork.Disconnect();
+        EngineHost.Step(2);
+        Assert.Equal("Disconnected from server, returning to menu", Find<IngameNotificationController>().panel.GetComponentInChildren<Text>().text);
+        EngineHost.Run(2.5f);
+        Assert.Equal((int)LoadingController.Scenes.GAME_SCENE, SceneManager.GetActiveScene().buildIndex);
+        EngineHost.Run(0.6f);
+        Assert.Equal((int)LoadingController.Scenes.MAIN_MENU, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]

@@ -238,15 +238,18 @@ public class LobbyTests : GameTest
         Assert.True(Received("SetCheckPoint", 2));
 
         Click(flow.roomPanel, "Leave");
+        Model<ProgressionModel>(ProgressionModel.ID).SetCheckpoint(2);
         ClickRow("Alpha");
         PhotonHost.SendRpc(1, "SwitchRole", 1);
-        PhotonHost.SendRpc(1, "SetCheckPoint", 1);
+        PhotonHost.SendRpc(1, "SetCheckPoint", 2);
         EngineHost.Step(3);
         Click(flow.roomPanel, "SwitchRole");
         Assert.Equal(0, Model<PlayerInfoModel>(PlayerInfoModel.ID).GetUserRole());
         Assert.Equal("Explorer", Room("PlayerOneRole"));
-        Assert.Equal(2, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
-        Assert.False(Part<Dropdown>(flow.roomPanel, "Checkpoint").interactable);
+        Assert.Equal(3, Model<GameOverModel>(GameOverModel.ID).GetLastReachedCheckpoint());
+        Dropdown checkpoints = Part<Dropdown>(flow.roomPanel, "Checkpoint");
+        Assert.Equal("Resume at Spike", checkpoints.options[checkpoints.value].text);
+        Assert.False(checkpoints.interactable);
         Assert.False(Part<Button>(flow.roomPanel, "SwitchRole").interactable);
 
         Click(flow.roomPanel, "Leave");

@@ -47,6 +47,8 @@ public class WaterAndDungeonTests : GameTest
         Enter("WaterStartSlab", LocalPlayer());
         EngineHost.Run(1f);
 
+        GameObject partner = PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
+        Assert.Null(partner.GetComponentInChildren<SphereCollider>());
         Enter("UnderWater", GameObject.Find("HeadsetCollider"));
         EngineHost.Run(9f);
         Assert.Equal((int)LoadingController.Scenes.GAME_SCENE, SceneManager.GetActiveScene().buildIndex);
