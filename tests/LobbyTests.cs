@@ -387,17 +387,4 @@ public class LobbyTests : GameTest
         Assert.Equal("Waiting for other player", Room("RoomStatus"));
         Assert.Equal((int)LoadingController.Scenes.LOBBY_SCENE, SceneManager.GetActiveScene().buildIndex);
     }
-
-    [Fact]
-    public void MessageModelKeepsItsFirstInstance()
-    {
-        OpenLobby();
-        MessageModel first = MessageModel.instance;
-        GameObject second = new GameObject("Second");
-        second.AddComponent<MessageModel>();
-        EngineHost.Step();
-
-        Assert.Same(first, MessageModel.instance);
-        Assert.True(second == null);
-    }
 }

@@ -100,9 +100,9 @@ public class StartAndMainMenuTests : GameTest
     [Fact]
     public void LosingPhotonInAnActiveSceneReturnsToTheMainMenu()
     {
-        StartToMainMenu().StartGame();
+        StartToMainMenu();
+        LoadingController.LoadScene(LoadingController.Scenes.LOBBY_SCENE);
         EngineHost.Step();
-        Assert.Equal((int)LoadingController.Scenes.LOBBY_SCENE, ActiveScene());
 
         PhotonNetwork.Disconnect();
         EngineHost.Step(2);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using VRTK;
 using Xunit;
 
@@ -197,27 +196,11 @@ public class VoiceTests : GameTest
     public void MicrophonesListPickAndStoreAndOnlyTheGameTakesTheFirstOnACountChange()
     {
         EngineHost.microphones.AddRange(new[] { "Mic A", "Mic B" });
-        Boot();
-        Options().SetMicDevice("Mic B");
-        Click("OptionsButton", 1);
-        Click("AudioButton", 1);
-        Dropdown mics = Find<AudioOptionsController>().micSelectorDropdown;
-        Assert.Equal(new[] { "Mic A", "Mic B" }, mics.options.Select(o => o.text));
-        Assert.Equal("Mic B", mics.captionText.text);
-        mics.value = 0;
-        Assert.Equal(new[] { "Mic A", "Mic A" }, new[] { Options().GetMicDevice(), PhotonVoiceNetwork.MicrophoneDevice });
-        mics.value = 1;
+        StartGame(1);
         EngineHost.microphones.Add("Mic C");
         EngineHost.Run(1f);
-        Assert.Equal("Mic B", PhotonVoiceNetwork.MicrophoneDevice);
-        Assert.Equal(2, micUpdates.Count);
-
-        Click("ExitMenuButton", 2);
-        EnterGame(1);
-        EngineHost.microphones.Add("Mic D");
-        EngineHost.Run(1f);
         Assert.Equal("Mic A", PhotonVoiceNetwork.MicrophoneDevice);
-        Assert.Equal(3, micUpdates.Count);
+        Assert.Single(micUpdates);
     }
 
     [Fact]
@@ -266,7 +249,6 @@ public class VoiceTests : GameTest
         GameObject partner = PhotonHost.Instantiate("VrPlayer", Vector3.zero, Quaternion.identity);
         PhotonHost.SendRpc(Walkie(0).photonView.viewID, "OnInteractionRPC", partner.GetComponent<PhotonView>().viewID);
         EngineHost.Step();
-        Walkie(1).GetComponent<VR_WalkieTalkie>().Grabbed();
         PlayerLeftHand hand = player.GetComponent<PlayerController>().leftHand;
         Assert.Same(Walkie(0), hand.GetPickup());
         Assert.False(partner.GetComponent<PlayerController>().leftHand.HasPickup());

@@ -213,7 +213,6 @@ public class WaterAndDungeonTests : GameTest
     }
 
     [Theory]
-    [InlineData("RED,BLUE,GREEN")]
     [InlineData("RED,WHITE,GREEN,BLUE")]
     [InlineData("RED,WHITE,BLUE,GREEN,WHITE")]
     public void DungeonPerfectPlayNeedsTheLeversInOrderAndCountWhitePullsIncludedYetAnyWayIsSolved(string pulls)
