@@ -1,5 +1,7 @@
-// Stand-in for the engine's standard image effects (Standard Assets) and the camera effects the game
-// requires beside them: renderer parts that keep the state the game sets and draw nothing.
+// Stand-in for the engine's standard image effects (Standard Assets) and, beside them, FrostEffect,
+// PuppetEffect, CameraBrigthness, FogColor and EffectControllerDuringVideo: the camera image effects
+// that the game's scripts drive. Their work is the renderer's, so here they keep only the state that
+// the scripts set and read, and draw nothing.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects
@@ -48,14 +50,10 @@ namespace UnityStandardAssets.ImageEffects
     public partial class PuppetEffect : MonoBehaviour
     {
         public bool effectOn { get; private set; }
-        public Vector3 position { get; private set; }
-        public float distanceToHold { get; private set; }
 
         public void ToggleEffect(bool state, Vector3 position, float distanceToHold)
         {
             effectOn = state;
-            this.position = position;
-            this.distanceToHold = distanceToHold;
         }
     }
 

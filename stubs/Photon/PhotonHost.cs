@@ -13,8 +13,8 @@ public static class PhotonHost
     public sealed class RpcCall
     {
         public readonly string method;
-        public readonly int viewID;
         public readonly object[] args;
+        internal readonly int viewID;
         internal readonly int sender;
 
         internal RpcCall(int sender, int viewID, string method, object[] args)
@@ -30,8 +30,6 @@ public static class PhotonHost
     public static readonly List<RpcCall> received = new List<RpcCall>();
     /// <summary>What this client's views wrote at each serialization: view id and the values.</summary>
     public static readonly List<KeyValuePair<int, object[]>> streamed = new List<KeyValuePair<int, object[]>>();
-    /// <summary>The prefabs this client instantiated through PhotonNetwork, as the other player is told.</summary>
-    public static readonly List<string> instantiated = new List<string>();
     static bool hold;
 
     static PhotonHost()
@@ -40,7 +38,6 @@ public static class PhotonHost
         {
             received.Clear();
             streamed.Clear();
-            instantiated.Clear();
             hold = false;
         };
     }
@@ -126,7 +123,7 @@ public static class PhotonHost
     }
 
     /// <summary>The other player, in this client's room, sends an RPC to the view: its [PunRPC]
-    /// methods run on the next frame (a missing view or method logs PUN's error).</summary>
+    /// methods run on the next frame (a missing view or method logs an error).</summary>
     public static void SendRpc(int viewID, string method, params object[] args)
     {
         Room room = PhotonNetwork.room;

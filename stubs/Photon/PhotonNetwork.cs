@@ -2,6 +2,7 @@
 // server for the one local client. The server's answers and what the other player sends are queued
 // and delivered at the start of the next frame (all that was queued before it), through the
 // callbacks PUN sends by name to every script; connecting and the lobby take one step a frame.
+// Also PUN's SceneManagerHelper, which tells the active scene's build index.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,8 +10,6 @@ using UnityEngine.SceneManagement;
 
 public enum DisconnectCause
 {
-    ExceptionOnConnect,
-    DisconnectByServerTimeout
 }
 
 /// <summary>Where the client stands; only shown (ToString) by the game.</summary>

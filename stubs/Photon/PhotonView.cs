@@ -46,7 +46,7 @@ public class PhotonStream
     {
         if (!writing)
         {
-            Debug.LogError("Error: you cannot write/send to a stream that you are reading from!");
+            Debug.LogError("This stream is read here: nothing can be sent on it.");
             return;
         }
         data.Add(obj);
@@ -56,7 +56,7 @@ public class PhotonStream
     {
         if (writing)
         {
-            Debug.LogError("Error: you cannot read this stream that you are writing!");
+            Debug.LogError("This stream is written here: nothing can be read from it.");
             return null;
         }
         return data[next++];
@@ -106,12 +106,12 @@ public class PhotonView : Photon.MonoBehaviour
     {
         if (!PhotonNetwork.connected)
         {
-            Debug.LogError("Cannot send messages when not connected. Either connect to Photon OR use offline mode!");
+            Debug.LogError("No RPC is sent while the client is not connected.");
             return;
         }
         if (!PhotonNetwork.inRoom)
         {
-            Debug.Log("Warning: RPCs can only be sent in rooms. Call of \"" + methodName + "\" gets executed locally only, if at all.");
+            Debug.Log("Warning: outside a room, the RPC " + methodName + " is not sent.");
             return;
         }
         bool here = target == PhotonTargets.All || target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient;
@@ -161,12 +161,12 @@ public class PhotonView : Photon.MonoBehaviour
             }
             catch (Exception e) when (e is ArgumentException || e is TargetParameterCountException)
             {
-                Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" that takes " + args.Length + " argument(s): " + Types(args));
+                Debug.LogError("View " + viewID + ": " + methodName + " does not take the arguments " + Types(args));
             }
         }
         if (!found)
         {
-            Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC](C#) or @PunRPC(JS) property! Args: " + Types(args));
+            Debug.LogError("View " + viewID + " has no RPC method " + methodName + " (" + Types(args) + ")");
         }
     }
 
@@ -180,7 +180,7 @@ public class PhotonView : Photon.MonoBehaviour
         PhotonView view = Find(viewID);
         if (view == null)
         {
-            Debug.LogError("Received RPC \"" + methodName + "\" for viewID " + viewID + " but this PhotonView does not exist!");
+            Debug.LogError("The RPC " + methodName + " came for view " + viewID + ", which is not here.");
             return;
         }
         view.Execute(methodName, args);
@@ -214,7 +214,7 @@ public class PhotonView : Photon.MonoBehaviour
         PhotonView view = Find(viewID);
         if (view == null)
         {
-            Debug.LogError("Received OnSerialization for view ID " + viewID + ". We have no such PhotonView! Ignored this if you're leaving a room. State: " + PhotonNetwork.connectionStateDetailed);
+            Debug.LogError("Values came for view " + viewID + ", which is not here.");
         }
         else if (!view.isMine)
         {

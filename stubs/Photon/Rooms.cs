@@ -75,7 +75,7 @@ public static partial class PhotonNetwork
         {
             if (FindRoom(roomName) != null)
             {
-                Failed("OnPhotonCreateRoomFailed", 32766, "A game with the specified id already exist.");
+                Failed("OnPhotonCreateRoomFailed", 32766, "That room name is taken");
             }
             else
             {
@@ -116,7 +116,7 @@ public static partial class PhotonNetwork
                 && (expectedCustomRoomProperties == null || expectedCustomRoomProperties.All(e => r.lobbyKeys.Contains(e.Key as string) && Equals(r.properties[e.Key], e.Value))));
             if (match == null)
             {
-                Failed("OnPhotonRandomJoinFailed", 32760, "No match found");
+                Failed("OnPhotonRandomJoinFailed", 32760, "No room fits");
             }
             else
             {
@@ -148,20 +148,15 @@ public static partial class PhotonNetwork
     }
 
     /// <summary>Builds the Resources prefab, owned here; each PhotonView of the copy gets a view id
-    /// (owner × 1000 + n) before it wakes, and the other player is told.</summary>
+    /// (owner × 1000 + n) before it wakes.</summary>
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
     {
         if (!inRoom)
         {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionStateDetailed: " + connectionStateDetailed);
+            Debug.LogError("Outside a room, " + prefabName + " is not made.");
             return null;
         }
-        GameObject copy = Spawn(prefabName, position, rotation, local.ID);
-        if (copy != null)
-        {
-            PhotonHost.instantiated.Add(prefabName);
-        }
-        return copy;
+        return Spawn(prefabName, position, rotation, local.ID);
     }
 
     internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int owner)
@@ -169,7 +164,7 @@ public static partial class PhotonNetwork
         GameObject prefab = Resources.Load(prefabName) as GameObject;
         if (prefab == null)
         {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
+            Debug.LogError("No Resources prefab is called " + prefabName + ".");
             return null;
         }
         GameObject copy = null;
@@ -224,7 +219,7 @@ public static partial class PhotonNetwork
     {
         if (state != ClientState.ConnectedToMaster && state != ClientState.JoinedLobby)
         {
-            Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+            Debug.LogError(operation + " is refused: the client is not on the master server yet.");
             return false;
         }
         joinedFrom = state;
@@ -257,15 +252,15 @@ public static partial class PhotonNetwork
     {
         if (target == null)
         {
-            Failed(failure, 32758, "Game does not exist");
+            Failed(failure, 32758, "No such room");
         }
         else if (!target.isOpen)
         {
-            Failed(failure, 32764, "Game closed");
+            Failed(failure, 32764, "The room is closed");
         }
         else if (target.full)
         {
-            Failed(failure, 32765, "Game full");
+            Failed(failure, 32765, "The room is full");
         }
         else
         {

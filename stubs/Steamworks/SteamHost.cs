@@ -34,10 +34,10 @@ namespace Steamworks
 
         public sealed class Lobby
         {
-            public readonly CSteamID owner;
             public readonly ELobbyType type;
             public readonly int maxMembers;
-            public readonly List<CSteamID> members = new List<CSteamID>();
+            internal readonly CSteamID owner;
+            internal readonly List<CSteamID> members = new List<CSteamID>();
 
             internal Lobby(CSteamID owner, ELobbyType type, int maxMembers)
             {

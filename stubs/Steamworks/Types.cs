@@ -46,9 +46,9 @@ namespace Steamworks
 
     public struct SteamAPICall_t
     {
-        public ulong m_SteamAPICall;
+        internal ulong m_SteamAPICall;
 
-        public SteamAPICall_t(ulong value)
+        internal SteamAPICall_t(ulong value)
         {
             m_SteamAPICall = value;
         }
@@ -56,7 +56,7 @@ namespace Steamworks
 
     public struct AppId_t
     {
-        public uint m_AppId;
+        internal uint m_AppId;
 
         public override string ToString()
         {

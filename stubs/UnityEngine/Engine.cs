@@ -1,6 +1,7 @@
 // Stand-in for the engine's Time, Application, Debug, Ping, Screen, QualitySettings and Cursor: they
 // keep the state the game sets and reads. Time moves with EngineHost's frames; Application.Quit ends
-// the host's loop; Ping tests its address for real.
+// the host's loop; Ping tests its address for real. Also the inspector attributes (Header, Space,
+// Range, Tooltip), which mark fields and do nothing here.
 using System;
 using System.IO;
 

@@ -259,7 +259,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("No coroutine starts on the inactive object " + owner.name + ".");
                 return null;
             }
             Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };

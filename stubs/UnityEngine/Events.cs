@@ -42,7 +42,7 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> listener in listeners.ToArray())
             {

@@ -106,19 +106,9 @@ namespace UnityEngine
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
-
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return a * d;
         }
 
         public static Vector3 operator /(Vector3 a, float d)
@@ -149,7 +139,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
+            return System.HashCode.Combine(x, y, z);
         }
 
         public override string ToString()
@@ -160,12 +150,12 @@ namespace UnityEngine
 
     public partial struct Quaternion
     {
-        public float x;
-        public float y;
+        internal float x;
+        internal float y;
         public float z;
-        public float w;
+        internal float w;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -181,7 +171,7 @@ namespace UnityEngine
         /// <summary>z degrees about the z axis, then x about the x axis, then y about the y axis.</summary>
         public static Quaternion Euler(float x, float y, float z)
         {
-            return Axis(y, new Vector3(0, 1, 0)) * Axis(x, new Vector3(1, 0, 0)) * Axis(z, new Vector3(0, 0, 1));
+            return Multiply(Multiply(Axis(y, new Vector3(0, 1, 0)), Axis(x, new Vector3(1, 0, 0))), Axis(z, new Vector3(0, 0, 1)));
         }
 
         public static Quaternion Euler(Vector3 euler)
@@ -197,7 +187,7 @@ namespace UnityEngine
         }
 
         /// <summary>The angles, each in [0, 360), that Euler turns back into this rotation.</summary>
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get
             {
@@ -215,12 +205,12 @@ namespace UnityEngine
             return (float)(d < 0 ? d + 360.0 : d);
         }
 
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
-        public static Quaternion operator *(Quaternion a, Quaternion b)
+        internal static Quaternion Multiply(Quaternion a, Quaternion b)
         {
             return new Quaternion(
                 a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -231,7 +221,7 @@ namespace UnityEngine
 
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
-            Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0f) * Inverse(q);
+            Quaternion r = Multiply(Multiply(q, new Quaternion(v.x, v.y, v.z, 0f)), Inverse(q));
             return new Vector3(r.x, r.y, r.z);
         }
     }

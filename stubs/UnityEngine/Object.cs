@@ -1,7 +1,8 @@
 // Stand-in for the engine's UnityEngine.Object, GameObject, Component, Behaviour and Resources:
 // objects live in the host's world (EngineHost), a destroyed object compares equal to null as in the
 // engine, and the messages Awake, OnEnable, OnDisable and OnDestroy are sent when the engine would
-// send them. A prefab is a host-side builder: Instantiate runs it for a new copy.
+// send them. A prefab is a host-side builder: Instantiate runs it for a new copy. Also the
+// RequireComponent attribute, whose components AddComponent adds first, and DisallowMultipleComponent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys at the end of the frame, or t seconds later.</summary>
-        public static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj, float t)
         {
             if (obj)
             {
@@ -225,7 +226,7 @@ namespace UnityEngine
 
         /// <summary>Adds the component, and first the ones its [RequireComponent] names that are
         /// missing; a RectTransform takes the place of the plain Transform.</summary>
-        public Component AddComponent(Type componentType)
+        internal Component AddComponent(Type componentType)
         {
             foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {

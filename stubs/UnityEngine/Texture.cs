@@ -40,7 +40,7 @@ namespace UnityEngine
         {
             if (data.Length < pixels.Length)
             {
-                throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
+                throw new ArgumentException("The raw data is shorter than the texture.");
             }
             pixels = data.Take(pixels.Length).ToArray();
         }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 
@@ -68,8 +67,8 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-            set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { return parentTransform == null ? localRotation : Quaternion.Multiply(parentTransform.rotation, localRotation); }
+            set { localRotation = parentTransform == null ? value : Quaternion.Multiply(Quaternion.Inverse(parentTransform.rotation), value); }
         }
 
         public Vector3 eulerAngles
@@ -103,15 +102,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
-            Quaternion turn = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRotation * turn;
-            }
-            else
-            {
-                rotation = turn * rotation;
-            }
+            localRotation = Quaternion.Multiply(localRotation, Quaternion.Euler(eulers));
         }
 
         /// <summary>The child of that name, inactive ones included; "a/b" goes down a path.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for the engine's UI (UnityEngine.UI) and EventSystems: controls hold their values and
 // raise their events as the engine does; nothing is drawn. The EventSystem keeps the selected object.
+// Also the UnityEngine.Windows namespace, which the game's files name and nothing more.
 using System.Collections.Generic;
 using UnityEngine.Events;
 

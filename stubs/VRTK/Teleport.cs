@@ -15,17 +15,6 @@ namespace VRTK
     {
         public event DestinationMarkerEventHandler Teleported;
 
-        protected void OnTeleported(DestinationMarkerEventArgs e)
-        {
-            if (Teleported != null)
-            {
-                Teleported(this, e);
-            }
-        }
-    }
-
-    public partial class VRTK_HeightAdjustTeleport : VRTK_BasicTeleport
-    {
         /// <summary>Moves this object to the position, turned to the rotation when one is given.</summary>
         public void ForceTeleport(Vector3 destinationPosition, Quaternion? destinationRotation = null)
         {
@@ -34,7 +23,14 @@ namespace VRTK
             {
                 transform.rotation = destinationRotation.Value;
             }
-            OnTeleported(new DestinationMarkerEventArgs { destinationPosition = destinationPosition });
+            if (Teleported != null)
+            {
+                Teleported(this, new DestinationMarkerEventArgs { destinationPosition = destinationPosition });
+            }
         }
+    }
+
+    public partial class VRTK_HeightAdjustTeleport : VRTK_BasicTeleport
+    {
     }
 }
