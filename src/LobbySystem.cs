@@ -69,7 +69,7 @@ public class LobbySystem : Photon.PunBehaviour
 
     void CheckPassword(object[] password)
     {
-        if(correctPassword == (string)password[0])
+        if(correctPassword == HashPassword(roomToJoin, (string)password[0]))
         {
             EventManager.TriggerEvent(MatchmakingEventTypes.INPUT_PASSWORD_STATUS, false);
             joinPanel.SetActive(true);
@@ -79,6 +79,17 @@ public class LobbySystem : Photon.PunBehaviour
         else
         {
             EventManager.TriggerEvent(MatchmakingEventTypes.PASSWORD_INCORRECT);
+        }
+    }
+
+    /// <summary>
+    /// What a room keeps in its lobby properties for a password: a hash salted with the room name, never the plain text.
+    /// </summary>
+    public static string HashPassword(string roomName, string password)
+    {
+        using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
+        {
+            return System.BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(roomName + password))).Replace("-", string.Empty);
         }
     }
 

@@ -75,7 +75,7 @@ public class RoomCreationSystem : MonoBehaviour
         }
 
         string selectedLanguage = languageDropdown.options[languageDropdown.value].text;
-        string password = passwordInputField.text;
+        string password = passwordInputField.text == string.Empty ? string.Empty : LobbySystem.HashPassword(roomNameInputField.text, passwordInputField.text);
         string roomName = roomNameInputField.text;
 
         RoomOptions roomOption = new RoomOptions()

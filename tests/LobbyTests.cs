@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The lobby scene as the player meets it, the other player on Photon's host side, who
-/// has the rooms Alpha (open) and Beta (password "pw").</summary>
+/// has the rooms Alpha (open) and Beta (password "pw", listed as the game lists it: hashed).</summary>
 public class LobbyTests : GameTest
 {
     MatchmakingController flow;
@@ -32,7 +32,7 @@ public class LobbyTests : GameTest
         PhotonHost.CreateRoom(name, new RoomOptions
         {
             MaxPlayers = 2,
-            CustomRoomProperties = new Hashtable { { "language", "English" }, { "password", password } },
+            CustomRoomProperties = new Hashtable { { "language", "English" }, { "password", password == string.Empty ? password : LobbySystem.HashPassword(name, password) } },
             CustomRoomPropertiesForLobby = new[] { "language", "password" }
         });
     }
@@ -123,7 +123,8 @@ public class LobbyTests : GameTest
         Assert.False(flow.createRoomPanel.activeSelf);
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.Equal("Room: Gamma", Room("RoomName"));
-        Assert.Equal("pw", PhotonHost.FindRoom("Gamma").customProperties["password"]);
+        Assert.NotEqual("pw", PhotonHost.FindRoom("Gamma").customProperties["password"]);
+        Assert.Equal(LobbySystem.HashPassword("Gamma", "pw"), PhotonHost.FindRoom("Gamma").customProperties["password"]);
     }
 
     [Fact]
