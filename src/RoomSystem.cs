@@ -75,7 +75,10 @@ public class RoomSystem : Photon.PunBehaviour
                 roomStatus.text = "0";
                 roomStatus.text = "Attempting To Start Game";
                 countingDown = false;
-                photonView.RPC("LaunchGame", PhotonTargets.All);
+                if (PhotonNetwork.isMasterClient)
+                {
+                    photonView.RPC("LaunchGame", PhotonTargets.All);
+                }
             }
         }
     }

@@ -192,6 +192,10 @@ public class LobbyTests : GameTest
         Assert.False(PhotonNetwork.inRoom);
         Assert.True(flow.lobbyPanel.activeSelf);
         ClickRow("Alpha");
+        Click(flow.roomPanel, "Ready");
+        PhotonHost.SendRpc(1, "SyncReadyStateMaster");
+        EngineHost.Run(10.3f);
+        Assert.False(Received("LaunchGame"));
         PhotonHost.SendRpc(1, "KickPlayer");
         EngineHost.Step(3);
         Assert.Equal("You have been kicked by the host", Message());
