@@ -26,7 +26,7 @@ public class JoiningRoomView : Photon.PunBehaviour
     private bool countdown = false;
     private EventSystem eventSystem;
 
-    private void Awake()
+    private void OnEnable()
     {
         eventSystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
 

@@ -143,6 +143,13 @@ public class LobbyTests : GameTest
         Assert.Equal("Failed to join room", Message());
         Assert.Equal("Failed to join room", Part<Text>(Object.FindObjectOfType<LobbySystem>().joinPanel, "Message").text);
         Assert.False(PhotonNetwork.inRoom);
+
+        Click(flow.messagePanel, "Close");
+        PhotonHost.holdAnswers = true;
+        ClickRow("Alpha");
+        GameObject joinPanel = Object.FindObjectOfType<LobbySystem>().joinPanel;
+        Assert.Equal("Joining room", Part<Text>(joinPanel, "Message").text);
+        Assert.False(joinPanel.transform.Find("Close").gameObject.activeSelf);
     }
 
     [Fact]
