@@ -85,7 +85,7 @@ public class GameSetup : Photon.PunBehaviour {
 		checkPointSelectButton.options.Clear();
 		checkPointSelectButton.options.Add(new Dropdown.OptionData() { text = "Play From Start" });
 
-        if (progressModel.GetCheckpoint() == ProgressionModel.ECHECKPOINTS.CHESS)
+        if (progressModel.GetCheckpoint() == ProgressionModel.ECHECKPOINTS.CHESS && PhotonNetwork.isMasterClient)
         {
 			checkPointSelectButton.options.Add(new Dropdown.OptionData() { text = "Resume at Chess" });
         }
@@ -96,6 +96,7 @@ public class GameSetup : Photon.PunBehaviour {
 			checkPointSelectButton.options.Add(new Dropdown.OptionData() { text = "Resume at Spike" });
         }
 
+		checkPointSelectButton.onValueChanged.RemoveAllListeners();
 		checkPointSelectButton.onValueChanged.AddListener(delegate (int i )
 		{
 			gameOverModel.SetlastReachedCheckpoint(checkPointSelectButton.value + 1);

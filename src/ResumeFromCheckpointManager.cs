@@ -62,6 +62,7 @@ public class ResumeFromCheckpointManager : Photon.PunBehaviour
             checkPointSelector.options.Add(new Dropdown.OptionData() { text = "Resume at Spike" });
         }
 
+        checkPointSelector.onValueChanged.RemoveAllListeners();
         checkPointSelector.onValueChanged.AddListener(delegate (int i)
         {
 			gameOverModel.SetlastReachedCheckpoint(checkPointSelector.value + 1);

@@ -48,6 +48,7 @@ public class ServerList : MonoBehaviour
     {
         panel.GetComponent<RectTransform>().sizeDelta = new Vector2(panel.GetComponent<RectTransform>().sizeDelta.x, 0.0f);
         serverListStatus.text = "Searching for Games!";
+        CancelInvoke("DisplayNoGameFound");
 
         int roomCounter = 0;
         RoomInfo[] rooms = PhotonNetwork.GetRoomList();
