@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The lobby scene as the player meets it, the other player on Photon's host side, who
-/// has the rooms Alpha (open) and Beta (password "pw").</summary>
+/// has the rooms Alpha (open) and Beta (password "pw", listed as the game lists it: hashed).</summary>
 public class LobbyTests : GameTest
 {
     MatchmakingController flow;
@@ -32,7 +32,7 @@ public class LobbyTests : GameTest
         PhotonHost.CreateRoom(name, new RoomOptions
         {
             MaxPlayers = 2,
-            CustomRoomProperties = new Hashtable { { "language", "English" }, { "password", password } },
+            CustomRoomProperties = new Hashtable { { "language", "English" }, { "password", password == string.Empty ? password : LobbySystem.HashPassword(name, password) } },
             CustomRoomPropertiesForLobby = new[] { "language", "password" }
         });
     }
@@ -123,7 +123,8 @@ public class LobbyTests : GameTest
         Assert.False(flow.createRoomPanel.activeSelf);
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.Equal("Room: Gamma", Room("RoomName"));
-        Assert.Equal("pw", PhotonHost.FindRoom("Gamma").customProperties["password"]);
+        Assert.NotEqual("pw", PhotonHost.FindRoom("Gamma").customProperties["password"]);
+        Assert.Equal(LobbySystem.HashPassword("Gamma", "pw"), PhotonHost.FindRoom("Gamma").customProperties["password"]);
     }
 
     [Fact]
@@ -142,6 +143,13 @@ public class LobbyTests : GameTest
         Assert.Equal("Failed to join room", Message());
         Assert.Equal("Failed to join room", Part<Text>(Object.FindObjectOfType<LobbySystem>().joinPanel, "Message").text);
         Assert.False(PhotonNetwork.inRoom);
+
+        Click(flow.messagePanel, "Close");
+        PhotonHost.holdAnswers = true;
+        ClickRow("Alpha");
+        GameObject joinPanel = Object.FindObjectOfType<LobbySystem>().joinPanel;
+        Assert.Equal("Joining room", Part<Text>(joinPanel, "Message").text);
+        Assert.False(joinPanel.transform.Find("Close").gameObject.activeSelf);
     }
 
     [Fact]
@@ -191,6 +199,10 @@ public class LobbyTests : GameTest
         Assert.False(PhotonNetwork.inRoom);
         Assert.True(flow.lobbyPanel.activeSelf);
         ClickRow("Alpha");
+        Click(flow.roomPanel, "Ready");
+        PhotonHost.SendRpc(1, "SyncReadyStateMaster");
+        EngineHost.Run(10.3f);
+        Assert.False(Received("LaunchGame"));
         PhotonHost.SendRpc(1, "KickPlayer");
         EngineHost.Step(3);
         Assert.Equal("You have been kicked by the host", Message());
