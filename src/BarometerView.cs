@@ -66,10 +66,13 @@ public class BarometerView : MonoBehaviour, IInteractable
 
     /// <summary>
     /// Each shot locks the pointer for a success or fail time, then clears the solution so a new
-    /// random one is drawn once the lock ends.
+    /// random one is drawn once the lock ends; a shot before then is ignored.
     /// </summary>
     public void OnSkillShot()
     {
+        if (currentSolution == null)
+            return;
+
         if (pointerCurrentZRotation >= currentSolution.pointerRotationMin && pointerCurrentZRotation <= currentSolution.pointerRotationMax)
         {
             pointerLockTimeLeft = pointerSuccessLockTime;
