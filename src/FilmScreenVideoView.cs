@@ -56,7 +56,8 @@ public class FilmScreenVideoView : MonoBehaviour
 
     void StopPlayback(object[] arg0)
     {
-        // Stopping halts the sequence but leaves the screen enabled showing the last frame.
+        // Stopping halts the sequence and hides the screen, so a later play request starts it again.
         StopAllCoroutines();
+        videoScreen.enabled = false;
     }
 }
