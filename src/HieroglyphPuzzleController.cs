@@ -45,7 +45,10 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	/// <param name="arg0"></param>
 	private void OnSlabRemovedFromSlot (object[] arg0)
 	{
-		currentSolution.RemoveSlabFromSlot ((HieroglyphSlabModel)arg0 [0]);
+		if (currentSolution != null) 
+		{
+			currentSolution.RemoveSlabFromSlot ((HieroglyphSlabModel)arg0 [0]);
+		}
 	}
 
 	/// <summary>
