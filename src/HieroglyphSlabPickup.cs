@@ -23,6 +23,8 @@ public class HieroglyphSlabPickup : BasePickup
 	protected override void OnPickedUp ()
 	{
 		OneShotAudioManager.instance.PlaySound (SoundEffectTypes.instance.PICKUP_ITEM, transform.position);
+		// Picked up or placed again: a reset still pending from a drop is dropped.
+		CancelInvoke ("ResetSlab");
 	}
 
 	/// <summary>
@@ -32,7 +34,7 @@ public class HieroglyphSlabPickup : BasePickup
 	{
 		// Physics goes back on so the dropped slab falls until the reset.
 		GetComponent<Rigidbody> ().isKinematic = false;
-		// Each drop schedules one reset, even if the slab is picked up again meanwhile.
+		// The reset is cancelled if the slab is picked up or placed before it runs.
 		Invoke ("ResetSlab", resetTimeOnDrop);
 	}
 
