@@ -43,8 +43,8 @@ public class ChessPuzzleController : BasePuzzleController
                     true);
             }
         }
-        // Achievements go to every client, since each one checks its own player's role.
-        GetComponent<PhotonView>().RPC("ChessPuzzleAchievementsUnlocked", PhotonTargets.All);
+        // Every client runs this through OnSolutionCorrectRPC and checks its own player's role.
+        ChessPuzzleAchievementsUnlocked();
     }
 
     protected override void RegisterListeners()
@@ -130,8 +130,6 @@ public class ChessPuzzleController : BasePuzzleController
         // Marking the puzzle finished on every client ends it everywhere.
         puzzleFinished = true;
         puzzleStarted = false;
-
-        EventManager.TriggerEvent(PuzzleEventTypes.PLAYER_SOLVED_PUZZLE, PuzzleTypes.CHESS);
 
         OnPuzzleSolved();
     }

@@ -146,7 +146,7 @@ public class ChessTests : GameTest
         Assert.False(screen.videoScreen.enabled || ProjectorLit());
 
         PlayLine();
-        Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
+        Assert.Equal(1, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
         Assert.False(Named("ChessExitDoor").GetComponent<DoorView>().doorIsLocked);
         Assert.Equal(1, SentToOther("OnSolutionCorrectRPC"));
         Assert.Equal(1, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.CHESS_PUZZLE_ROAM));
@@ -212,7 +212,7 @@ public class ChessTests : GameTest
         Use(Tile(75).currentPiece);
 
         PlayLine();
-        Assert.Equal(2, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
+        Assert.Equal(1, Heard("PUZZLE_EVENT_PLAYER_SOLVED_PUZZLE", PuzzleTypes.CHESS));
         Assert.Equal(1, Heard("PUZZLE_EVENT_PUZZLE_PERFECT_PLAY_STATUS", false));
         Assert.Equal(0, Heard("ACHIEVEMENT_UNLOCKED", AchievementTypes.PERFECT_PLAY_CHESS_PUZZLE));
         EventManager.TriggerEvent("gotGameOverTimerExpired");
@@ -229,6 +229,7 @@ public class ChessTests : GameTest
         solution.pointerRotationMin = 10f;
         solution.pointerRotationMax = -10f;
         Shoot(1);
+        Use(Named("Barometer").transform);
         Assert.Equal(1, Lamps());
         solution.pointerRotationMin = -60f;
         solution.pointerRotationMax = 60f;
@@ -290,6 +291,12 @@ public class ChessTests : GameTest
         Assert.Equal(1, Heard("CHESS_PUZZLE_PLAY_FILM_PROJECTOR"));
         Laps("GeneratorHandle", 3);
         Assert.Equal("generatorWarmingUp", GeneratorClip());
+        EngineHost.Run(3.1f);
+        Laps("ProjectorHandle", 3);
+        Play();
+        EngineHost.Run(1f);
+        FilmScreenVideoView screen = Named("FilmScreen").GetComponent<FilmScreenVideoView>();
+        Assert.Contains(screen.videoScreen.texture, screen.imageSequence.Skip(20).Take(10));
     }
 
     [Fact]

@@ -177,6 +177,7 @@ public class EyesAndPaintingTests : GameTest
         {
             Snap(solution.solution[i], i);
         }
+        Unsnap(solution.solution[2]);
         PartnerSends(painting, "SendSolutionRPC", 2);
         EngineHost.Step();
         Assert.Same(solution, Painting());

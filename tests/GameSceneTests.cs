@@ -127,6 +127,16 @@ public class GameSceneTests : GameTest
         slot.OnObjectUnsnappedFromDropZone(new SnapDropZoneEventArgs { snappedObject = slab });
         Assert.Same(model, removed.Single()[0]);
         Assert.Equal(HieroglyphSlabSlotView.Slot.EMPTY, model.placedInSlot);
+
+        // Without VR: the slab in hand, dropped for another, taken back and placed within the reset time.
+        int me = player.GetComponent<PhotonView>().viewID;
+        slab.GetComponent<BasePickup>().OnInteraction(me);
+        Named("PaintingSlab0").GetComponent<BasePickup>().OnInteraction(me);
+        slab.GetComponent<BasePickup>().OnInteraction(me);
+        slot.GetComponent<HieroglyphSlabSlotView>().OnPointedAt();
+        slot.GetComponent<HieroglyphSlabSlotView>().OnInteraction(me);
+        EngineHost.Run(2.5f);
+        Assert.Equal(HieroglyphSlabSlotView.Slot.ONE, model.placedInSlot);
     }
 
     [Fact]
