@@ -18,6 +18,7 @@ public class CandleClusterManager : MonoBehaviour
 	int candleCount;
 	int amountOfCandles;
 	float timeStep;
+	float waitTimeLeft;
 
 	/// <summary>
 	/// Timer start and stop arrive through the hieroglyph puzzle's events.
@@ -51,8 +52,8 @@ public class CandleClusterManager : MonoBehaviour
 	{
 		if (startTimer)
 		{
-			timeToWaitAfterTrigger -= Time.deltaTime;
-			if (timeToWaitAfterTrigger <= 0)
+			waitTimeLeft -= Time.deltaTime;
+			if (waitTimeLeft <= 0)
 			{
 				startTimer = false;
 
@@ -64,6 +65,9 @@ public class CandleClusterManager : MonoBehaviour
 	void StartTimer(object[] arg0)
 	{
 		startTimer = true;
+		// A repeated start waits the full time again and drops the darkness steps already running.
+		waitTimeLeft = timeToWaitAfterTrigger;
+		CancelInvoke("BlowOutCandleInvoke");
 		// This raises SET_AMOUNT_OF_CANDLES, which this object also handles, so amountOfCandles is
 		// set before StartDarkness divides by it.
 		SetCandleAmount();
@@ -95,6 +99,7 @@ public class CandleClusterManager : MonoBehaviour
 
 	void SetCandleAmount()
 	{
+		candleCount = 0;
 		for (int i = 0; i < clusters.Length; i++)
 		{
 			candleCount += clusters[i].GetComponent<ClusterModel>().candles.Length;
