@@ -31,6 +31,11 @@ public class PlayerFootsteps : MonoBehaviour
         ausdioSource.volume = optionsModel.GetSoundFXVolume();
     }
 
+    private void OnDestroy()
+    {
+        EventManager.StopListening("optionsSFXVolumeChanged", UpdateVolume);
+    }
+
     private void UpdateVolume(object[] value) 
     {
         ausdioSource.volume = (float)value[0];

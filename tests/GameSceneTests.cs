@@ -222,6 +222,13 @@ public class GameSceneTests : GameTest
         EngineHost.ControllerHit(player.GetComponent<CharacterController>(), trigger, new Vector3(0f, 0f, 6f));
         Assert.Contains(player.GetComponent<AudioSource>().clip, steps.stone);
         Assert.True(player.GetComponent<AudioSource>().isPlaying);
+
+        AudioSource feet = player.GetComponent<AudioSource>();
+        float volume = feet.volume;
+        UnityEngine.Object.Destroy(player);
+        EngineHost.Step();
+        EventManager.TriggerEvent(OptionEventTypes.SFX_VOLUME_CHANGED, 0.3f);
+        Assert.Equal(volume, feet.volume);
     }
 
     [Fact]
