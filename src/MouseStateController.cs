@@ -106,7 +106,7 @@ public class MouseStateController : MonoBehaviour {
             Cursor.lockState = CursorLockMode.Locked;
         }
 
-        // Visibility follows the last minigame or video state.
+        // Visibility follows the last minigame, video or change-state request.
         if (cursorActiveAllowed)
         {
             Cursor.visible = true;
@@ -126,8 +126,8 @@ public class MouseStateController : MonoBehaviour {
         // Update.
         currentState = (CursorLockMode)mouseStateVisiblity[0];
         Cursor.lockState = (CursorLockMode)mouseStateVisiblity[0];
-        // Visibility is not stored, so Update sets it back to cursorActiveAllowed on the next
-        // frame.
+        // Visibility is stored in cursorActiveAllowed for the same reason.
+        cursorActiveAllowed = (bool)mouseStateVisiblity[1];
         Cursor.visible = (bool)mouseStateVisiblity[1];    
     }
 

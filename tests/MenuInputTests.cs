@@ -43,6 +43,10 @@ public class MenuInputTests : GameTest
         Assert.Equal(CursorLockMode.Confined, lockAtLoad);
         Assert.Equal(2, announced);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+
+        EventManager.TriggerEvent(MouseStateEventTypes.CHANGE_MOUSE_STATE, CursorLockMode.Confined, true);
+        EngineHost.Step();
+        Assert.True(Cursor.visible);
     }
 
     [Fact]
