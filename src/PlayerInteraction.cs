@@ -73,6 +73,12 @@ public class PlayerInteraction : Photon.MonoBehaviour
                             ShowInteractionIndicator(detectedObject.GetUseIndicator());
                             playerCanInteract = true;
                         }
+                        else
+                        {
+                            // The object stays the last one, so it still gets OnPointedAtLeave.
+                            EventManager.TriggerEvent("INTERACTION_LOOKING_AT_INTERACTABLE", false);
+                            playerCanInteract = false;
+                        }
                     }
                     else
                     {

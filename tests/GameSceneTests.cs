@@ -78,6 +78,11 @@ public class GameSceneTests : GameTest
         CrosshairManager crosshair = Find<CrosshairManager>();
         Assert.True(crosshair.crossHair.enabled);
         Assert.Equal(crosshair.crosshairSprites.Last(), crosshair.crossHair.sprite);
+        GameObject meter = Named("Barometer");
+        meter.GetComponent<BarometerView>().ToggleInteraction(false);
+        meter.transform.position = new Vector3(0f, 1.7f, 0.8f);
+        EngineHost.Run(0.2f);
+        Assert.Equal(crosshair.crosshairSprites[0], crosshair.crossHair.sprite);
 
         DoorView door = Named("StartDoor").GetComponent<DoorView>();
         door.GetComponent<VR_DoorView>().StartUsing();
