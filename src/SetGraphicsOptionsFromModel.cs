@@ -16,10 +16,11 @@ public class SetGraphicsOptionsFromModel : MonoBehaviour {
     /// settings.
     /// </summary>
     private void LoadGraphicsSettingsFromModel() {
+        // The quality level goes first, as it puts back its preset's shadows and queued frames.
+        SetQualityLevelFromModel();
         SetShadowQualityFromModel();
         SetFullscreenModeFromModel();
         SetMQFFromModel();
-        SetQualityLevelFromModel();
         SetTextureQualityFromModel();
         SetAntiAliasingFromModel();
         SetVsyncFromModel();

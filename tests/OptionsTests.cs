@@ -109,12 +109,12 @@ public class OptionsTests : GameTest
         Assert.Equal(2, QualitySettings.maxQueuedFrames);
         Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
 
-        // Mistake: a shadow mode outside 0-2 leaves the shadows as they are.
+        // Mistake: a shadow mode outside 0-2 leaves the quality preset's shadows.
         ((GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID)).SetShadowMode(5);
         QualitySettings.shadows = ShadowQuality.Disable;
         Click("ExitMenuButton", 1);
         OpenOptions();
-        Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+        Assert.Equal(ShadowQuality.All, QualitySettings.shadows);
 
         AutoQualityChooser chooser = InGameMenu();
         chooser.minimumFps = 60;

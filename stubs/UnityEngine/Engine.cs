@@ -151,9 +151,11 @@ namespace UnityEngine
             shadows = ShadowQuality.All;
         }
 
-        /// <summary>The renderer's presets are not rebuilt: nothing here draws.</summary>
+        /// <summary>As in the engine, a level puts back its preset's values; here every level's preset
+        /// is the defaults, as nothing draws.</summary>
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
+            Defaults();
         }
     }
 
