@@ -14,6 +14,7 @@ public class MouseTexture : MonoBehaviour
     {
         //Adding Custom Event listiner
         EventManager.StartListening("HANDLE_CHANGE_MOUSE_TEXTURE", onChangeMouseTexture);
+        Cursor.SetCursor(mouseTexture, Vector2.zero, CursorMode.Auto);
     }
 
     /// <summary>
@@ -34,8 +35,7 @@ public class MouseTexture : MonoBehaviour
         switch(type)
         {
             case MOUSETEXTURE.DEFAULT:
-                // A null texture restores the system cursor.
-                Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+                Cursor.SetCursor(mouseTexture, Vector2.zero, CursorMode.Auto);
                 break;
             case MOUSETEXTURE.HAND:
                 // A hotspot of Vector2.zero puts the click point at the texture's top-left corner.

@@ -77,6 +77,7 @@ public class GameSceneTests : GameTest
         EngineHost.Run(0.5f);
         CrosshairManager crosshair = Find<CrosshairManager>();
         Assert.True(crosshair.crossHair.enabled);
+        Assert.Same(Find<MouseTexture>().mouseTexture, EngineHost.cursorTexture);
         Assert.Equal(crosshair.crosshairSprites.Last(), crosshair.crossHair.sprite);
         GameObject meter = Named("Barometer");
         meter.GetComponent<BarometerView>().ToggleInteraction(false);

@@ -177,7 +177,7 @@ namespace UnityEngine
         public static bool visible = true;
         internal static Texture2D texture;
 
-        /// <summary>Keeps the texture; null is the system's arrow.</summary>
+        /// <summary>Keeps the texture (read by EngineHost.cursorTexture); null is the system's arrow.</summary>
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Cursor.texture = texture;

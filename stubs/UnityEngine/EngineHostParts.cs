@@ -1,6 +1,6 @@
 // The host side of the engine's physics, animation, art and devices, not part of the engine's API:
 // the tests and the scene builders make blank art, plug microphones in, move a character controller
-// and read what an animator was told.
+// and read what an animator was told and the cursor's texture.
 using System.Collections.Generic;
 using UnityEngine.Video;
 
@@ -10,6 +10,12 @@ namespace UnityEngine
     {
         /// <summary>The microphones plugged in, by name; Reset unplugs them all.</summary>
         public static readonly List<string> microphones = new List<string>();
+
+        /// <summary>The cursor's texture the game last set, null for the system's arrow.</summary>
+        public static Texture2D cursorTexture
+        {
+            get { return Cursor.texture; }
+        }
 
         /// <summary>A blank material, as the editor's assets give it.</summary>
         public static Material Material(string name)
