@@ -94,22 +94,24 @@ public class GameOptionsController : MonoBehaviour
     }
 
     /// <summary>
-    /// The toggles update only the model and raise no event. Listeners pick them up with the next
-    /// optionsUpdateInputProperties event.
+    /// The toggles send the whole model too, as the sensitivity sliders do.
     /// </summary>
     public void OnMouseInvertedChanged()
     {
         gameOptions.SetMouseYInverted(mouseInvertedToggle.isOn);
+        EventManager.TriggerEvent("optionsUpdateInputProperties", gameOptions);
     }
 
     public void OnControllerInvertedChanged()
     {
         gameOptions.SetControllerYInverted(controllerInvertedToggle.isOn);
+        EventManager.TriggerEvent("optionsUpdateInputProperties", gameOptions);
     }
     
     public void OnToggleCrouchChanged()
     {
         gameOptions.SetHoldToCrouch(crouchToggle.isOn);
+        EventManager.TriggerEvent("optionsUpdateInputProperties", gameOptions);
     }
 
     /// <summary>

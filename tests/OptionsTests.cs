@@ -76,7 +76,8 @@ public class OptionsTests : GameTest
         Assert.Equal(90f, Assert.Single(fieldOfView)[0]);
         game.mouseInvertedToggle.isOn = true;
         game.mouseSensitivitySlider.value = 0.8f;
-        OptionsModel sent = (OptionsModel)Assert.Single(input)[0];
+        Assert.Equal(2, input.Count);
+        OptionsModel sent = (OptionsModel)input[1][0];
         Assert.True(sent.GetMouseYInverted());
         Assert.Equal(0.8f, sent.GetMouseSensitivity());
         Assert.Equal("8", game.mouseSensitivityValueText.text);
@@ -147,7 +148,7 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void TogglesRaiseNothingAndBackSavesAndSendsTheWholeModel()
+    public void TogglesAndBackSendTheWholeModelAndBackSaves()
     {
         Boot();
         OpenOptions();
@@ -158,11 +159,12 @@ public class OptionsTests : GameTest
 
         game.controllerInvertedToggle.isOn = true;
         game.crouchToggle.isOn = true;
-        Assert.Empty(input);
+        Assert.Equal(2, input.Count);
         Assert.Empty(fieldOfView);
 
         Click("GameBackButton");
-        Assert.Same(Options(), Assert.Single(input)[0]);
+        Assert.Equal(3, input.Count);
+        Assert.All(input, args => Assert.Same(Options(), args[0]));
         OptionsModel saved = Saved<OptionsModel>(OptionsModel.ID);
         Assert.True(saved.GetControllerYInverted());
         Assert.True(saved.GetHoldToCrouch());
