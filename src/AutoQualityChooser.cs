@@ -69,6 +69,7 @@ public class AutoQualityChooser : MonoBehaviour {
         if(currentSample == sampleSize) {
             CancelInvoke();
             CalculateAverageFPS();
+            return;
         }
 
         sampleData[currentSample] = fps;
