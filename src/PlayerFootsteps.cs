@@ -49,8 +49,8 @@ public class PlayerFootsteps : MonoBehaviour
 	{
         if (controller.isGrounded)
         {
-            // Speeds between 7 and 8, and 5 or below, fall through every branch and play nothing;
-            // untagged ground sounds like stone.
+            // Out of water, speeds between 7 and 8, and 5 or below, fall through every branch and
+            // play nothing; untagged ground sounds like stone.
             if (controller.velocity.magnitude < 7  && controller.velocity.magnitude > 5 && hit.gameObject.tag == "Untagged" && step)
             {
                 WalkOnStone();
@@ -99,11 +99,11 @@ public class PlayerFootsteps : MonoBehaviour
             {
                 RunOnStone();
             }
-            else if (controller.isGrounded && controller.velocity.magnitude > 2 && step && hit.gameObject.tag == "Water")
+            else if (controller.isGrounded && controller.velocity.magnitude > 2 && controller.velocity.magnitude <= 5 && step && hit.gameObject.tag == "Water")
             {
                 WalkInWater();
             }
-            else if (controller.isGrounded && controller.velocity.magnitude < 7 && controller.velocity.magnitude > 5 && hit.gameObject.tag == "Water" && step)
+            else if (controller.isGrounded && controller.velocity.magnitude > 5 && hit.gameObject.tag == "Water" && step)
             {
                 RunInWater();
             }
