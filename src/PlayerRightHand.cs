@@ -41,7 +41,6 @@ public class PlayerRightHand : MonoBehaviour
         // The ID check ignores a drop for an item this hand no longer holds on this client.
         if (pickup != null && pickupId == pickup.GetComponent<PhotonView>().viewID)
         {
-            pickup.OnItemDropped();
             ClearHand();
         }
     }
@@ -59,7 +58,6 @@ public class PlayerRightHand : MonoBehaviour
     public void ClearHand()
     {
         pickup.SetPickedUp(false);
-        // OnItemDropped also runs here, so the RPC path above calls it twice.
         pickup.OnItemDropped();
         // true keeps the world position, so the item stays where it was when unparented.
         pickup.transform.SetParent(null, true);
