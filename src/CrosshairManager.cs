@@ -37,6 +37,8 @@ public class CrosshairManager : MonoBehaviour
         if (lookingAtSomething == (bool)state[0]) return;
         
         lookingAtSomething = (bool)state[0];
+        // The other direction's animation stops, so only one sets the sprites.
+        StopAllCoroutines();
         if ((bool)state[0])
         {
             StartCoroutine("AnimateCrosshairIn");
