@@ -47,6 +47,11 @@ public class MenuInputController : MonoBehaviour
         SceneManager.sceneLoaded += OnSceneLoaded;
 	}
 
+    void OnDestroy ()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
     void OnApplicationFocus(bool focus)
     {
         if (focus)
@@ -54,7 +59,10 @@ public class MenuInputController : MonoBehaviour
             // Assumes the active scene's build index matches a LoadingController.Scenes value; any
             // other index throws KeyNotFoundException.
             cursorActiveAllowed = cursorActiveScenes[(LoadingController.Scenes)SceneManager.GetActiveScene().buildIndex];
-            Cursor.lockState = cursorState;
+            if (cursorActiveAllowed)
+            {
+                Cursor.lockState = cursorState;
+            }
         }
 
         if (activeInputType == InputTypes.MOUSE_AND_KEYBOARD)
@@ -72,7 +80,10 @@ public class MenuInputController : MonoBehaviour
     void OnSceneLoaded (Scene scene, LoadSceneMode mode)
     {
         cursorActiveAllowed = cursorActiveScenes[(LoadingController.Scenes)SceneManager.GetActiveScene().buildIndex];
-        Cursor.lockState = cursorState;
+        if (cursorActiveAllowed)
+        {
+            Cursor.lockState = cursorState;
+        }
 
         if (activeInputType == InputTypes.MOUSE_AND_KEYBOARD)
         {

@@ -13,7 +13,7 @@ public class MenuInputTests : GameTest
             GameObject input = new GameObject("Input");
             input.AddComponent<MouseStateController>();
             MenuInputController menuInput = input.AddComponent<MenuInputController>();
-            menuInput.scenes = new[] { LoadingController.Scenes.MAIN_MENU };
+            menuInput.scenes = new[] { LoadingController.Scenes.BOOT_SCENE, LoadingController.Scenes.MAIN_MENU };
             menuInput.cursorState = CursorLockMode.Confined;
             UnityEngine.Object.DontDestroyOnLoad(input);
         });
