@@ -77,7 +77,13 @@ public class GameSceneTests : GameTest
         EngineHost.Run(0.5f);
         CrosshairManager crosshair = Find<CrosshairManager>();
         Assert.True(crosshair.crossHair.enabled);
+        Assert.Same(Find<MouseTexture>().mouseTexture, EngineHost.cursorTexture);
         Assert.Equal(crosshair.crosshairSprites.Last(), crosshair.crossHair.sprite);
+        GameObject meter = Named("Barometer");
+        meter.GetComponent<BarometerView>().ToggleInteraction(false);
+        meter.transform.position = new Vector3(0f, 1.7f, 0.8f);
+        EngineHost.Run(0.2f);
+        Assert.Equal(crosshair.crosshairSprites[0], crosshair.crossHair.sprite);
 
         DoorView door = Named("StartDoor").GetComponent<DoorView>();
         door.GetComponent<VR_DoorView>().StartUsing();
@@ -232,6 +238,13 @@ public class GameSceneTests : GameTest
         EngineHost.ControllerHit(player.GetComponent<CharacterController>(), trigger, new Vector3(0f, 0f, 6f));
         Assert.Contains(player.GetComponent<AudioSource>().clip, steps.stone);
         Assert.True(player.GetComponent<AudioSource>().isPlaying);
+
+        AudioSource feet = player.GetComponent<AudioSource>();
+        float volume = feet.volume;
+        UnityEngine.Object.Destroy(player);
+        EngineHost.Step();
+        EventManager.TriggerEvent(OptionEventTypes.SFX_VOLUME_CHANGED, 0.3f);
+        Assert.Equal(volume, feet.volume);
     }
 
     [Fact]

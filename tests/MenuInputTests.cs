@@ -13,7 +13,7 @@ public class MenuInputTests : GameTest
             GameObject input = new GameObject("Input");
             input.AddComponent<MouseStateController>();
             MenuInputController menuInput = input.AddComponent<MenuInputController>();
-            menuInput.scenes = new[] { LoadingController.Scenes.MAIN_MENU };
+            menuInput.scenes = new[] { LoadingController.Scenes.BOOT_SCENE, LoadingController.Scenes.MAIN_MENU };
             menuInput.cursorState = CursorLockMode.Confined;
             UnityEngine.Object.DontDestroyOnLoad(input);
         });
@@ -43,6 +43,10 @@ public class MenuInputTests : GameTest
         Assert.Equal(CursorLockMode.Confined, lockAtLoad);
         Assert.Equal(2, announced);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+
+        EventManager.TriggerEvent(MouseStateEventTypes.CHANGE_MOUSE_STATE, CursorLockMode.Confined, true);
+        EngineHost.Step();
+        Assert.True(Cursor.visible);
     }
 
     [Fact]

@@ -76,7 +76,8 @@ public class OptionsTests : GameTest
         Assert.Equal(90f, Assert.Single(fieldOfView)[0]);
         game.mouseInvertedToggle.isOn = true;
         game.mouseSensitivitySlider.value = 0.8f;
-        OptionsModel sent = (OptionsModel)Assert.Single(input)[0];
+        Assert.Equal(2, input.Count);
+        OptionsModel sent = (OptionsModel)input[1][0];
         Assert.True(sent.GetMouseYInverted());
         Assert.Equal(0.8f, sent.GetMouseSensitivity());
         Assert.Equal("8", game.mouseSensitivityValueText.text);
@@ -109,12 +110,12 @@ public class OptionsTests : GameTest
         Assert.Equal(2, QualitySettings.maxQueuedFrames);
         Assert.Equal(AnisotropicFiltering.ForceEnable, QualitySettings.anisotropicFiltering);
 
-        // Mistake: a shadow mode outside 0-2 leaves the shadows as they are.
+        // Mistake: a shadow mode outside 0-2 leaves the quality preset's shadows.
         ((GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID)).SetShadowMode(5);
         QualitySettings.shadows = ShadowQuality.Disable;
         Click("ExitMenuButton", 1);
         OpenOptions();
-        Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+        Assert.Equal(ShadowQuality.All, QualitySettings.shadows);
 
         AutoQualityChooser chooser = InGameMenu();
         chooser.minimumFps = 60;
@@ -147,7 +148,7 @@ public class OptionsTests : GameTest
     }
 
     [Fact]
-    public void TogglesRaiseNothingAndBackSavesAndSendsTheWholeModel()
+    public void TogglesAndBackSendTheWholeModelAndBackSaves()
     {
         Boot();
         OpenOptions();
@@ -158,11 +159,12 @@ public class OptionsTests : GameTest
 
         game.controllerInvertedToggle.isOn = true;
         game.crouchToggle.isOn = true;
-        Assert.Empty(input);
+        Assert.Equal(2, input.Count);
         Assert.Empty(fieldOfView);
 
         Click("GameBackButton");
-        Assert.Same(Options(), Assert.Single(input)[0]);
+        Assert.Equal(3, input.Count);
+        Assert.All(input, args => Assert.Same(Options(), args[0]));
         OptionsModel saved = Saved<OptionsModel>(OptionsModel.ID);
         Assert.True(saved.GetControllerYInverted());
         Assert.True(saved.GetHoldToCrouch());

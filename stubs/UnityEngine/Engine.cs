@@ -151,9 +151,11 @@ namespace UnityEngine
             shadows = ShadowQuality.All;
         }
 
-        /// <summary>The renderer's presets are not rebuilt: nothing here draws.</summary>
+        /// <summary>As in the engine, a level puts back its preset's values; here every level's preset
+        /// is the defaults, as nothing draws.</summary>
         public static void SetQualityLevel(int index, bool applyExpensiveChanges)
         {
+            Defaults();
         }
     }
 
@@ -175,7 +177,7 @@ namespace UnityEngine
         public static bool visible = true;
         internal static Texture2D texture;
 
-        /// <summary>Keeps the texture; null is the system's arrow.</summary>
+        /// <summary>Keeps the texture (read by EngineHost.cursorTexture); null is the system's arrow.</summary>
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Cursor.texture = texture;
