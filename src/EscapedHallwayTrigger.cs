@@ -1,11 +1,12 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class EscapedHallwayTrigger : MonoBehaviour 
 {
 	public float fadeDelay; // The delay before the player gets send back to the mainmenu
 	private int playersInTrigger; // ref to how many players are in the area
 	private GameOverModel gameModel; // ref to the game over model
-	private GameObject player; // ref to the player
+	private List<GameObject> players = new List<GameObject>(); // ref to the players in the area, in order of entry
 
 	/// <summary>
 	/// Stores the reference of the model
@@ -26,12 +27,12 @@ public class EscapedHallwayTrigger : MonoBehaviour
 	{
 		if (other.gameObject.tag == "Player") 
 		{
-			// Each player entering schedules its own StartFading, so two entries can fire it twice
-			// unless everyone leaves first.
-			Invoke ("StartFading", fadeDelay);
-			// Holds only the most recent player to enter; any exit clears it even if another
-			// player is still inside.
-			player = other.gameObject;
+			// Only the first player in schedules StartFading, so it fires once for everyone inside.
+			if (playersInTrigger <= 0) 
+			{
+				Invoke ("StartFading", fadeDelay);
+			}
+			players.Add (other.gameObject);
 			playersInTrigger++;
 		}
 	}
@@ -46,7 +47,7 @@ public class EscapedHallwayTrigger : MonoBehaviour
 		if (other.gameObject.tag == "Player") 
 		{
 			playersInTrigger--;
-			player = null;
+			players.Remove (other.gameObject);
 
 			if (playersInTrigger <= 0) 
 			{
@@ -72,8 +73,8 @@ public class EscapedHallwayTrigger : MonoBehaviour
 	[PunRPC]
 	private void FinalAchievementsUnlocked()
 	{
-		// Uses the stored player, which is null if that player left the area before this runs.
-		if (player.GetComponent<PhotonView> ().isMine)
+		// Uses the most recent player to enter who is still inside.
+		if (players[players.Count - 1].GetComponent<PhotonView> ().isMine)
 		{
 			EventManager.TriggerEvent ("ACHIEVEMENT_UNLOCKED", new object[] { "ENDING_ESCAPED_ALONE" });
 		} 

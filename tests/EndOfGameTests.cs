@@ -44,7 +44,10 @@ public class EndOfGameTests : GameTest
         EngineHost.Run(2f);
         Assert.Empty(achieved);
 
+        GameObject partner = PartnersAvatar();
         Send("EscapedHallwayTrigger", "OnTriggerEnter", player);
+        Send("EscapedHallwayTrigger", "OnTriggerEnter", partner);
+        Send("EscapedHallwayTrigger", "OnTriggerExit", partner);
         EngineHost.Run(2.9f);
         Assert.Empty(achieved);
         EngineHost.Run(0.3f);
@@ -166,9 +169,8 @@ public class EndOfGameTests : GameTest
         Assert.Equal(GameScene, Scene);
 
         Send("EscapedHallwayTrigger", "OnTriggerEnter", player);
-        EngineHost.Run(0.5f);
         Send("EscapedHallwayTrigger", "OnTriggerEnter", partner);
-        EngineHost.Run(3f);
+        EngineHost.Run(3.5f);
         Assert.Equal("ENDING_STAYED_BEHIND", achieved.Single()[0]);
         Assert.Equal(GameOver, Scene);
         Assert.Equal(2, Model.GetAmountOfPlayersEscaped());
