@@ -37,6 +37,10 @@ public class MazeDoorSwitch : MonoBehaviour, IInteractable {
         
 	}
 
+	void OnDestroy() {
+		EventManager.StopListening ("optionsSFXVolumeChanged", OnSoundFXChanged);
+	}
+
     public float GetInteractDistance()
     {
         return interactionDistance;

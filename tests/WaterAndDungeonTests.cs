@@ -105,6 +105,11 @@ public class WaterAndDungeonTests : GameTest
         }
         Assert.Equal(1, Names(achievements).Count(a => a == "RED_LEVER_EASTER_EGG"));
         Assert.True(GameObject.Find("Confetti1").GetComponent<ParticleSystem>().isPlaying);
+        AudioSource confetti = Find<AudioSource>("REDLever");
+        UnityEngine.Object.Destroy(confetti.gameObject);
+        EngineHost.Step();
+        EventManager.TriggerEvent("optionsSFXVolumeChanged", 0.4f);
+        Assert.NotEqual(0.4f, confetti.volume);
     }
 
     [Fact]
