@@ -52,7 +52,7 @@ public class WaterEffect : MonoBehaviour {
             CancelInvoke("DecreaseVignette");
         } else {
             // Clears four times faster than it builds up.
-            vignette.intensity -= vignetteStep * 4f;
+            vignette.intensity = Mathf.MoveTowards(vignette.intensity, 0f, vignetteStep * 4f);
         }
     }
 }

@@ -364,7 +364,7 @@ public class GameSceneTests : GameTest
         EngineHost.Run(0.5f);
         Assert.True(effects.GetComponent<VignetteAndChromaticAberration>().intensity <= 0f);
         EventManager.TriggerEvent(PlayerEventTypes.START_CAMERA_WATER_EFFECT, me, 2f);
-        EngineHost.Run(11.4f);
+        EngineHost.Run(9.4f);
         Assert.Empty(drowned);
         EngineHost.Run(0.7f);
         Assert.Single(drowned);
