@@ -195,6 +195,7 @@ public class DynamicMeshController : MonoBehaviour {
 			if (getModel.area == area)
 			{
 				model = getModel;
+				break;
 			}
 		}
 

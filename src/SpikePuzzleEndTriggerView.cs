@@ -12,7 +12,7 @@ public class SpikePuzzleEndTriggerView : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (!triggered && other.gameObject.tag == "Player")
+        if (!triggered && other.gameObject.tag == "Player" && other.GetComponent<PhotonView>().isMine)
         {
             triggered = true;
 
@@ -27,6 +27,7 @@ public class SpikePuzzleEndTriggerView : MonoBehaviour
     [PunRPC]
     void SpikePuzzleUnlockDoors()
     {
+        triggered = true;
         // Every client receives the RPC, but only the master sends the unlock events, so each door
         // gets a single unlock.
         if (!PhotonNetwork.isMasterClient) return;

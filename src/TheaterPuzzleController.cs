@@ -80,7 +80,9 @@ public class TheaterPuzzleController : BasePuzzleController
             theaterAudioSource.clip = onSceneSetCorrectAudioClip[sceneIndex];
             theaterAudioSource.Play();
 
-            // Undoes the dimming once the clip finishes, using the clip's length as the delay.
+            // Undoes the dimming once the clip finishes, using the clip's length as the delay; an
+            // earlier clip's undo is dropped so it cannot fire mid-clip.
+            CancelInvoke("PlayTheaterBackgroundSound");
             Invoke("PlayTheaterBackgroundSound", theaterAudioSource.clip.length);
         }
     }
@@ -141,9 +143,10 @@ public class TheaterPuzzleController : BasePuzzleController
 
     IEnumerator PlayLastLine()
     {
-        // Waits for the last scene clip to finish, plus half a second. Lengths are read from
-        // whatever clip is set.
-        yield return new WaitForSeconds(theaterAudioSource.clip.length + .5f);
+        // Waits for the last scene clip to finish, plus half a second; no wait for a scene without
+        // a clip.
+        AudioClip lastSceneClip = onSceneSetCorrectAudioClip[currentSceneIndex - 1];
+        yield return new WaitForSeconds((lastSceneClip != null ? lastSceneClip.length : 0f) + .5f);
 
         theaterAudioSource.Stop();
         theaterAudioSource.clip = lastLine;

@@ -87,6 +87,7 @@ public class TheaterRecordPlayerView : Photon.PunBehaviour, IInteractable
     [PunRPC]
     private void StartTheaterPuzzleRPC()
     {
+        theaterPuzzleStarted = true;
         // A new empty GameObject stands in for the player object that the start event payload
         // expects.
         EventManager.TriggerEvent("PUZZLE_EVENT_PLAYER_STEPPED_ON_START_PUZZLE_SLAB", new object[] { PuzzleTypes.THEATER, new GameObject() });

@@ -105,9 +105,8 @@ public class WaterPuzzleController : BasePuzzleController
 			perfectPlay = false;
 		}
 
-		// This runs on every client inside PlayerSolvedWaterPuzzle, so each client's RPC sends the
-		// achievement call again to all.
-		GetComponent<PhotonView>().RPC("WaterPuzzleAchievementsUnlocked", PhotonTargets.All);
+		// This runs on every client inside PlayerSolvedWaterPuzzle, so each client unlocks its own.
+		WaterPuzzleAchievementsUnlocked();
 	}
 
 	[PunRPC]
