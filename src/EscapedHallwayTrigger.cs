@@ -65,8 +65,9 @@ public class EscapedHallwayTrigger : MonoBehaviour
 		// The count is read when the delay runs out, e.g. 1 if one player stayed inside.
 		gameModel.SetAmountOfPlayersEscaped (playersInTrigger);
 		ModelManager.instance.SaveData ();
-		GetComponent<PhotonView> ().RPC ("FinalAchievementsUnlocked", PhotonTargets.All);
-		// The short delay lets the achievement RPC run before the game over event.
+		// Every client runs this for the players it sees inside, so each unlocks its own ending.
+		FinalAchievementsUnlocked ();
+		// The short delay lets the achievement unlock before the game over event.
 		Invoke ("TriggerGameOver", 0.1f);
 	}
 
