@@ -35,9 +35,10 @@ public class LoadSettingsOnStartup : MonoBehaviour
         model.SetBloom(false);
 
         Screen.fullScreen = model.GetFullscreenMode();
+        // The quality level goes first, as it puts back its preset's queued frames.
+        QualitySettings.SetQualityLevel(model.GetQualityLevel(), false);
         // A true flag maps to 1 queued frame and false to 2.
         QualitySettings.maxQueuedFrames = model.GetMaxQueuedFrames() ? 1 : 2;
-        QualitySettings.SetQualityLevel(model.GetQualityLevel(), false);
         QualitySettings.masterTextureLimit = model.GetTextureResolution();
         // False maps to a vSyncCount of 2 (every second vblank), not 0, so vsync is never fully
         // off here.

@@ -25,6 +25,7 @@ public class StartAndMainMenuTests : GameTest
         GraphicsModel graphics = (GraphicsModel)ModelManager.instance.GetModel(GraphicsModel.ID);
         graphics.SetAntiAliasing(3);
         graphics.SetShadowMode(2);
+        graphics.SetMaxQueuedFrames(true);
         ModelManager.instance.SaveData();
         EngineHost.Reset();
 
@@ -44,6 +45,7 @@ public class StartAndMainMenuTests : GameTest
         Assert.Equal(0.9f, applied.GetMouseSensitivity());
         Assert.Equal(8, QualitySettings.antiAliasing);
         Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+        Assert.Equal(1, QualitySettings.maxQueuedFrames);
         Assert.True(PhotonConnectionTracker.instance.ConnectedToLobby());
         Assert.True(PhotonNetwork.insideLobby);
         Assert.True(MenuSoundManager.instance.menuMusicSource.isPlaying);
