@@ -29,8 +29,11 @@ public class SteamAvatarController : Photon.PunBehaviour {
     void SetPlayerAvatar()
     {
         playerAvatar.texture = GetPlayerAvatar(SteamUser.GetSteamID());
-        // myAvatar is set only when the platform reports a valid image size; otherwise it stays
-        // null and this throws.
+        // myAvatar is set only when the platform reports a valid image size; till then there is
+        // nothing to show or send.
+        if (myAvatar == null) {
+            return;
+        }
         byte[] toTexture = myAvatar.EncodeToPNG();
 
         Texture2D texture = new Texture2D(1, 1);
@@ -61,7 +64,13 @@ public class SteamAvatarController : Photon.PunBehaviour {
             isValid = SteamUtils.GetImageRGBA (avatarNumber, Image, (int) (width * height * 4));
 
             if (isValid) {
-                avatar.LoadRawTextureData (Image);
+                // The platform gives the rows top first; the texture takes them bottom first.
+                byte[] rows = new byte[Image.Length];
+                int rowLength = (int) width * 4;
+                for (int row = 0; row < height; row++) {
+                    System.Array.Copy (Image, row * rowLength, rows, ((int) height - 1 - row) * rowLength, rowLength);
+                }
+                avatar.LoadRawTextureData (rows);
                 avatar.Apply ();
             }
 
@@ -76,18 +85,22 @@ public class SteamAvatarController : Photon.PunBehaviour {
     }
 
     /// <summary>
-    /// Clears the stale opponent avatar, then sends ours to everyone else.
+    /// Clears the stale opponent avatar, then sends ours, once loaded, to everyone else.
     /// </summary>
     public override void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
     {
         base.OnPhotonPlayerConnected(newPlayer);
+        Destroy(otherPlayerAvatar.texture);
         otherPlayerAvatar.texture = new Texture2D(0, 0);
-        photonView.RPC("SteamRPC_SendAvatarToPlayer", PhotonTargets.Others, myAvatar.EncodeToPNG());
+        if (myAvatar != null) {
+            photonView.RPC("SteamRPC_SendAvatarToPlayer", PhotonTargets.Others, myAvatar.EncodeToPNG());
+        }
     }
 
     public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
     {
         base.OnPhotonPlayerDisconnected(otherPlayer);
+        Destroy(otherPlayerAvatar.texture);
         otherPlayerAvatar.texture = new Texture2D(0, 0);
         otherAvatar = new Texture2D(0, 0);
     }
@@ -111,6 +124,7 @@ public class SteamAvatarController : Photon.PunBehaviour {
     [PunRPC]
     void SteamRPC_SendAvatarToPlayer(byte[] avatar)
     {
+        Destroy(otherPlayerAvatar.texture);
          otherAvatar = new Texture2D(1, 1);
          otherAvatar.LoadImage(avatar);
         otherPlayerAvatar.texture = otherAvatar;

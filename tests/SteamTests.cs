@@ -140,6 +140,7 @@ public class SteamTests : GameTest
         SteamAvatarController avatars = Object.FindObjectOfType<SteamAvatarController>();
         Assert.True(avatars.avatarPanel.activeSelf);
         Assert.Equal(184, avatars.playerAvatar.texture.width);
+        Assert.Equal(new Color(1f, 1f, 1f), ((Texture2D)avatars.playerAvatar.texture).GetPixel(0, 183));
 
         PhotonHost.JoinRoom();
         EngineHost.Step(3);
@@ -184,6 +185,7 @@ public class SteamTests : GameTest
     [Fact]
     public void CancelGameStartAndLeavingTheRoomLeaveTheSteamLobbyAndTheInviteButtonHidesInARoom()
     {
+        SteamHost.avatarsLoading = true;
         MatchmakingController flow = ToLobby();
         SteamInviteAFriendPanelController invites = OpenInvitePanel();
         Press(In(invites.steamPanel, "Cancel"));
@@ -198,6 +200,7 @@ public class SteamTests : GameTest
         Assert.Empty(SteamHost.lobbies);
 
         Invite();
+        Assert.True(Object.FindObjectOfType<SteamAvatarController>().avatarPanel.activeSelf);
         PhotonHost.JoinRoom();
         PhotonHost.SendRpc(1, "LaunchGame");
         EngineHost.Step(3);

@@ -122,11 +122,12 @@ namespace Steamworks
             SteamHost.playedWith.Add(steamIDUserPlayedWith);
         }
 
-        /// <summary>The image handle of a known user's avatar (1 the user, 2 the friend); 0 for others.</summary>
+        /// <summary>The image handle of a known user's avatar (1 the user, 2 the friend); 0 for others;
+        /// -1 while Steam still loads the avatars.</summary>
         public static int GetLargeFriendAvatar(CSteamID steamIDFriend)
         {
             SteamHost.Check();
-            return steamIDFriend == SteamHost.user ? 1 : steamIDFriend == SteamHost.friend ? 2 : 0;
+            return SteamHost.avatarsLoading ? -1 : steamIDFriend == SteamHost.user ? 1 : steamIDFriend == SteamHost.friend ? 2 : 0;
         }
 
         public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
@@ -149,7 +150,7 @@ namespace Steamworks
 
     public static partial class SteamUtils
     {
-        /// <summary>Avatars are blank 184x184 images.</summary>
+        /// <summary>Avatars are 184x184 images, black with a white top row.</summary>
         public static bool GetImageSize(int iImage, out uint pnWidth, out uint pnHeight)
         {
             SteamHost.Check();
@@ -167,6 +168,8 @@ namespace Steamworks
                 return false;
             }
             Array.Clear(pubDest, 0, nDestBufferSize);
+            // Steam gives the rows top first.
+            Array.Fill(pubDest, (byte)255, 0, (int)width * 4);
             return true;
         }
     }

@@ -1,7 +1,7 @@
 // The host side of the Steam stand-in, not part of Steam's API: one local user and a friend, Steam
-// started or not, achievements, rich presence, played-with, overlay requests and lobbies kept in
-// memory. Callbacks and call results run at the next frame, as SteamAPI.RunCallbacks does; Reset
-// clears it all.
+// started or not, achievements, rich presence, played-with, overlay requests, lobbies and avatars
+// still loading or not kept in memory. Callbacks and call results run at the next frame, as
+// SteamAPI.RunCallbacks does; Reset clears it all.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,6 +24,8 @@ namespace Steamworks
         /// <summary>What the overlay was asked to show, in order.</summary>
         public static readonly List<string> overlay = new List<string>();
         public static readonly Dictionary<CSteamID, Lobby> lobbies = new Dictionary<CSteamID, Lobby>();
+        /// <summary>Avatars not downloaded yet: no image handle is given.</summary>
+        public static bool avatarsLoading;
 
         internal static bool on = true;
         internal static readonly Dictionary<ulong, Action<object>> calls = new Dictionary<ulong, Action<object>>();
@@ -54,6 +56,7 @@ namespace Steamworks
             EngineHost.resetting += () =>
             {
                 on = true;
+                avatarsLoading = false;
                 achievements.Clear();
                 statsStored = 0;
                 richPresence.Clear();

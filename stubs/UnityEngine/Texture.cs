@@ -1,5 +1,6 @@
-// Stand-in for the engine's Texture, Texture2D and Sprite: a texture holds its size and RGBA pixels
-// and reads and writes real PNG files (8-bit RGBA); a sprite is a blank placeholder with a name.
+// Stand-in for the engine's Texture, Texture2D and Sprite: a texture holds its size and RGBA pixels,
+// bottom row first as the engine keeps them, and reads and writes real PNG files (8-bit RGBA, top row
+// first); a sprite is a blank placeholder with a name.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -35,7 +36,7 @@ namespace UnityEngine
             pixels = new byte[width * height * 4];
         }
 
-        /// <summary>Takes w·h·4 bytes of RGBA, as the texture's format; too few throw.</summary>
+        /// <summary>Takes w·h·4 bytes of RGBA, bottom row first, as the texture's format; too few throw.</summary>
         public void LoadRawTextureData(byte[] data)
         {
             if (data.Length < pixels.Length)
@@ -43,6 +44,13 @@ namespace UnityEngine
                 throw new ArgumentException("The raw data is shorter than the texture.");
             }
             pixels = data.Take(pixels.Length).ToArray();
+        }
+
+        /// <summary>The pixel at x, y, counted from the bottom left.</summary>
+        public Color GetPixel(int x, int y)
+        {
+            int at = (y * width + x) * 4;
+            return new Color(pixels[at] / 255f, pixels[at + 1] / 255f, pixels[at + 2] / 255f, pixels[at + 3] / 255f);
         }
 
         /// <summary>Nothing to upload: no graphics card here.</summary>
@@ -58,7 +66,7 @@ namespace UnityEngine
                 for (int row = 0; row < height; row++)
                 {
                     z.WriteByte(0);
-                    z.Write(pixels, row * width * 4, width * 4);
+                    z.Write(pixels, (height - 1 - row) * width * 4, width * 4);
                 }
             }
             MemoryStream png = new MemoryStream();
@@ -103,7 +111,7 @@ namespace UnityEngine
             pixels = new byte[w * h * 4];
             for (int row = 0; row < h && (row + 1) * (w * 4 + 1) <= filtered.Length; row++)
             {
-                Array.Copy(filtered, row * (w * 4 + 1) + 1, pixels, row * w * 4, w * 4);
+                Array.Copy(filtered, row * (w * 4 + 1) + 1, pixels, (h - 1 - row) * w * 4, w * 4);
             }
             return true;
         }
