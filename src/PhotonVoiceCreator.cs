@@ -50,13 +50,13 @@ public class PhotonVoiceCreator : Photon.PunBehaviour
 
     public void CreateVoiceAndRunTest(int ms)
     {
-        // Outside scene 6 a new voice object is spawned for the test; in scene 6 the existing one
-        // is calibrated.
+        // Outside scene 6 a voice object of its own is spawned for the test and removed after it;
+        // in scene 6 the existing one is calibrated.
         if (SceneManagerHelper.ActiveSceneBuildIndex != 6)
         {
-            photonVoice = PhotonNetwork.Instantiate("PhotonVoicePrefab", Vector3.zero, Quaternion.identity, 0);
+            GameObject testVoice = PhotonNetwork.Instantiate("PhotonVoicePrefab", Vector3.zero, Quaternion.identity, 0);
 
-            StartCoroutine(StartTestAndRemovePhotonVoiceOnComplete(ms));
+            StartCoroutine(StartTestAndRemovePhotonVoiceOnComplete(testVoice, ms));
         }
         else
         {
@@ -67,11 +67,19 @@ public class PhotonVoiceCreator : Photon.PunBehaviour
         }
     }
 
-    IEnumerator StartTestAndRemovePhotonVoiceOnComplete(int ms)
+    IEnumerator StartTestAndRemovePhotonVoiceOnComplete(GameObject testVoice, int ms)
     {
         // Waits one second so the newly instantiated recorder is initialised before calibrating.
         yield return new WaitForSeconds(1);
 
-        photonVoice.GetComponent<PhotonVoiceRecorder>().VoiceDetectorCalibrate(ms);
+        testVoice.GetComponent<PhotonVoiceRecorder>().VoiceDetectorCalibrate(ms);
+
+        yield return new WaitForSeconds(ms / 1000f);
+
+        // Leaving the room, as a cancelled test does, has removed it already.
+        if (testVoice != null)
+        {
+            PhotonNetwork.Destroy(testVoice);
+        }
     }
 }

@@ -100,6 +100,9 @@ public class VoiceTests : GameTest
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<PhotonVoiceRecorder>(), r => r.VoiceDetectorCalibrating);
         EngineHost.Run(4.5f);
         Assert.Equal("Test Completed!", calibration.timer.text);
+        EngineHost.Run(0.5f);
+        Assert.True(PhotonNetwork.inRoom);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<PhotonVoiceRecorder>());
         EngineHost.Run(1f);
         Assert.False(calibration.gameObject.activeSelf);
         Assert.False(PhotonNetwork.inRoom);

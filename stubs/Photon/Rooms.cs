@@ -159,6 +159,16 @@ public static partial class PhotonNetwork
         return Spawn(prefabName, position, rotation, local.ID);
     }
 
+    /// <summary>Takes an instantiated object out of the room, and destroys it.</summary>
+    public static void Destroy(GameObject targetGo)
+    {
+        if (current != null)
+        {
+            current.instantiated.RemoveAll(made => ReferenceEquals(made.Value, targetGo));
+        }
+        UnityEngine.Object.Destroy(targetGo);
+    }
+
     internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int owner)
     {
         GameObject prefab = Resources.Load(prefabName) as GameObject;
