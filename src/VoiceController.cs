@@ -35,15 +35,18 @@ public class VoiceController : Photon.PunBehaviour
         EventManager.StopListening("playerWalkieTalkiePickup", OnWalkieTalkiePickup);
         EventManager.StopListening("optionsPushToTalkVolumeChanged", UpdateVolume);
         
-        // Leaving the voice network when this object is destroyed.
-        PhotonVoiceNetwork.Disconnect();
+        // Leaving the voice network when the own player's object is destroyed.
+        if (photonView.isMine)
+            PhotonVoiceNetwork.Disconnect();
 
 
     }
 
     void UpdateVolume(object[] value)
     {
-        audioSource.volume = (float)value[0];
+        // As on opening: heard only while this walkie is open and the other one is not.
+        if (voiceRecorder.Transmit && !walkieTalkieOtherOpen)
+            audioSource.volume = (float)value[0];
     }
 
     void OnWalkieTalkiePickup(object[] arg0)

@@ -372,13 +372,14 @@ namespace UnityEngine
                 {
                     Send(c, "OnDestroy");
                 }
-                c.destroyed = true;
                 invokes.RemoveAll(i => ReferenceEquals(i.owner, c));
                 if (go == null)
                 {
                     c.gameObject.components.Remove(c);
                 }
             }
+            // As in the engine, a component's OnDestroy still finds the others on its object.
+            parts.ForEach(c => c.destroyed = true);
             obj.destroyed = true;
             objects.Remove(go);
         }
