@@ -24,6 +24,7 @@ public class SteamInviteController : Photon.PunBehaviour
     {
         if (SteamManager.Initialized)
         {
+            m_Lobby = new CSteamID();
             OnLobbyCreatedCallResult = CallResult<LobbyCreated_t>.Create(OnLobbyCreated);
             SteamAPICall_t handle = SteamMatchmaking.CreateLobby(ELobbyType.k_ELobbyTypePrivate, maxAmountOfPlayersRoom);
             OnLobbyCreatedCallResult.Set(handle);
@@ -42,11 +43,12 @@ public class SteamInviteController : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// The invite button stays enabled only while the trimmed room name is not empty.
+    /// The invite button stays enabled only while the trimmed room name is not empty and the lobby
+    /// has been created.
     /// </summary>
     private void FixedUpdate()
     {
-        if (roomNameInputField.text.Trim() != string.Empty)
+        if (roomNameInputField.text.Trim() != string.Empty && m_Lobby.m_SteamID != 0)
         {
             inviteAFriendButton.interactable = true;
         } else
@@ -56,10 +58,14 @@ public class SteamInviteController : Photon.PunBehaviour
     }
 
     /// <summary>
-    /// Stores the lobby id without checking bIOFailure or the result code.
+    /// Stores the lobby id; a failed creation (an IO failure, or lobby id 0) stores none.
     /// </summary>
     private void OnLobbyCreated(LobbyCreated_t pCallback, bool bIOFailure)
     {
+        if (bIOFailure || pCallback.m_ulSteamIDLobby == 0)
+        {
+            return;
+        }
         m_Lobby = new CSteamID(pCallback.m_ulSteamIDLobby);
         Debug.Log("STEAM: Lobby Created");
     }
@@ -81,7 +87,7 @@ public class SteamInviteController : Photon.PunBehaviour
         // Hidden room of two players; the custom name is exposed to the lobby list.
         RoomOptions roomOptions = new RoomOptions() { IsVisible = false, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() { { customRoomName, roomName } }, CustomRoomPropertiesForLobby = new string[] { customRoomName }, MaxPlayers = maxAmountOfPlayers };
 
-        // If the lobby callback hasn't arrived yet, m_Lobby is still its default value.
+        // The invite button waits for the lobby callback, so m_Lobby holds the created lobby.
         PhotonNetwork.CreateRoom(m_Lobby.ToString(), roomOptions, null);
 
         EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", "INVITE_A_FRIEND");
