@@ -28,7 +28,10 @@ public class SteamRecentlyPlayedController : Photon.PunBehaviour
     [PunRPC]
     public void SendPlayerID(string playerID)
     {
-        UInt64 playerIDuInt64 = Convert.ToUInt64(playerID);
-        SteamFriends.SetPlayedWith(new CSteamID(playerIDuInt64));
+        if (SteamManager.Initialized)
+        {
+            UInt64 playerIDuInt64 = Convert.ToUInt64(playerID);
+            SteamFriends.SetPlayedWith(new CSteamID(playerIDuInt64));
+        }
     }
 }
