@@ -45,9 +45,9 @@ public class DungeonPuzzleController : BasePuzzleController {
             }
         }
 
-        // Achievements are unlocked on every client through the RPC, but each client reads its own
-        // pModel role and perfectPlay.
-        GetComponent<PhotonView>().RPC("DungeonAchievementsUnlocked", PhotonTargets.All, new object[0]);
+        // Every client reaches the end through its own trigger, and each reads its own pModel role
+        // and perfectPlay.
+        DungeonAchievementsUnlocked();
 	}
 
     [PunRPC]

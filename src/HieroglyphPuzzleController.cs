@@ -171,7 +171,8 @@ public class HieroglyphPuzzleController : BasePuzzleController
 		EventManager.TriggerEvent ("HIEROGLYPH_PUZZLE_STOP_CLUSTER_LIGHT_OUT");
 		// The door unlock waits 1 second after the solve events.
 		Invoke ("OpenDoorsOnPuzzleSolved", 1.0f);
-		GetComponent<PhotonView> ().RPC ("HieroglyphAchievemtsUnlocked", PhotonTargets.All);
+		// Every client runs this through HieroglyphPuzzleSolved and checks its own player's role.
+		HieroglyphAchievemtsUnlocked ();
 	}
 
 	[PunRPC]

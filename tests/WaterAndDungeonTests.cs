@@ -94,7 +94,7 @@ public class WaterAndDungeonTests : GameTest
         Assert.Single(ends);
         Assert.False(Find<DoorView>("DungeonExitDoor").doorIsLocked);
         Assert.Equal(new[] { "DUNGEON_PUZZLE_ROAM", "PERFECT_PLAY_DUNGEON_PUZZLE" }, Names(achievements));
-        Assert.Equal(1, Sent("DungeonAchievementsUnlocked"));
+        Assert.Equal(0, Sent("DungeonAchievementsUnlocked"));
         ParticleSystem snow = Find<ParticleSystem>("Snow");
         Assert.True(snow.emission.enabled);
         Assert.Equal(0f, snow.GetComponent<WindZone>().windMain);
