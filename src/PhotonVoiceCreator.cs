@@ -72,11 +72,15 @@ public class PhotonVoiceCreator : Photon.PunBehaviour
         // Waits one second so the newly instantiated recorder is initialised before calibrating.
         yield return new WaitForSeconds(1);
 
+        // Leaving the room, as a cancelled test does, has removed it already.
+        if (testVoice == null)
+        {
+            yield break;
+        }
         testVoice.GetComponent<PhotonVoiceRecorder>().VoiceDetectorCalibrate(ms);
 
         yield return new WaitForSeconds(ms / 1000f);
 
-        // Leaving the room, as a cancelled test does, has removed it already.
         if (testVoice != null)
         {
             PhotonNetwork.Destroy(testVoice);

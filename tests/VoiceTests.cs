@@ -211,7 +211,7 @@ public class VoiceTests : GameTest
     {
         Boot();
         VoiceCalibrationController calibration = OpenCalibration();
-        EngineHost.Run(2f);
+        EngineHost.Run(0.5f);
         Assert.True(PhotonNetwork.inRoom);
         Click("CancelButton", 1);
         Assert.False(PhotonNetwork.inRoom);
