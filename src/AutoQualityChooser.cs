@@ -83,7 +83,7 @@ public class AutoQualityChooser : MonoBehaviour {
         }
 
         // totalFPS must be zero at the start of each round, and both branches reset it.
-        avarageFPS = totalFPS / sampleSize;;
+        avarageFPS = totalFPS / sampleSize;
 
         // Each lower step restarts sampling, and finishing clears the data for the next StartTest.
         if(avarageFPS < minimumFps) {
