@@ -113,7 +113,7 @@ public class PhotonConnectionTracker : Photon.PunBehaviour
         {
             // The version string groups clients; only clients using the same string see each
             // other.
-            PhotonNetwork.ConnectUsingSettings("1.8");
+            PhotonNetwork.ConnectUsingSettings(GameInfo.GAME_VERSION);
         }
         else 
         {
