@@ -142,7 +142,7 @@ public class AudioOptionsController : MonoBehaviour
         // after the value is set above, a value change during setup reaches only the listener from
         // a previous setup.
         micSelectorDropdown.onValueChanged.RemoveAllListeners();
-        micSelectorDropdown.onValueChanged.AddListener((int a) => 
+        micSelectorDropdown.onValueChanged.AddListener((int index) => 
         {
             // The device name is taken from the caption text, not from the index argument.
             audioOptions.SetMicDevice(micSelectorDropdown.captionText.text);
