@@ -26,15 +26,15 @@ public class MenuInputController : MonoBehaviour
         // the build index maps to a Scenes value.
         cursorActiveScenes = new Dictionary<LoadingController.Scenes, bool>();
 
-        foreach (var type in LoadingController.Scenes.GetValues(typeof(LoadingController.Scenes)))
+        foreach (var scene in LoadingController.Scenes.GetValues(typeof(LoadingController.Scenes)))
         {
-            cursorActiveScenes.Add((LoadingController.Scenes)type, false);
+            cursorActiveScenes.Add((LoadingController.Scenes)scene, false);
 
-            foreach (LoadingController.Scenes cScene in scenes)
+            foreach (LoadingController.Scenes cursorScene in scenes)
             {
-                if ((LoadingController.Scenes)type == cScene)
+                if ((LoadingController.Scenes)scene == cursorScene)
                 {
-                    cursorActiveScenes[(LoadingController.Scenes)type] = true;
+                    cursorActiveScenes[(LoadingController.Scenes)scene] = true;
                     break;
                 }
             }
