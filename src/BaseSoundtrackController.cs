@@ -59,15 +59,15 @@ public abstract class BaseSoundtrackController : MonoBehaviour
     }
 
     /// <summary>
-    /// puzzleIndex[0] must be a boxed PuzzleTypes value, or the cast throws.
+    /// puzzleType[0] must be a boxed PuzzleTypes value, or the cast throws.
     /// </summary>
-    private void StartSoundtrack (object[] puzzleIndex)
+    private void StartSoundtrack (object[] puzzleType)
     {
         // The loop does not stop at a match. Every entry with this puzzle type restarts the fade,
         // and the last one's first clip stays on the source.
         for (int i = 0; i < soundtracksOfPuzzles.Length; i++)
         {
-            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleTypes)puzzleIndex[0])
+            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleTypes)puzzleType[0])
             {
                 EventManager.TriggerEvent("soundPuzzleSoundtrackStarted", new object[] { soundtracksOfPuzzles[i].puzzleType });
 
@@ -83,12 +83,12 @@ public abstract class BaseSoundtrackController : MonoBehaviour
         }
     }
 
-    private void StopSoundtrack(object[] puzzleIndex)
+    private void StopSoundtrack(object[] puzzleType)
     {
         for (int i = 0; i < soundtracksOfPuzzles.Length; i++)
         {
 
-            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleTypes)puzzleIndex[0])
+            if (soundtracksOfPuzzles[i].puzzleType == (PuzzleTypes)puzzleType[0])
             {
                 EventManager.TriggerEvent("soundPuzzleSoundtrackEnded", new object[] { soundtracksOfPuzzles[i].puzzleType });
 
