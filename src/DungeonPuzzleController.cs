@@ -54,7 +54,7 @@ public class DungeonPuzzleController : BasePuzzleController {
     private void DungeonAchievementsUnlocked()
     {
         // Role 0 gets the ROAM achievement and every other role gets STUDY.
-        if (pModel.GetUserRole() == 0)
+        if (pModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
         {
             EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", "DUNGEON_PUZZLE_ROAM");
         }

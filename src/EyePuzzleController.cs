@@ -72,7 +72,7 @@ public class EyePuzzleController: BasePuzzleController {
     [PunRPC]
     private void EyePuzzleCompleted()
     {
-        if (pModel.GetUserRole() == 0)
+        if (pModel.GetUserRole() == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
         {
             EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", "EYES_PUZZLE_ROAM");
         }

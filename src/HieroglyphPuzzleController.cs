@@ -179,7 +179,7 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	private void HieroglyphAchievemtsUnlocked()
 	{
 		// Role 0 gets the roam achievement; any other role gets the study one.
-		if (pModel.GetUserRole () == 0) 
+		if (pModel.GetUserRole () == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE) 
 		{
 			EventManager.TriggerEvent ("ACHIEVEMENT_UNLOCKED", new object[] {"PAINTING_PUZZLE_ROAM" });
 		} 
