@@ -30,9 +30,9 @@ public abstract class BasePuzzleController : MonoBehaviour
 
     protected abstract void RemoveListeners();
 
-    protected void OnPuzzleStartTrigger(object[] p)
+    protected void OnPuzzleStartTrigger(object[] arg0)
     {
-        PuzzleTypes creatorType = (PuzzleTypes)p[0];
+        PuzzleTypes creatorType = (PuzzleTypes)arg0[0];
         // Every puzzle hears every slab event; only the matching puzzle type reacts.
         if (creatorType != puzzleType)
             return;
@@ -42,7 +42,7 @@ public abstract class BasePuzzleController : MonoBehaviour
         {
             puzzleStarted = true;
             // Second event argument is the player GameObject that stepped on the slab.
-            StartPuzzle((GameObject)p[1]);
+            StartPuzzle((GameObject)arg0[1]);
         }
     }
 

@@ -81,7 +81,7 @@ public class CandleClusterManager : MonoBehaviour
 		InvokeRepeating("BlowOutCandleInvoke", timeStep, timeStep);
 	}
 
-	void StopDarkness(object[] agr0)
+	void StopDarkness(object[] arg0)
 	{
 		CancelInvoke("BlowOutCandleInvoke");
 		startTimer = false;

@@ -72,10 +72,10 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	/// <summary>
 	/// Makes sure a slab is placed in a certain slot
 	/// </summary>
-	/// <param name="s"></param>
-	private void OnSlabPlacedInSlot (object[] s)
+	/// <param name="arg0"></param>
+	private void OnSlabPlacedInSlot (object[] arg0)
 	{
-		HieroglyphSlabModel slabModel = (HieroglyphSlabModel)s [0];
+		HieroglyphSlabModel slabModel = (HieroglyphSlabModel)arg0 [0];
 		// Placements before any solution has arrived are dropped and not replayed later.
 		if (currentSolution != null) 
 		{

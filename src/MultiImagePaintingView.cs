@@ -27,9 +27,9 @@ public class MultiImagePaintingView : MonoBehaviour
     /// The sender passes a HieroglyphSolutionModel as the first argument; any other type throws on
     /// the cast.
     /// </summary>
-    void OnSolutionRecieved(object[] s)
+    void OnSolutionRecieved(object[] arg0)
     {
-        HieroglyphSolutionModel sol = (HieroglyphSolutionModel)s[0];
+        HieroglyphSolutionModel sol = (HieroglyphSolutionModel)arg0[0];
         // GetComponent allocates a material instance per renderer, so only this cube changes.
         paintingCube.GetComponent<Renderer>().material = sol.painting;
 
