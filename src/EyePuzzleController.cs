@@ -117,17 +117,17 @@ public class EyePuzzleController: BasePuzzleController {
 
     private void SetupSolution()
     {
-        // The upper bound is exclusive for ints, so temp is always a valid index unless the array
-        // is empty.
-        int temp = Random.Range(0, eyePuzzleSolutions.Length);
+        // The upper bound is exclusive for ints, so solutionIndex is always a valid index unless the
+        // array is empty.
+        int solutionIndex = Random.Range(0, eyePuzzleSolutions.Length);
 
-        chosenSolution = eyePuzzleSolutions[temp];
+        chosenSolution = eyePuzzleSolutions[solutionIndex];
 
         EventManager.TriggerEvent(EyesEventTypes.EYE_SOLUTION_SET, chosenSolution);
 
         // Sending to Others is enough because the master has already set and announced the
         // solution locally.
-        GetComponent<PhotonView>().RPC("ReceiveSolutionFromMaster", PhotonTargets.Others, temp);
+        GetComponent<PhotonView>().RPC("ReceiveSolutionFromMaster", PhotonTargets.Others, solutionIndex);
 
         Debug.Log("[EyePuzzleController]: Solution Set");
     }

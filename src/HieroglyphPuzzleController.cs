@@ -91,10 +91,10 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	private void OnItemPickedUp (object[] item)
 	{
 		// Any BasePickup can arrive here; only those with a slab model affect the solution.
-		HieroglyphSlabModel slotModel = ((BasePickup)item [0]).gameObject.GetComponent<HieroglyphSlabModel> ();
-		if (slotModel != null && currentSolution != null) 
+		HieroglyphSlabModel slabModel = ((BasePickup)item [0]).gameObject.GetComponent<HieroglyphSlabModel> ();
+		if (slabModel != null && currentSolution != null) 
 		{
-			currentSolution.RemoveSlabFromSlot (slotModel);
+			currentSolution.RemoveSlabFromSlot (slabModel);
 		}
 	}
 

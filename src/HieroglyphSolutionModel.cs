@@ -33,7 +33,7 @@ public class HieroglyphSolutionModel : MonoBehaviour
 		if (placedSlabs.Contains (slab)) 
 		{
 			// Clears only the first matching slot.
-			placedSlabs [System.Array.FindIndex(placedSlabs,i => i == slab)] = null;
+			placedSlabs [System.Array.FindIndex(placedSlabs,placed => placed == slab)] = null;
 		}
 	}
 

@@ -73,9 +73,9 @@ public class MazeDoorSwitch : MonoBehaviour, IInteractable {
 
                 EventManager.TriggerEvent("ACHIEVEMENT_UNLOCKED", "RED_LEVER_EASTER_EGG");
 
-                foreach (GameObject i in confettiArray)
+                foreach (GameObject confetti in confettiArray)
                 {
-                    i.GetComponent<ParticleSystem>().Play();
+                    confetti.GetComponent<ParticleSystem>().Play();
                 }
 
 				// confettiAudioSource is set only in Start when an AudioSource exists, so the same
