@@ -72,10 +72,10 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	/// <summary>
 	/// Makes sure a slab is placed in a certain slot
 	/// </summary>
-	/// <param name="s"></param>
-	private void OnSlabPlacedInSlot (object[] s)
+	/// <param name="arg0"></param>
+	private void OnSlabPlacedInSlot (object[] arg0)
 	{
-		HieroglyphSlabModel slabModel = (HieroglyphSlabModel)s [0];
+		HieroglyphSlabModel slabModel = (HieroglyphSlabModel)arg0 [0];
 		// Placements before any solution has arrived are dropped and not replayed later.
 		if (currentSolution != null) 
 		{
@@ -91,10 +91,10 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	private void OnItemPickedUp (object[] item)
 	{
 		// Any BasePickup can arrive here; only those with a slab model affect the solution.
-		HieroglyphSlabModel slotModel = ((BasePickup)item [0]).gameObject.GetComponent<HieroglyphSlabModel> ();
-		if (slotModel != null && currentSolution != null) 
+		HieroglyphSlabModel slabModel = ((BasePickup)item [0]).gameObject.GetComponent<HieroglyphSlabModel> ();
+		if (slabModel != null && currentSolution != null) 
 		{
-			currentSolution.RemoveSlabFromSlot (slotModel);
+			currentSolution.RemoveSlabFromSlot (slabModel);
 		}
 	}
 
@@ -179,7 +179,7 @@ public class HieroglyphPuzzleController : BasePuzzleController
 	private void HieroglyphAchievemtsUnlocked()
 	{
 		// Role 0 gets the roam achievement; any other role gets the study one.
-		if (pModel.GetUserRole () == 0) 
+		if (pModel.GetUserRole () == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE) 
 		{
 			EventManager.TriggerEvent ("ACHIEVEMENT_UNLOCKED", new object[] {"PAINTING_PUZZLE_ROAM" });
 		} 
