@@ -73,12 +73,12 @@ public class ServerList : MonoBehaviour
                 obj.transform.SetParent(panel, false);
                 obj.transform.Find("ServerText").GetComponent<Text>().text = rooms[roomCounter].name;
 
-                obj.transform.Find("PlayerText").GetComponent<Text>().text = rooms[roomCounter].playerCount + "/" + + rooms[roomCounter].maxPlayers;
+                obj.transform.Find("PlayerText").GetComponent<Text>().text = rooms[roomCounter].playerCount + "/" + rooms[roomCounter].maxPlayers;
 
                 obj.transform.Find("Language").GetComponent<Text>().text = (rooms[roomCounter].customProperties["language"] != null ? rooms[roomCounter].customProperties["language"].ToString() : string.Empty);
 
                 obj.transform.Find("HostName").GetComponent<Text>().text = rooms[roomCounter].open ? "Open" : "Locked";
-                obj.transform.Find("Password").GetComponent<Image>().enabled = (string)rooms[roomCounter].customProperties["password"] != string.Empty ? true : false;
+                obj.transform.Find("Password").GetComponent<Image>().enabled = (string)rooms[roomCounter].customProperties["password"] != string.Empty;
 
                 obj.GetComponent<ServerListItem>().roomName = rooms[roomCounter].name;
 
