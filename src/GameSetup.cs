@@ -45,7 +45,7 @@ public class GameSetup : Photon.PunBehaviour {
             playerModel.SetUserRole((int)playerRole);
             photonView.RPC("SwitchRoles", PhotonTargets.Others, (int)playerRole);
 
-			if ((int)playerRole == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE) { //Role1
+			if (playerRole == SpawnPointView.PLAYER_ROLE.ROLE_ONE) { //Role1
 				playerOneRole.text = "Explorer";
 				playerTwoRole.text = "Librarian";
 			} else if (playerRole ==SpawnPointView.PLAYER_ROLE.ROLE_TWO) {//Role2
