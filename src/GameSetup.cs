@@ -58,14 +58,14 @@ public class GameSetup : Photon.PunBehaviour {
     [PunRPC]
     private void SwitchRoles(int role)
     {
-        if (role == 0)
+        if (role == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE)
         {
 			playerRole = SpawnPointView.PLAYER_ROLE.ROLE_TWO;
             playerModel.SetUserRole((int)playerRole);
 			playerOneRole.text = "Librarian";
 			playerTwoRole.text = "Explorer";
         } 
-        else if (role == 1)
+        else if (role == (int)SpawnPointView.PLAYER_ROLE.ROLE_TWO)
         {
 			playerRole = SpawnPointView.PLAYER_ROLE.ROLE_ONE;
             playerModel.SetUserRole((int)playerRole);

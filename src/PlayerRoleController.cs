@@ -51,7 +51,7 @@ public class PlayerRoleController : Photon.PunBehaviour
 	{
 		if(PhotonNetwork.isMasterClient)
 		{
-			masterRole = (masterRole == 0) ? 1 : 0;
+			masterRole = (masterRole == (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE) ? (int)SpawnPointView.PLAYER_ROLE.ROLE_TWO : (int)SpawnPointView.PLAYER_ROLE.ROLE_ONE;
 			playerModel.SetUserRole(masterRole);
 			photonView.RPC("SwitchRole", PhotonTargets.OthersBuffered, masterRole);
 
