@@ -7,7 +7,7 @@ public class MicrophoneController : MonoBehaviour {
     private void Awake() {
 
         // Polling runs only in build index 6, but the device list is still read.
-        if(SceneManagerHelper.ActiveSceneBuildIndex != 6) {
+        if(SceneManagerHelper.ActiveSceneBuildIndex != (int)LoadingController.Scenes.GAME_SCENE) {
             enabled = false;
         }
         microphoneList = Microphone.devices;

@@ -52,7 +52,7 @@ public class PhotonVoiceCreator : Photon.PunBehaviour
     {
         // Outside scene 6 a voice object of its own is spawned for the test and removed after it;
         // in scene 6 the existing one is calibrated.
-        if (SceneManagerHelper.ActiveSceneBuildIndex != 6)
+        if (SceneManagerHelper.ActiveSceneBuildIndex != (int)LoadingController.Scenes.GAME_SCENE)
         {
             GameObject testVoice = PhotonNetwork.Instantiate("PhotonVoicePrefab", Vector3.zero, Quaternion.identity, 0);
 

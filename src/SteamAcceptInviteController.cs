@@ -122,7 +122,7 @@ public class SteamAcceptInviteController : MonoBehaviour
     {
         yield return new WaitForSeconds(1.0f);
 
-        if (SceneManagerHelper.ActiveSceneBuildIndex != 5)
+        if (SceneManagerHelper.ActiveSceneBuildIndex != (int)LoadingController.Scenes.LOBBY_SCENE)
         {
             lobbyActive = false;
             LoadingController.LoadScene(LoadingController.Scenes.LOBBY_SCENE);
@@ -133,7 +133,7 @@ public class SteamAcceptInviteController : MonoBehaviour
 
         while(!lobbyActive)
         {
-            if (SceneManagerHelper.ActiveSceneBuildIndex == 5)
+            if (SceneManagerHelper.ActiveSceneBuildIndex == (int)LoadingController.Scenes.LOBBY_SCENE)
             {
                 lobbyActive = true;
             }

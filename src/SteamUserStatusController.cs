@@ -23,7 +23,7 @@ public class SteamUserStatusController : MonoBehaviour
     void OnSceneLoaded(Scene scene, LoadSceneMode loadMode)
     {
         // Build indices 6 and 7 count as in-game; every other scene reports the menus.
-        if (scene.buildIndex != 6 && scene.buildIndex != 7)
+        if (scene.buildIndex != (int)LoadingController.Scenes.GAME_SCENE && scene.buildIndex != (int)LoadingController.Scenes.GAME_OVER)
         {
             SteamFriends.SetRichPresence("status", "Currently browsing the menus");
         } else

@@ -108,7 +108,7 @@ public class VoiceCalibrationController : Photon.PunBehaviour {
     private void DisablePanel () {
 
         // The room is left everywhere except build index 6.
-        if(SceneManagerHelper.ActiveSceneBuildIndex != 6) {
+        if(SceneManagerHelper.ActiveSceneBuildIndex != (int)LoadingController.Scenes.GAME_SCENE) {
             PhotonNetwork.LeaveRoom();
         }
         eventSystem.SetSelectedGameObject(calibrateButton);
@@ -118,7 +118,7 @@ public class VoiceCalibrationController : Photon.PunBehaviour {
     public void CancelTest () {
 
         if(PhotonNetwork.inRoom || isTesting) {
-            if(SceneManagerHelper.ActiveSceneBuildIndex != 6) {
+            if(SceneManagerHelper.ActiveSceneBuildIndex != (int)LoadingController.Scenes.GAME_SCENE) {
                 PhotonNetwork.LeaveRoom();
             }
         }
