@@ -46,14 +46,14 @@ public class PhotonVoiceController : Photon.PunBehaviour
         EventManager.StopListening("photonVoiceWalkieTalkiePickup", SetWalkieTalkiePickedUp);
     }
 
-    void OnWalkieTalkieOpen(object[] id)
+    void OnWalkieTalkieOpen(object[] arg0)
     {
         // Open and close events are ignored until this player has a walkie-talkie.
         if (!walkieTalkiePickedUp)
             return;
 
         // Index 2 of the event payload carries the owner id of the player using the walkie-talkie.
-        if (photonView.ownerId == (int)id[2])
+        if (photonView.ownerId == (int)arg0[2])
         {
             // Sent to all, so every client runs the handler on its own copy of this view.
             photonView.RPC("FirstWalkieTalkieOpened", PhotonTargets.All);
@@ -64,12 +64,12 @@ public class PhotonVoiceController : Photon.PunBehaviour
         }
     }
 
-    void OnWalkieTalkieClose(object[] id)
+    void OnWalkieTalkieClose(object[] arg0)
     {
         if (!walkieTalkiePickedUp)
             return;
 
-        if (photonView.ownerId == (int)id[2])
+        if (photonView.ownerId == (int)arg0[2])
         {
             photonView.RPC("FirstWalkieTalkieClosed", PhotonTargets.All);
         }
@@ -80,9 +80,9 @@ public class PhotonVoiceController : Photon.PunBehaviour
     }
 
     //-----------Events--------------
-    void WalkieTalkiePickedUp(object[] id)
+    void WalkieTalkiePickedUp(object[] arg0)
     {
-        if(photonView.ownerId == (int)id[2])
+        if(photonView.ownerId == (int)arg0[2])
         {
             walkieTalkiePickedUp = true;
         }

@@ -37,7 +37,7 @@ public class SteamAcceptInviteController : MonoBehaviour
         EventManager.StopListening("STEAM_LEAVE_LOBBY", LeaveSteamLobby);
     }
 
-    private void LeaveSteamLobby(object[] lobby)
+    private void LeaveSteamLobby(object[] arg0)
     {
         SteamMatchmaking.LeaveLobby(new CSteamID(current_lobbyID));
         lobbyActive = false;
