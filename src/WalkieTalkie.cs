@@ -12,7 +12,7 @@ public class WalkieTalkie : BasePickup
 	void Start()
     {
 
-        useIndicator = ("Pickup");
+        useIndicator = "Pickup";
         interactionDistance = 2f;
         // Toggles the light every second, starting after one second.
         InvokeRepeating("BlinkingLight", 1f, 1f);
