@@ -33,10 +33,10 @@ public class SteamAchievementUnlockerController : MonoBehaviour
         Debug.LogError("Achievement Unlocked: " + AchievementName);
         if (SteamManager.Initialized)
         {
-            bool achievement;
-            SteamUserStats.GetAchievement(AchievementName, out achievement);
+            bool achieved;
+            SteamUserStats.GetAchievement(AchievementName, out achieved);
 
-            if (!achievement)
+            if (!achieved)
             {
                 SteamUserStats.SetAchievement(AchievementName);
                 SteamUserStats.StoreStats();
