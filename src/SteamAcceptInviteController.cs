@@ -37,7 +37,7 @@ public class SteamAcceptInviteController : MonoBehaviour
         EventManager.StopListening("STEAM_LEAVE_LOBBY", LeaveSteamLobby);
     }
 
-    private void LeaveSteamLobby(object[] lobby)
+    private void LeaveSteamLobby(object[] arg0)
     {
         SteamMatchmaking.LeaveLobby(new CSteamID(current_lobbyID));
         lobbyActive = false;
@@ -122,7 +122,7 @@ public class SteamAcceptInviteController : MonoBehaviour
     {
         yield return new WaitForSeconds(1.0f);
 
-        if (SceneManagerHelper.ActiveSceneBuildIndex != 5)
+        if (SceneManagerHelper.ActiveSceneBuildIndex != (int)LoadingController.Scenes.LOBBY_SCENE)
         {
             lobbyActive = false;
             LoadingController.LoadScene(LoadingController.Scenes.LOBBY_SCENE);
@@ -133,7 +133,7 @@ public class SteamAcceptInviteController : MonoBehaviour
 
         while(!lobbyActive)
         {
-            if (SceneManagerHelper.ActiveSceneBuildIndex == 5)
+            if (SceneManagerHelper.ActiveSceneBuildIndex == (int)LoadingController.Scenes.LOBBY_SCENE)
             {
                 lobbyActive = true;
             }
