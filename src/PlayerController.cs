@@ -63,26 +63,26 @@ public class PlayerController : MonoBehaviour {
         EventManager.StopListening("VR_PLAYER_TELEPORTED", OnVRPlayerTeleported);
     }
 
-    private void OnVRMenuToggled(object[] obj0) {
+    private void OnVRMenuToggled(object[] arg0) {
         // Flips based on activeInHierarchy, so a canvas hidden only by an inactive parent is set
         // active.
         VRMenuCanvas.SetActive(!VRMenuCanvas.activeInHierarchy);
     }
 
-    private void OnVRPlayerTeleported(object[] obj0) {
-        // obj0[0] must be a boxed Vector3.
-        Vector3 newPosition = (Vector3)obj0[0];
+    private void OnVRPlayerTeleported(object[] arg0) {
+        // arg0[0] must be a boxed Vector3.
+        Vector3 newPosition = (Vector3)arg0[0];
         transform.position = newPosition;
     }
 
-    private void OnFadeOutCompleteForTeleport(object[] obj0) {
+    private void OnFadeOutCompleteForTeleport(object[] arg0) {
     }
 
-    private void OnPlayerTeleported(object[] obj0) {
-        // Every player gets this event, and only the one whose PhotonView id equals obj0[0]
-        // teleports, to the Transform in obj0[1].
-        if ((int)obj0[0] == GetComponent<PhotonView>().viewID) {
-            teleportLocation = (Transform)obj0[1];
+    private void OnPlayerTeleported(object[] arg0) {
+        // Every player gets this event, and only the one whose PhotonView id equals arg0[0]
+        // teleports, to the Transform in arg0[1].
+        if ((int)arg0[0] == GetComponent<PhotonView>().viewID) {
+            teleportLocation = (Transform)arg0[1];
 
             VRTK_HeightAdjustTeleport teleporter = FindObjectOfType<VRTK_HeightAdjustTeleport>();
             teleporter.ForceTeleport(teleportLocation.position);
@@ -115,8 +115,8 @@ public class PlayerController : MonoBehaviour {
         }
     }
 
-    void OnSnapItemToPosition(object[] obj0) {
-        BaseSnapLocation snapPosition = (BaseSnapLocation)obj0[0];
+    void OnSnapItemToPosition(object[] arg0) {
+        BaseSnapLocation snapPosition = (BaseSnapLocation)arg0[0];
         BasePickup pickup = rightHand.GetPickup();
 
         // Highlight only when the hand holds an item the slot accepts.
@@ -127,8 +127,8 @@ public class PlayerController : MonoBehaviour {
         isLighted = true;
     }
 
-    void OnSnapItemConfirmed(object[] obj0) {
-        BaseSnapLocation snapPosition = (BaseSnapLocation)obj0[0];
+    void OnSnapItemConfirmed(object[] arg0) {
+        BaseSnapLocation snapPosition = (BaseSnapLocation)arg0[0];
 
         if (rightHand.HasPickup()) {
             isLighted = false;
@@ -142,7 +142,7 @@ public class PlayerController : MonoBehaviour {
         }
     }
 
-    void OnSnapItemCancelled(object[] obj0) {
+    void OnSnapItemCancelled(object[] arg0) {
         // Puts the held item back in the hand and turns its collisions on again.
         rightHand.PlacePickup(rightHand.GetPickup());
 
@@ -166,16 +166,16 @@ public class PlayerController : MonoBehaviour {
     /*-------------------------------*/
     #region event handlers
     /*-------------------------------*/
-    void OnPlayerSolvedPuzzle(object[] obj0) {
+    void OnPlayerSolvedPuzzle(object[] arg0) {
         OneShotAudioManager.instance.PlaySound(SoundEffectTypes.instance.PUZZLE_SOLVED, transform.position);
     }
 
-    void OnPlayerFails(object[] obj0) {
+    void OnPlayerFails(object[] arg0) {
         OneShotAudioManager.instance.PlaySound(SoundEffectTypes.instance.PUZZLE_FAILED, transform.position);
     }
 
-    void OnAudioPlayerAtPlayerPosition(object[] obj0) {
-        OneShotAudioManager.instance.PlaySound((AudioClip)obj0[0], transform.position);
+    void OnAudioPlayerAtPlayerPosition(object[] arg0) {
+        OneShotAudioManager.instance.PlaySound((AudioClip)arg0[0], transform.position);
     }
     #endregion
 }
