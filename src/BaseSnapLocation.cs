@@ -54,9 +54,9 @@ public abstract class BaseSnapLocation : MonoBehaviour {
         return false;
     }
 
-    void OnItemPickedUp(object[] p)
+    void OnItemPickedUp(object[] arg0)
     {
-        BasePickup pickup = (BasePickup)p[0];
+        BasePickup pickup = (BasePickup)arg0[0];
         // Frees the slot when the item snapped here is picked up again.
         if (currentSnappedPickup == pickup)
         {
@@ -90,15 +90,15 @@ public abstract class BaseSnapLocation : MonoBehaviour {
         }
     }
 
-    void OnItemConfirmedAndPlaced(object[] args0)
+    void OnItemConfirmedAndPlaced(object[] arg0)
     {
-        // args0 holds [pickup, slot]. Slots are told apart by PhotonView id, so each slot needs
+        // arg0 holds [pickup, slot]. Slots are told apart by PhotonView id, so each slot needs
         // its own PhotonView.
-        BaseSnapLocation destSnapLocation = (BaseSnapLocation)args0[1];
+        BaseSnapLocation destSnapLocation = (BaseSnapLocation)arg0[1];
         
         if (GetComponent<PhotonView>().viewID == destSnapLocation.GetComponent<PhotonView>().viewID)
         {
-            BasePickup pickedItem = (BasePickup)args0[0];
+            BasePickup pickedItem = (BasePickup)arg0[0];
             currentSnappedPickup = pickedItem;
             // Marks the item as no longer carried, which also runs its OnPickedUp.
             currentSnappedPickup.SetPickedUp(false);

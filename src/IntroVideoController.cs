@@ -66,7 +66,7 @@ public class IntroVideoController : MonoBehaviour
         FindObjectOfType<EventSystem>().SetSelectedGameObject(skipButton);
     }
     
-    void SetupVideoPlayer(object[] sPlayer)
+    void SetupVideoPlayer(object[] arg0)
     {
         videoPlayer.enabled = true;
         videoPlayer.isLooping = false;

@@ -44,10 +44,10 @@ public class PlayerLeftHand : Photon.PunBehaviour
     {
     }
 
-    private void OnItemPlaced(object[] p)
+    private void OnItemPlaced(object[] arg0)
     {
         // Only the item actually held is released; placing another item leaves the hand as it is.
-        if (pickup == ((GameObject)p[0]).GetComponent<BasePickup>())
+        if (pickup == ((GameObject)arg0[0]).GetComponent<BasePickup>())
         {
             pickup = null;
         }

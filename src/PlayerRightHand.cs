@@ -27,9 +27,9 @@ public class PlayerRightHand : MonoBehaviour
         }
     }
 
-    private void OnItemPlaced(object[] p)
+    private void OnItemPlaced(object[] arg0)
     {
-        if (pickup == ((GameObject)p[0]).GetComponent<BasePickup>())
+        if (pickup == ((GameObject)arg0[0]).GetComponent<BasePickup>())
         {
             pickup = null;
         }
