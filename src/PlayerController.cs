@@ -117,7 +117,6 @@ public class PlayerController : MonoBehaviour {
 
     void OnSnapItemToPosition(object[] arg0) {
         BaseSnapLocation snapPosition = (BaseSnapLocation)arg0[0];
-        BasePickup pickup = rightHand.GetPickup();
 
         // Highlight only when the hand holds an item the slot accepts.
         if (!rightHand.HasPickup() || !snapPosition.CheckSnap(rightHand.GetPickup())) {
