@@ -176,9 +176,7 @@ public class RotationManager : MonoBehaviour
 	public double angle;
 	public double CheckForAngle()
 	{
-		double angle = -1;
-
-		return angle;
+		return -1;
 
 	}
 
