@@ -16,7 +16,7 @@ public class PlayerFootsteps : MonoBehaviour
     public AudioClip[]                  grass;
     public AudioClip[]                  water;
     private CharacterController         controller;
-    private AudioSource                 ausdioSource;
+    private AudioSource                 audioSource;
     private OptionsModel                optionsModel;
     private bool                        step = true;
     public float                        audioStepLengthWalk = 0.45F;
@@ -26,9 +26,9 @@ public class PlayerFootsteps : MonoBehaviour
     {
         EventManager.StartListening("optionsSFXVolumeChanged", UpdateVolume);
         controller = GetComponent<CharacterController>();
-        ausdioSource = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         optionsModel = ModelManager.instance.GetModel("OptionsModel") as OptionsModel;
-        ausdioSource.volume = optionsModel.GetSoundFXVolume();
+        audioSource.volume = optionsModel.GetSoundFXVolume();
     }
 
     private void OnDestroy()
@@ -38,7 +38,7 @@ public class PlayerFootsteps : MonoBehaviour
 
     private void UpdateVolume(object[] value) 
     {
-        ausdioSource.volume = (float)value[0];
+        audioSource.volume = (float)value[0];
     }
 
     /// <summary>
@@ -124,86 +124,86 @@ public class PlayerFootsteps : MonoBehaviour
     {
             // Random.Range with int arguments excludes the upper bound, so every index is valid;
             // an empty array throws here.
-            ausdioSource.clip = stone[UnityEngine.Random.Range(0, stone.Length)];
-            ausdioSource.Play();
+            audioSource.clip = stone[UnityEngine.Random.Range(0, stone.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthWalk));
     }
 
     void RunOnStone()
     {
-            ausdioSource.clip = stone[UnityEngine.Random.Range(0, stone.Length)];
-            ausdioSource.Play();
+            audioSource.clip = stone[UnityEngine.Random.Range(0, stone.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthRun));
     }
 
     void WalkOnCarpet()
     {
-            ausdioSource.clip = carpet[UnityEngine.Random.Range(0, carpet.Length)];
-            ausdioSource.Play();
+            audioSource.clip = carpet[UnityEngine.Random.Range(0, carpet.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthWalk));
     }
 
     void RunOnCarpet()
     {
-            ausdioSource.clip = carpet[UnityEngine.Random.Range(0, carpet.Length)];
-            ausdioSource.Play();
+            audioSource.clip = carpet[UnityEngine.Random.Range(0, carpet.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthRun));
     }
 
     void WalkOnWood()
     {
-            ausdioSource.clip = wood[UnityEngine.Random.Range(0, wood.Length)];
-            ausdioSource.Play();
+            audioSource.clip = wood[UnityEngine.Random.Range(0, wood.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthWalk));
     }
 
     void RunOnWood()
     {
-            ausdioSource.clip = wood[UnityEngine.Random.Range(0, wood.Length)];
-            ausdioSource.Play();
+            audioSource.clip = wood[UnityEngine.Random.Range(0, wood.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthRun));
     }
 
     void WalkOnSnow()
     {
-            ausdioSource.clip = snow[UnityEngine.Random.Range(0, snow.Length)];
-            ausdioSource.Play();
+            audioSource.clip = snow[UnityEngine.Random.Range(0, snow.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthWalk));
     }
 
     void RunOnSnow()
     {
-            ausdioSource.clip = snow[UnityEngine.Random.Range(0, snow.Length)];
-            ausdioSource.Play();
+            audioSource.clip = snow[UnityEngine.Random.Range(0, snow.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthRun));
     }
 
     void WalkOnGrass()
     {
-            ausdioSource.clip = grass[UnityEngine.Random.Range(0, grass.Length)];
-            ausdioSource.Play();
+            audioSource.clip = grass[UnityEngine.Random.Range(0, grass.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthWalk));
     }
     
 
     void RunOnGrass()
     {
-            ausdioSource.clip = grass[UnityEngine.Random.Range(0, grass.Length)];
-            ausdioSource.Play();
+            audioSource.clip = grass[UnityEngine.Random.Range(0, grass.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthRun));
     }
 
     void WalkInWater()
     {
-            ausdioSource.clip = water[UnityEngine.Random.Range(0, water.Length)];
-            ausdioSource.Play();
+            audioSource.clip = water[UnityEngine.Random.Range(0, water.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthWalk));
     }
     
     void RunInWater()
     {
-            ausdioSource.clip = water[UnityEngine.Random.Range(0, water.Length)];
-            ausdioSource.Play();
+            audioSource.clip = water[UnityEngine.Random.Range(0, water.Length)];
+            audioSource.Play();
             StartCoroutine(WaitForFootSteps(audioStepLengthRun));
     }
 }
