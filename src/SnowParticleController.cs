@@ -8,20 +8,20 @@ public class SnowParticleController : MonoBehaviour
     void Start ()
     {
         emissionModule = GetComponent<ParticleSystem>().emission;
-        EventManager.StartListening("CHESS_PUZZLE_TOGGLE_SNOW_PARTICLES", OnParticlesToggeled);
+        EventManager.StartListening("CHESS_PUZZLE_TOGGLE_SNOW_PARTICLES", OnParticlesToggled);
         EventManager.StartListening("CHESS_PUZZLE_SET_SNOW_PARTICLE_INTENSITY", OnSnowIntensitySet);
     }
 
     private void OnDestroy()
     {
-        EventManager.StopListening("CHESS_PUZZLE_TOGGLE_SNOW_PARTICLES", OnParticlesToggeled);
+        EventManager.StopListening("CHESS_PUZZLE_TOGGLE_SNOW_PARTICLES", OnParticlesToggled);
         EventManager.StopListening("CHESS_PUZZLE_SET_SNOW_PARTICLE_INTENSITY", OnSnowIntensitySet);
     }
 
     /// <summary>
     /// Args are the value and a player ID; only the matching local player applies the change.
     /// </summary>
-    void OnParticlesToggeled(object[] arg0)
+    void OnParticlesToggled(object[] arg0)
     {
         if (PhotonNetwork.player.ID == (int)arg0[1])
         {
