@@ -174,21 +174,21 @@ public class SpawnController : Photon.PunBehaviour {
     {
         // The checkpoint index is cast straight to the enum, so enum values must equal the
         // checkpoint numbers.
-        SpawnPointView.CHECKPOINTS curretCheckpoint = (SpawnPointView.CHECKPOINTS)checkpointIndex;
+        SpawnPointView.CHECKPOINTS currentCheckpoint = (SpawnPointView.CHECKPOINTS)checkpointIndex;
 
         //Loop through all the checkpoints
         for (int i = 0; i < checkpointModel.Length; i++)
         {
             //Find the current checkpoint in the checkpoint arrray
-            if (checkpointModel[i].checkpoint == curretCheckpoint)
+            if (checkpointModel[i].checkpoint == currentCheckpoint)
             {
                 //Loop through all the Doorviews and make sure they are open 
-                foreach (DoorView doorsToOpen in checkpointModel[i].doorsToOpen)
+                foreach (DoorView doorToOpen in checkpointModel[i].doorsToOpen)
                 {
                     // A null entry is logged and skipped, so the remaining doors still open.
-                    if (doorsToOpen != null)
+                    if (doorToOpen != null)
                     {
-                        EventManager.TriggerEvent("INTERACTION_DOOR_UNLOCK", doorsToOpen.photonView.viewID, true);
+                        EventManager.TriggerEvent("INTERACTION_DOOR_UNLOCK", doorToOpen.photonView.viewID, true);
                     }
                     else
                     {
