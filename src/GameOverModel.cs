@@ -49,8 +49,8 @@ public class GameOverModel : SaveModel
 		return lastReachedCheckpoint;
 	}
 
-	public void SetlastReachedCheckpoint(int chechpointEnum) {
-		lastReachedCheckpoint = chechpointEnum;
+	public void SetlastReachedCheckpoint(int checkpoint) {
+		lastReachedCheckpoint = checkpoint;
 	}
 
 	public int GetAmountOfPlayersEscaped() {
