@@ -79,9 +79,9 @@ public class CameraEffectsController : MonoBehaviour
     {
         bool state = (bool)arg0[0];
         Vector3 position = (Vector3)arg0[1];
-        float distTohold = (float)arg0[2];
+        float distToHold = (float)arg0[2];
 
-        puppetEffect.ToggleEffect(state, position, distTohold);
+        puppetEffect.ToggleEffect(state, position, distToHold);
     }
 
     void OnFrostEffectStart(object[] arg0)

@@ -190,11 +190,11 @@ public class DynamicMeshController : MonoBehaviour {
 	void OnMeshGroupToggleComplete(DynamicMeshArea area, bool enable, GameObject root)
 	{
 		DynamicMeshModel model = null;
-		foreach (DynamicMeshModel getModel in meshAreas)
+		foreach (DynamicMeshModel candidate in meshAreas)
 		{
-			if (getModel.area == area)
+			if (candidate.area == area)
 			{
-				model = getModel;
+				model = candidate;
 				break;
 			}
 		}
