@@ -31,9 +31,9 @@ public class ChessBoardController : MonoBehaviour
     /// <summary>
     /// Assumes a piece was selected first; with selectedPiece null the first dereference throws.
     /// </summary>
-    private void OnTileSelected(object[] t)
+    private void OnTileSelected(object[] arg0)
     {
-        var selectedTile = (ChessBoardTileView) t[0];
+        var selectedTile = (ChessBoardTileView) arg0[0];
 
         // Clear the old tile before moving so the piece is never registered on two tiles at once.
         selectedPiece.GetCurrentTile().currentPiece = null;
@@ -59,30 +59,30 @@ public class ChessBoardController : MonoBehaviour
         EventManager.TriggerEvent(ChessPuzzleEventTypes.SET_CHESS_TURN_SIDE, side);
     }
 
-    private void OnTurnSideChanged(object[] s)
+    private void OnTurnSideChanged(object[] arg0)
     {
-        playingSide = (ChessPiece.Side) s[0];
+        playingSide = (ChessPiece.Side) arg0[0];
     }
 
-    private void OnPieceSelected(object[] p)
+    private void OnPieceSelected(object[] arg0)
     {
         EventManager.TriggerEvent(ChessPuzzleEventTypes.CANCEL_CHESS_TILE_HIGHLIGHTS);
 
         // A null payload means deselect: highlights are already cancelled above, so only the
         // selection is dropped.
-        if (p == null)
+        if (arg0 == null)
         {
             selectedPiece = null;
             return;
         }
 
-        selectedPiece = (ChessPiece) p[0];
+        selectedPiece = (ChessPiece) arg0[0];
         selectedPiece.HighlightPossibleMoves(rows);
     }
 
-    private void OnCheckSolution(object[] t)
+    private void OnCheckSolution(object[] arg0)
     {
-        var numberOfMovesLeft = (int) (t[0]);
+        var numberOfMovesLeft = (int) (arg0[0]);
         var isSolutionCorrect = true;
         // The inner loop also uses rows.Length, so the board is treated as square, e.g. 8 rows of
         // 8 tiles.

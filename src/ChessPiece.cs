@@ -50,11 +50,11 @@ public abstract class ChessPiece : MonoBehaviour, IInteractable
 		}
 	}
 	#region EVENT CALLBACK
-	protected void OnTurnChanged(object[] s)
+	protected void OnTurnChanged(object[] arg0)
 	{
 		// The first event argument must be a Side; a new turn also drops any selection left from
 		// the previous one.
-		isInteractable = ((Side)s [0]) == side;
+		isInteractable = ((Side)arg0 [0]) == side;
 		isSelected = false;
 	}
 
