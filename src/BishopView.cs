@@ -36,8 +36,8 @@ public class BishopView : ChessPiece {
 					break;
 				}
 
-				bool containsTile = CheckMoveOrAttack(rows, row, column);
-				if (!containsTile) {
+				bool continueSearching = CheckMoveOrAttack(rows, row, column);
+				if (!continueSearching) {
 					break;
 				}
 			}

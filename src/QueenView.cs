@@ -54,9 +54,9 @@ public class QueenView : ChessPiece {
                         break;
                 }
 
-                bool stop = CheckMoveOrAttack(rows, row, col);
+                bool continueSearching = CheckMoveOrAttack(rows, row, col);
 
-                if (!stop) {
+                if (!continueSearching) {
                     break;
                 }
             }
@@ -94,9 +94,9 @@ public class QueenView : ChessPiece {
                     break;
                 }
 
-                bool stop = CheckMoveOrAttack(rows, row, col);
+                bool continueSearching = CheckMoveOrAttack(rows, row, col);
 
-                if (!stop) {
+                if (!continueSearching) {
                     break;
                 }
             }

@@ -37,9 +37,9 @@ public class RookView : ChessPiece {
                     row = currentTile.row;
                     break;
                 }
-                bool stop = CheckMoveOrAttack(rows, row, col);
+                bool continueSearching = CheckMoveOrAttack(rows, row, col);
 
-                if (!stop)
+                if (!continueSearching)
                 {
                     break;
                 }
