@@ -43,9 +43,9 @@ public class TheaterHandleController : HandleController
     }
 
     [PunRPC]
-    void HandleHasBeenTurned(int index)
+    void HandleHasBeenTurned(int rotation)
     {
-        switch (index)
+        switch (rotation)
         {
             case (int)RotationManager.LOCALROTATION.RIGHT:
                 // Clockwise lowers the position index and anticlockwise raises it.
