@@ -41,7 +41,7 @@ public class FilmScreenVideoView : MonoBehaviour
 
         // The fps value is divided by 1000 and used as seconds per frame; e.g. 40 gives a 0.04
         // second wait.
-        float frameTime = (float)fps / 1000;
+        float frameTime = fps / 1000;
 
         for (int i = 0; i < imageSequence.Length; i++)
         {
