@@ -49,8 +49,7 @@ public class FilmProjectorPlayButtonView : MonoBehaviour, IInteractable
 
     public string GetUseIndicator()
     {
-        string interactedIndication = "Play film";
-        return interactedIndication;
+        return "Play film";
     }
 
     public float GetInteractDistance()
