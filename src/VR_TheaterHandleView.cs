@@ -8,9 +8,9 @@ public class VR_TheaterHandleView : VR_HandleBaseView {
     /// </summary>
     protected override void OnFullRotationMade (VR_HandleBaseView.DIR direction) {
         if (direction == VR_HandleBaseView.DIR.LEFT) {
-            EventManager.TriggerEvent ("THEATER_PUZZLE_MOVE_THEATER_PROP", controlledSceneProp, (-1));
+            EventManager.TriggerEvent ("THEATER_PUZZLE_MOVE_THEATER_PROP", controlledSceneProp, -1);
         } else {
-            EventManager.TriggerEvent ("THEATER_PUZZLE_MOVE_THEATER_PROP", controlledSceneProp, (+1));
+            EventManager.TriggerEvent ("THEATER_PUZZLE_MOVE_THEATER_PROP", controlledSceneProp, 1);
         }
     }
 }
