@@ -118,8 +118,8 @@ public class SceneProp : Photon.PunBehaviour
             // Props from the right move toward +z as the index grows, and props from the left move
             // toward -z. For example, with moveStep 5, going from index 0 to 2 shifts z by 10.
             targetPosition.z = originalPositionOnStage == STAGE_ORIGIN.RIGHT ?
-                targetPosition.z = targetPosition.z + deltaZ
-                : targetPosition.z = targetPosition.z - deltaZ;
+                targetPosition.z + deltaZ
+                : targetPosition.z - deltaZ;
             
         }
         else
@@ -127,8 +127,8 @@ public class SceneProp : Photon.PunBehaviour
             // MOVE BACKWARD
             float deltaZ = moveStep * (currentPositionIndex - targetIndex);
             targetPosition.z = originalPositionOnStage == STAGE_ORIGIN.RIGHT ?
-                targetPosition.z = targetPosition.z - deltaZ
-                : targetPosition.z = targetPosition.z + deltaZ;
+                targetPosition.z - deltaZ
+                : targetPosition.z + deltaZ;
         }
         // The index is updated right away, even though the visible position catches up over later
         // frames.
